@@ -1,0 +1,6 @@
+using UnityEngine;
+
+public enum Buttons
+{
+    Sell, Repair, NextWave, MaxButtons
+}

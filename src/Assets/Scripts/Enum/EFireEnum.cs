@@ -1,0 +1,12 @@
+using UnityEngine;
+
+public enum FireImpactType
+{
+	None, 
+	InstantDamage,  
+	DamageOverTime,
+	Freeze,  
+	Stun, 
+	Heal,
+	HealOverTime
+}

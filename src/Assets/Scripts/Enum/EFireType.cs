@@ -1,0 +1,11 @@
+using UnityEngine;
+
+
+public enum FireType
+{
+	None, 
+	Projectile,
+	OpactProjectile, 
+	DistanceRange,  
+	RaycastHit,
+}

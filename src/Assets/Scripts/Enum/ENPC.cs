@@ -1,0 +1,6 @@
+using UnityEngine;
+
+internal enum TYPE
+{
+    Basic, Flying, Tank, Quick, BasicAttackObstacle
+}

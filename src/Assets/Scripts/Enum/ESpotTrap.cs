@@ -1,0 +1,6 @@
+using UnityEngine;
+
+public enum SPOT_TRAP
+{
+    GROUND, WALL, CEILING
+}

@@ -1,0 +1,6 @@
+using UnityEngine;
+
+public enum TypeBonus
+{
+	None, Heal, FullHeal, Damage, SpeedForce, DoubleScore, MaxTypeBonus
+}

@@ -1,0 +1,22 @@
+using UnityEngine;
+
+public class DesactiveParticles : MonoBehaviour
+{
+    private ParticleSystem particleSys;
+    // Use this for initialization
+    void Start()
+    {
+        particleSys = GetComponent<ParticleSystem>();
+    }
+
+    // Update is called once per frame
+    void Update()
+    {
+        if (!particleSys.IsAlive())
+        {
+            particleSys.Stop();
+            particleSys.Clear();
+            gameObject.SetActive(false);
+        }
+    }
+}

@@ -1,0 +1,14 @@
+using UnityEngine;
+
+public class SoundPoolData : MonoBehaviour
+{
+  void Start()
+  {
+    
+  }
+
+  void Update()
+  {
+    
+  }
+}

@@ -1,0 +1,6 @@
+using UnityEngine;
+
+public enum ColorPlayer
+{
+    Jaune, Bleu, Vert, Girly, Iron, Mister, PasChoisi
+}

@@ -1,0 +1,6 @@
+using UnityEngine;
+
+internal enum Diffuculty
+{
+    Normal,Difficult
+}

@@ -1,0 +1,6 @@
+using UnityEngine;
+
+public enum Player
+{
+	Player1, Player2, MaxPlayer
+}

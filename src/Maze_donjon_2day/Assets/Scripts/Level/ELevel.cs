@@ -1,0 +1,6 @@
+using UnityEngine;
+
+internal enum PHASE
+{
+    GoToNexus, AttackPlayer, ReachPathToNexus, ReachObstacle, AttackObstacle
+}
