@@ -385,3 +385,4 @@ public class IA : MonoBehaviour,IEntiyState
         }
     }
 }
+namespace Monster { }

@@ -351,19 +351,19 @@ public class PlayerController : MonoBehaviour
                 if (GetModePlacementTrap == true && CanPlaceTrap == true)
                 {
                     delay = .2f;
-                    TRAP trap = TRAP.NONE;
+                    TRAP trapPose = TRAP.NONE;
                     if (TrapManager.Instance.NecessaryGold(GameManager.Instance.TrapsPlayers[(int)config.Player, GameManager.Instance.NbSelectedTrap[(int)config.Player]]) <=
                         GameManager.Instance.GoldPlayers[(int)config.Player])
 
                     {
-                        trap = GameManager.Instance.TrapsPlayers[(int)config.Player, GameManager.Instance.NbSelectedTrap[(int)config.Player]];
+                        trapPose = GameManager.Instance.TrapsPlayers[(int)config.Player, GameManager.Instance.NbSelectedTrap[(int)config.Player]];
                         GameManager.Instance.SetGoldPlayers((int)config.Player, GameManager.Instance.GoldPlayers[(int)config.Player]
                         - TrapManager.Instance.NecessaryGold(GameManager.Instance.TrapsPlayers[(int)config.Player, GameManager.Instance.NbSelectedTrap[(int)config.Player]]));
 
-                        AchievementsManager.Instance.GoldSpent += TrapManager.Instance.NecessaryGold(trap);
+                        AchievementsManager.Instance.GoldSpent += TrapManager.Instance.NecessaryGold(trapPose);
                         AchievementsManager.Instance.AchievGolds();
                         SoundManagerV2.PlaySound("TrapPose");
-                        PlacementTrap(trap, trap_modePlacement.transform.position, trap_modePlacement.transform.rotation);
+                        PlacementTrap(trapPose, trap_modePlacement.transform.position, trap_modePlacement.transform.rotation);
                     }
                     else
                     {

@@ -17,8 +17,10 @@ public class SoundManagerV2 : MonoBehaviour
   public enum WorldSoundType
   {
     World2D = 0,
-    World3D
+    World3D,
+    Dynamic
   }
+  public static class SoundList { public const int Title = 1, Gameplay = 2; }
   #endregion
 
   #region class SoundSettings

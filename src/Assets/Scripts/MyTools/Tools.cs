@@ -1,5 +1,6 @@
 using UnityEngine;
 using System;
+using System.Collections.Generic;
 
 namespace MyTools
 {
@@ -25,5 +26,20 @@ namespace MyTools
         public Vector3 UpperRight;
         public Vector3 LowerLeft;
         public Vector3 LowerRight;
+    }
+
+    public static class Tool
+    {
+        // Shuffles the list in place (Fisher-Yates)
+        public static void Shuffle<T>(List<T> list)
+        {
+            for (int i = list.Count - 1; i > 0; i--)
+            {
+                int j = UnityEngine.Random.Range(0, i + 1);
+                T tmp = list[i];
+                list[i] = list[j];
+                list[j] = tmp;
+            }
+        }
     }
 }

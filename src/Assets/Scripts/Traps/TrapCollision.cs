@@ -1,13 +1,6 @@
 using UnityEngine;
 using System.Collections.Generic;
 
-public enum SPOT_TRAP
-{
-	GROUND,
-	CEILING,
-	WALL
-};
-
 public class TrapCollision : MonoBehaviour
 {
 	[SerializeField]

@@ -1,0 +1,47 @@
+using UnityEngine;
+
+public class MenuControllerV2 : MonoBehaviour
+{
+    #region Variables
+
+    // Page prefabs of the menu, found by name
+    [SerializeField] private GameObject[] pages = null;
+
+    // First page shown when the menu opens
+    [SerializeField] private string firstPage = "SplashScreen";
+
+    private string currentPage;
+
+    #endregion Variables
+
+    #region MonoBehaviour
+
+    void Start()
+    {
+        // Back from a game: no title page again
+        SetNextPage(GameManager.Instance.IsPlayed ? "MainMenu" : firstPage);
+    }
+
+    #endregion MonoBehaviour
+
+    #region Public
+
+    // Hand the page prefab named _page to the transition, once per change of page
+    public void SetNextPage(string _page)
+    {
+        if (_page != currentPage)
+        {
+            currentPage = _page;
+            foreach (GameObject page in pages)
+            {
+                if (page.name == _page)
+                {
+                    PageTransition.Instance.AddPageToTransition(page);
+                    return;
+                }
+            }
+        }
+    }
+
+    #endregion Public
+}

@@ -1,0 +1,528 @@
+// Stand-in for the Unity engine API: plain physics. Colliders are boxes placed by their transform;
+// rays are tested against them; once per fixed step overlapping pairs with a trigger get
+// OnTriggerEnter/Stay/Exit, other pairs with a Rigidbody OnCollisionEnter. Rigidbodies move by their
+// velocity; no collision response. NavMeshAgent walks straight to its destination (no path finding).
+using System;
+using System.Collections.Generic;
+using System.Linq;
+
+namespace UnityEngine
+{
+    public struct LayerMask
+    {
+        private static readonly List<string> layers = new List<string> { "Default", "TransparentFX", "Ignore Raycast", "", "Water", "UI", "", "" };
+
+        public int value { get; set; }
+
+        public static implicit operator int(LayerMask m) { return m.value; }
+        public static implicit operator LayerMask(int v) { return new LayerMask { value = v }; }
+
+        /// <summary>Layers are named by the project: an unknown name gets the next free user layer.</summary>
+        public static int NameToLayer(string name)
+        {
+            int i = layers.IndexOf(name);
+            if (i < 0 && !string.IsNullOrEmpty(name) && layers.Count < 32)
+            {
+                layers.Add(name);
+                i = layers.Count - 1;
+            }
+            return i;
+        }
+
+        public static string LayerToName(int layer) { return layer >= 0 && layer < layers.Count ? layers[layer] : ""; }
+        public static int GetMask(params string[] names) { return names.Select(NameToLayer).Where(i => i >= 0).Aggregate(0, (m, i) => m | (1 << i)); }
+    }
+
+    public enum ForceMode
+    {
+        Force,
+        Impulse,
+        VelocityChange,
+        Acceleration,
+    }
+
+    public enum RigidbodyConstraints
+    {
+        None = 0,
+        FreezePositionY = 4,
+        FreezeRotation = 112,
+        FreezeAll = 126,
+    }
+
+    public enum CollisionDetectionMode
+    {
+        Discrete,
+        Continuous,
+        ContinuousDynamic,
+    }
+
+    public class Collider : Component
+    {
+        [SerializeField]
+        private bool m_Enabled = true;
+        [SerializeField]
+        private bool m_IsTrigger;
+
+        public bool enabled { get { return m_Enabled; } set { m_Enabled = value; } }
+        public bool isTrigger { get { return m_IsTrigger; } set { m_IsTrigger = value; } }
+        public Rigidbody attachedRigidbody { get { return gameObject.GetComponentInParent<Rigidbody>(); } }
+        public PhysicMaterial material { get; set; }
+
+        internal virtual Vector3 LocalCenter { get { return Vector3.zero; } }
+        internal virtual Vector3 LocalSize { get { return Vector3.one; } }
+
+        public Bounds bounds
+        {
+            get
+            {
+                Vector3 half = Vector3.Scale(LocalSize, transform.lossyScale) * 0.5f;
+                Quaternion r = transform.rotation;
+                Vector3 ext = Vector3.zero;
+                foreach (Vector3 axis in new[] { Vector3.right * half.x, Vector3.up * half.y, Vector3.forward * half.z })
+                {
+                    Vector3 w = r * axis;
+                    ext += new Vector3(Math.Abs(w.x), Math.Abs(w.y), Math.Abs(w.z));
+                }
+                return new Bounds(transform.TransformPoint(LocalCenter), ext * 2);
+            }
+        }
+
+        internal bool Live { get { return m_Enabled && !destroyed && gameObject.activeInHierarchy && !gameObject.isAsset; } }
+
+        public bool Raycast(Ray ray, out RaycastHit hit, float maxDistance)
+        {
+            hit = new RaycastHit();
+            float d;
+            if (!Intersect(ray.origin, ray.direction, out d) || d > maxDistance)
+            {
+                return false;
+            }
+            hit = new RaycastHit(this, ray.origin + ray.direction * d, d);
+            return true;
+        }
+
+        /// <summary>Ray against the box in the collider's own space; a ray starting inside does not hit.</summary>
+        internal bool Intersect(Vector3 origin, Vector3 dir, out float distance)
+        {
+            distance = 0;
+            Vector3 scale = Vector3.Scale(LocalSize, transform.lossyScale);
+            Quaternion inv = Quaternion.Inverse(transform.rotation);
+            Vector3 o = inv * (origin - transform.TransformPoint(LocalCenter));
+            Vector3 d = inv * dir;
+            float tmin = float.NegativeInfinity;
+            float tmax = float.PositiveInfinity;
+            for (int i = 0; i < 3; i++)
+            {
+                float h = Math.Abs(scale[i]) * 0.5f;
+                if (Math.Abs(d[i]) < 1e-8f)
+                {
+                    if (o[i] < -h || o[i] > h)
+                    {
+                        return false;
+                    }
+                    continue;
+                }
+                float t1 = (-h - o[i]) / d[i];
+                float t2 = (h - o[i]) / d[i];
+                tmin = Math.Max(tmin, Math.Min(t1, t2));
+                tmax = Math.Min(tmax, Math.Max(t1, t2));
+            }
+            if (tmax < tmin || tmin < 0)
+            {
+                return false;
+            }
+            distance = tmin;
+            return true;
+        }
+    }
+
+    public class PhysicMaterial : Object
+    {
+    }
+
+    public class BoxCollider : Collider
+    {
+        [SerializeField]
+        private Vector3 m_Center = Vector3.zero;
+        [SerializeField]
+        private Vector3 m_Size = Vector3.one;
+
+        public Vector3 center { get { return m_Center; } set { m_Center = value; } }
+        public Vector3 size { get { return m_Size; } set { m_Size = value; } }
+        internal override Vector3 LocalCenter { get { return m_Center; } }
+        internal override Vector3 LocalSize { get { return m_Size; } }
+    }
+
+    public class SphereCollider : Collider
+    {
+        [SerializeField]
+        private Vector3 m_Center = Vector3.zero;
+        [SerializeField]
+        private float m_Radius = 0.5f;
+
+        public Vector3 center { get { return m_Center; } set { m_Center = value; } }
+        public float radius { get { return m_Radius; } set { m_Radius = value; } }
+        internal override Vector3 LocalCenter { get { return m_Center; } }
+        internal override Vector3 LocalSize { get { return Vector3.one * m_Radius * 2; } }
+    }
+
+    public class CapsuleCollider : Collider
+    {
+        [SerializeField]
+        private Vector3 m_Center = Vector3.zero;
+        [SerializeField]
+        private float m_Radius = 0.5f;
+        [SerializeField]
+        private float m_Height = 2f;
+        [SerializeField]
+        private int m_Direction = 1;
+
+        public Vector3 center { get { return m_Center; } set { m_Center = value; } }
+        public float radius { get { return m_Radius; } set { m_Radius = value; } }
+        public float height { get { return m_Height; } set { m_Height = value; } }
+        public int direction { get { return m_Direction; } set { m_Direction = value; } }
+        internal override Vector3 LocalCenter { get { return m_Center; } }
+        internal override Vector3 LocalSize
+        {
+            get
+            {
+                Vector3 s = Vector3.one * m_Radius * 2;
+                s[m_Direction] = Math.Max(m_Height, m_Radius * 2);
+                return s;
+            }
+        }
+    }
+
+    public class MeshCollider : Collider
+    {
+        public bool convex { get; set; }
+        public Mesh sharedMesh { get; set; }
+    }
+
+    public class Rigidbody : Component
+    {
+        [SerializeField]
+        private bool m_IsKinematic;
+        [SerializeField]
+        private bool m_UseGravity = true;
+        [SerializeField]
+        private float m_Mass = 1;
+
+        public Vector3 velocity { get; set; }
+        public Vector3 angularVelocity { get; set; }
+        public bool isKinematic { get { return m_IsKinematic; } set { m_IsKinematic = value; } }
+        public bool useGravity { get { return m_UseGravity; } set { m_UseGravity = value; } }
+        public float mass { get { return m_Mass; } set { m_Mass = value; } }
+        public float drag { get; set; }
+        public RigidbodyConstraints constraints { get; set; }
+        public CollisionDetectionMode collisionDetectionMode { get; set; }
+        public Vector3 position { get { return transform.position; } set { transform.position = value; } }
+        public Quaternion rotation { get { return transform.rotation; } set { transform.rotation = value; } }
+
+        public void AddForce(Vector3 force) { AddForce(force, ForceMode.Force); }
+        public void AddForce(Vector3 force, ForceMode mode)
+        {
+            float m = m_Mass <= 0 ? 1 : m_Mass;
+            switch (mode)
+            {
+                case ForceMode.Force: velocity += force / m * Time.fixedDeltaTime; break;
+                case ForceMode.Acceleration: velocity += force * Time.fixedDeltaTime; break;
+                case ForceMode.Impulse: velocity += force / m; break;
+                default: velocity += force; break;
+            }
+        }
+        public void AddForce(float x, float y, float z) { AddForce(new Vector3(x, y, z)); }
+        public void MovePosition(Vector3 p) { transform.position = p; }
+        public void MoveRotation(Quaternion r) { transform.rotation = r; }
+        public void Sleep() { velocity = Vector3.zero; }
+        public void WakeUp() { }
+    }
+
+    public struct ContactPoint
+    {
+        public Vector3 point { get; internal set; }
+        public Vector3 normal { get; internal set; }
+    }
+
+    public class Collision
+    {
+        internal Collision(Collider other, Collider self)
+        {
+            collider = other;
+            Vector3 p = other.bounds.center;
+            contacts = new[] { new ContactPoint { point = p, normal = (self.transform.position - p).normalized } };
+            Rigidbody a = self.attachedRigidbody;
+            Rigidbody b = other.attachedRigidbody;
+            relativeVelocity = (a == null ? Vector3.zero : a.velocity) - (b == null ? Vector3.zero : b.velocity);
+        }
+
+        public Collider collider { get; private set; }
+        public GameObject gameObject { get { return collider.gameObject; } }
+        public Transform transform { get { return collider.transform; } }
+        public Rigidbody rigidbody { get { return collider.attachedRigidbody; } }
+        public ContactPoint[] contacts { get; private set; }
+        public Vector3 relativeVelocity { get; private set; }
+    }
+
+    public struct RaycastHit
+    {
+        internal RaycastHit(Collider c, Vector3 p, float d)
+        {
+            collider = c;
+            point = p;
+            distance = d;
+            normal = Vector3.up;
+        }
+
+        public Collider collider { get; private set; }
+        public Vector3 point { get; set; }
+        public Vector3 normal { get; set; }
+        public float distance { get; set; }
+        public Transform transform { get { return collider == null ? null : collider.transform; } }
+        public Rigidbody rigidbody { get { return collider == null ? null : collider.attachedRigidbody; } }
+    }
+
+    public static class Physics
+    {
+        public const int DefaultRaycastLayers = ~4;
+        public const int AllLayers = ~0;
+        public static Vector3 gravity { get; set; }
+        private static HashSet<Tuple<Collider, Collider>> contacts = new HashSet<Tuple<Collider, Collider>>();
+
+        static Physics() { gravity = new Vector3(0, -9.81f, 0); }
+
+        internal static void Reset() { contacts.Clear(); }
+
+        private static List<Collider> Colliders()
+        {
+            return Engine.LiveObjects().Where(g => g.activeInHierarchy).SelectMany(g => g.components.OfType<Collider>()).Where(c => c.Live).ToList();
+        }
+
+        #region Raycasts
+        public static RaycastHit[] RaycastAll(Vector3 origin, Vector3 direction, float maxDistance = float.PositiveInfinity, int layerMask = DefaultRaycastLayers)
+        {
+            List<RaycastHit> hits = new List<RaycastHit>();
+            Ray ray = new Ray(origin, direction);
+            foreach (Collider c in Colliders())
+            {
+                RaycastHit hit;
+                if ((layerMask & (1 << c.gameObject.layer)) != 0 && c.Raycast(ray, out hit, maxDistance))
+                {
+                    hits.Add(hit);
+                }
+            }
+            return hits.ToArray();
+        }
+        public static RaycastHit[] RaycastAll(Ray ray, float maxDistance = float.PositiveInfinity, int layerMask = DefaultRaycastLayers)
+        {
+            return RaycastAll(ray.origin, ray.direction, maxDistance, layerMask);
+        }
+
+        public static bool Raycast(Vector3 origin, Vector3 direction, out RaycastHit hit, float maxDistance = float.PositiveInfinity, int layerMask = DefaultRaycastLayers)
+        {
+            RaycastHit[] hits = RaycastAll(origin, direction, maxDistance, layerMask);
+            hit = hits.OrderBy(h => h.distance).FirstOrDefault();
+            return hits.Length > 0;
+        }
+        public static bool Raycast(Vector3 origin, Vector3 direction, float maxDistance = float.PositiveInfinity, int layerMask = DefaultRaycastLayers)
+        {
+            RaycastHit hit;
+            return Raycast(origin, direction, out hit, maxDistance, layerMask);
+        }
+        public static bool Raycast(Ray ray, out RaycastHit hit, float maxDistance = float.PositiveInfinity, int layerMask = DefaultRaycastLayers)
+        {
+            return Raycast(ray.origin, ray.direction, out hit, maxDistance, layerMask);
+        }
+        public static bool Raycast(Ray ray, float maxDistance = float.PositiveInfinity, int layerMask = DefaultRaycastLayers)
+        {
+            RaycastHit hit;
+            return Raycast(ray.origin, ray.direction, out hit, maxDistance, layerMask);
+        }
+
+        public static Collider[] OverlapSphere(Vector3 position, float radius, int layerMask = AllLayers)
+        {
+            Bounds b = new Bounds(position, Vector3.one * radius * 2);
+            return Colliders().Where(c => (layerMask & (1 << c.gameObject.layer)) != 0 && c.bounds.Intersects(b)).ToArray();
+        }
+        #endregion
+
+        #region Simulation (host side, once per fixed step)
+        internal static void Simulate(float dt)
+        {
+            foreach (Rigidbody rb in Engine.LiveObjects().Where(g => g.activeInHierarchy).SelectMany(g => g.components.OfType<Rigidbody>()).ToList())
+            {
+                if (!rb.isKinematic && !rb.destroyed)
+                {
+                    rb.transform.position += rb.velocity * dt;
+                }
+            }
+        }
+
+        internal static void Triggers()
+        {
+            List<Collider> all = Colliders();
+            List<Bounds> bounds = all.Select(c => c.bounds).ToList();
+            HashSet<Tuple<Collider, Collider>> now = new HashSet<Tuple<Collider, Collider>>();
+            for (int i = 0; i < all.Count; i++)
+            {
+                for (int j = i + 1; j < all.Count; j++)
+                {
+                    Collider a = all[i];
+                    Collider b = all[j];
+                    if (a.transform.root == b.transform.root && a.attachedRigidbody == b.attachedRigidbody || !bounds[i].Intersects(bounds[j]))
+                    {
+                        continue;
+                    }
+                    if (a.isTrigger || b.isTrigger || a.attachedRigidbody != null || b.attachedRigidbody != null)
+                    {
+                        now.Add(Tuple.Create(a, b));
+                    }
+                }
+            }
+            foreach (Tuple<Collider, Collider> p in now)
+            {
+                bool trigger = p.Item1.isTrigger || p.Item2.isTrigger;
+                if (!contacts.Contains(p))
+                {
+                    Notify(p, trigger ? "OnTriggerEnter" : "OnCollisionEnter");
+                }
+                else if (trigger)
+                {
+                    Notify(p, "OnTriggerStay");
+                }
+            }
+            foreach (Tuple<Collider, Collider> p in contacts.Where(p => !now.Contains(p) && p.Item1.Live && p.Item2.Live).ToList())
+            {
+                if (p.Item1.isTrigger || p.Item2.isTrigger)
+                {
+                    Notify(p, "OnTriggerExit");
+                }
+            }
+            contacts = now;
+        }
+
+        private static void Notify(Tuple<Collider, Collider> pair, string message)
+        {
+            Send(pair.Item1, pair.Item2, message);
+            Send(pair.Item2, pair.Item1, message);
+        }
+
+        private static void Send(Collider self, Collider other, string message)
+        {
+            if (!self.Live || !other.Live)
+            {
+                return;
+            }
+            object arg = message == "OnCollisionEnter" ? (object)new Collision(other, self) : other;
+            List<GameObject> targets = new List<GameObject> { self.gameObject };
+            Rigidbody rb = self.attachedRigidbody;
+            if (rb != null && rb.gameObject != self.gameObject)
+            {
+                targets.Add(rb.gameObject);
+            }
+            foreach (GameObject g in targets)
+            {
+                foreach (MonoBehaviour mb in g.components.OfType<MonoBehaviour>().ToList())
+                {
+                    if (mb.isActiveAndEnabled && self.Live && other.Live)
+                    {
+                        Messages.Send(mb, message, arg);
+                    }
+                }
+            }
+        }
+        #endregion
+    }
+
+    public enum NavMeshPathStatus
+    {
+        PathComplete,
+        PathPartial,
+        PathInvalid,
+    }
+
+    public class NavMeshAgent : Behaviour
+    {
+        private Vector3 destinationValue;
+        private bool hasDestination;
+        private bool stopped;
+
+        [SerializeField]
+        private float m_Speed = 3.5f;
+        [SerializeField]
+        private float m_StoppingDistance;
+
+        public float speed { get { return m_Speed; } set { m_Speed = value; } }
+        public float stoppingDistance { get { return m_StoppingDistance; } set { m_StoppingDistance = value; } }
+        public float angularSpeed { get; set; }
+        public float acceleration { get; set; }
+        public bool autoBraking { get; set; }
+        public bool updateRotation { get; set; } = true;
+        public int areaMask { get; set; }
+        public float radius { get; set; }
+        public float height { get; set; }
+        public Vector3 velocity { get; set; }
+        public bool hasPath { get { return hasDestination; } }
+        public bool pathPending { get { return false; } }
+        public bool isOnNavMesh { get { return true; } }
+        public NavMeshPathStatus pathStatus { get { return NavMeshPathStatus.PathComplete; } }
+        public Vector3 nextPosition { get { return transform.position; } set { transform.position = value; } }
+
+        public Vector3 destination
+        {
+            get { return hasDestination ? destinationValue : transform.position; }
+            set
+            {
+                destinationValue = value;
+                hasDestination = true;
+            }
+        }
+
+        public float remainingDistance { get { return hasDestination ? Vector3.Distance(transform.position, destinationValue) : 0; } }
+
+        public bool SetDestination(Vector3 target)
+        {
+            destination = target;
+            return true;
+        }
+
+        public void Stop() { stopped = true; }
+        public void Resume() { stopped = false; }
+        public bool isStopped { get { return stopped; } set { stopped = value; } }
+        public void ResetPath() { hasDestination = false; }
+        public bool Warp(Vector3 p) { transform.position = p; return true; }
+
+        internal static void MoveAll(float dt)
+        {
+            foreach (NavMeshAgent a in Engine.LiveObjects().Where(g => g.activeInHierarchy).SelectMany(g => g.components.OfType<NavMeshAgent>()).ToList())
+            {
+                a.Move(dt);
+            }
+        }
+
+        private void Move(float dt)
+        {
+            if (!enabled || destroyed || stopped || !hasDestination || dt <= 0)
+            {
+                velocity = Vector3.zero;
+                return;
+            }
+            Vector3 pos = transform.position;
+            Vector3 next = Vector3.MoveTowards(pos, destinationValue, m_Speed * dt);
+            velocity = (next - pos) / dt;
+            transform.position = next;
+            Vector3 flat = new Vector3(velocity.x, 0, velocity.z);
+            if (updateRotation && flat.sqrMagnitude > 1e-6f)
+            {
+                transform.rotation = Quaternion.LookRotation(flat);
+            }
+        }
+    }
+
+    public class NavMeshObstacle : Behaviour
+    {
+        public bool carving { get; set; }
+        public Vector3 size { get; set; }
+        public Vector3 center { get; set; }
+    }
+}

@@ -1,0 +1,415 @@
+// Stand-in for the Unity engine API: rendering, animation and particles only hold their values
+// (nothing is drawn); Camera projects world points with a plain perspective.
+using System;
+using System.Collections.Generic;
+
+namespace UnityEngine
+{
+    public class Texture : Object
+    {
+        public int width { get; set; }
+        public int height { get; set; }
+    }
+
+    public class Texture2D : Texture
+    {
+        public Texture2D(int width, int height)
+        {
+            this.width = width;
+            this.height = height;
+        }
+    }
+
+    public class Sprite : Object
+    {
+        public Texture2D texture { get; set; }
+        public Rect rect { get; set; }
+
+        /// <summary>Host side: a blank placeholder sprite with a name (no art).</summary>
+        public static Sprite Blank(string name) { return new Sprite { name = name }; }
+        public static Sprite Create(Texture2D texture, Rect rect, Vector2 pivot) { return new Sprite { texture = texture, rect = rect, name = "" }; }
+    }
+
+    public class Mesh : Object
+    {
+        public Vector3[] vertices { get; set; }
+        public int[] triangles { get; set; }
+        public Bounds bounds { get; set; }
+    }
+
+    public class Shader : Object
+    {
+        private static readonly Dictionary<string, Shader> shaders = new Dictionary<string, Shader>();
+
+        public static Shader Find(string name)
+        {
+            Shader s;
+            if (!shaders.TryGetValue(name, out s))
+            {
+                s = new Shader { name = name };
+                shaders[name] = s;
+            }
+            return s;
+        }
+    }
+
+    public class Material : Object
+    {
+        private readonly Dictionary<string, object> properties = new Dictionary<string, object>();
+
+        public Material(Shader shader) { this.shader = shader; name = shader == null ? "" : shader.name; }
+        public Material(Material source)
+        {
+            shader = source.shader;
+            name = source.name;
+            color = source.color;
+            mainTexture = source.mainTexture;
+            foreach (KeyValuePair<string, object> p in source.properties)
+            {
+                properties[p.Key] = p.Value;
+            }
+        }
+
+        public Shader shader { get; set; }
+        public Color color { get { return GetColor("_Color"); } set { SetColor("_Color", value); } }
+        public Texture mainTexture { get { return GetTexture("_MainTex"); } set { SetTexture("_MainTex", value); } }
+
+        public void SetColor(string n, Color c) { properties[n] = c; }
+        public Color GetColor(string n) { object v; return properties.TryGetValue(n, out v) ? (Color)v : Color.white; }
+        public void SetTexture(string n, Texture t) { properties[n] = t; }
+        public Texture GetTexture(string n) { object v; return properties.TryGetValue(n, out v) ? (Texture)v : null; }
+        public void SetFloat(string n, float f) { properties[n] = f; }
+        public float GetFloat(string n) { object v; return properties.TryGetValue(n, out v) ? (float)v : 0f; }
+        public void SetInt(string n, int i) { properties[n] = i; }
+        public void SetVector(string n, Vector4 v) { properties[n] = v; }
+        public bool HasProperty(string n) { return true; }
+        public void EnableKeyword(string k) { properties["keyword " + k] = true; }
+        public void DisableKeyword(string k) { properties.Remove("keyword " + k); }
+    }
+
+    public class Renderer : Component
+    {
+        [SerializeField]
+        private bool m_Enabled = true;
+        [SerializeField]
+        private Material[] m_Materials = new Material[0];
+        private bool instanced;
+
+        public bool enabled { get { return m_Enabled; } set { m_Enabled = value; } }
+        public bool isVisible { get { return m_Enabled && gameObject.activeInHierarchy; } }
+        public Bounds bounds { get { return new Bounds(transform.position, transform.lossyScale); } }
+
+        public Material sharedMaterial
+        {
+            get { return m_Materials.Length > 0 ? m_Materials[0] : null; }
+            set { m_Materials = new[] { value }; instanced = false; }
+        }
+        public Material[] sharedMaterials { get { return (Material[])m_Materials.Clone(); } set { m_Materials = (Material[])value.Clone(); instanced = false; } }
+
+        /// <summary>As in Unity: reading it gives this renderer its own copies of the materials.</summary>
+        public Material material
+        {
+            get { Instance(); return sharedMaterial; }
+            set { sharedMaterial = value; instanced = true; }
+        }
+        public Material[] materials
+        {
+            get { Instance(); return (Material[])m_Materials.Clone(); }
+            set { m_Materials = (Material[])value.Clone(); instanced = true; }
+        }
+
+        private void Instance()
+        {
+            if (instanced)
+            {
+                return;
+            }
+            if (m_Materials.Length == 0)
+            {
+                m_Materials = new[] { new Material(Shader.Find("Standard")) };
+            }
+            for (int i = 0; i < m_Materials.Length; i++)
+            {
+                m_Materials[i] = m_Materials[i] == null ? null : new Material(m_Materials[i]) { name = m_Materials[i].name + " (Instance)" };
+            }
+            instanced = true;
+        }
+    }
+
+    public class MeshRenderer : Renderer
+    {
+    }
+
+    public class SkinnedMeshRenderer : Renderer
+    {
+        public Mesh sharedMesh { get; set; }
+    }
+
+    public class SpriteRenderer : Renderer
+    {
+        public Sprite sprite { get; set; }
+        public Color color { get; set; }
+    }
+
+    public class TrailRenderer : Renderer
+    {
+        public float time { get; set; }
+        public void Clear() { }
+    }
+
+    public class LineRenderer : Renderer
+    {
+        [SerializeField]
+        private Vector3[] m_Positions = new Vector3[0];
+
+        public Color startColor { get; set; }
+        public Color endColor { get; set; }
+        public float startWidth { get; set; }
+        public float endWidth { get; set; }
+        public bool useWorldSpace { get; set; }
+        public int positionCount { get { return m_Positions.Length; } set { Array.Resize(ref m_Positions, value); } }
+        public int numPositions { get { return positionCount; } set { positionCount = value; } }
+
+        public void SetVertexCount(int count) { positionCount = count; }
+        public void SetPosition(int index, Vector3 p) { m_Positions[index] = p; }
+        public Vector3 GetPosition(int index) { return m_Positions[index]; }
+        public void SetPositions(Vector3[] ps) { m_Positions = (Vector3[])ps.Clone(); }
+        public void SetColors(Color start, Color end) { startColor = start; endColor = end; }
+        public void SetWidth(float start, float end) { startWidth = start; endWidth = end; }
+    }
+
+    public class MeshFilter : Component
+    {
+        public Mesh mesh { get; set; }
+        public Mesh sharedMesh { get; set; }
+    }
+
+    public enum LightType
+    {
+        Spot,
+        Directional,
+        Point,
+    }
+
+    public class Light : Behaviour
+    {
+        [SerializeField]
+        private Color m_Color = Color.white;
+
+        public Color color { get { return m_Color; } set { m_Color = value; } }
+        public float intensity { get; set; }
+        public float range { get; set; }
+        public LightType type { get; set; }
+    }
+
+    public enum CameraClearFlags
+    {
+        Skybox = 1,
+        SolidColor = 2,
+        Depth = 3,
+        Nothing = 4,
+    }
+
+    public class Camera : Behaviour
+    {
+        [SerializeField]
+        private Rect m_Rect = new Rect(0, 0, 1, 1);
+        [SerializeField]
+        private float m_FieldOfView = 60;
+
+        public Rect rect { get { return m_Rect; } set { m_Rect = value; } }
+        public float fieldOfView { get { return m_FieldOfView; } set { m_FieldOfView = value; } }
+        public float nearClipPlane { get; set; }
+        public float farClipPlane { get; set; }
+        public float depth { get; set; }
+        public int cullingMask { get; set; }
+        public bool orthographic { get; set; }
+        public float orthographicSize { get; set; }
+        public Color backgroundColor { get; set; }
+        public CameraClearFlags clearFlags { get; set; }
+        public float aspect { get { return pixelWidth / Math.Max(1f, pixelHeight); } }
+        public float pixelWidth { get { return m_Rect.width * Screen.width; } }
+        public float pixelHeight { get { return m_Rect.height * Screen.height; } }
+        public Rect pixelRect { get { return new Rect(m_Rect.x * Screen.width, m_Rect.y * Screen.height, pixelWidth, pixelHeight); } }
+
+        public static Camera main
+        {
+            get
+            {
+                GameObject go = GameObject.FindGameObjectWithTag("MainCamera");
+                return go == null ? null : go.GetComponent<Camera>();
+            }
+        }
+
+        /// <summary>Plain perspective projection into this camera's pixel rectangle (z = depth in front).</summary>
+        public Vector3 WorldToScreenPoint(Vector3 p)
+        {
+            Vector3 v = transform.InverseTransformDirection(p - transform.position);
+            float f = 0.5f * pixelHeight / (float)Math.Tan(m_FieldOfView * 0.5f * Mathf.Deg2Rad);
+            float z = Math.Abs(v.z) < 1e-5f ? 1e-5f : v.z;
+            Rect r = pixelRect;
+            return new Vector3(r.x + r.width / 2 + v.x * f / z, r.y + r.height / 2 + v.y * f / z, v.z);
+        }
+
+        public Vector3 WorldToViewportPoint(Vector3 p)
+        {
+            Vector3 s = WorldToScreenPoint(p);
+            Rect r = pixelRect;
+            return new Vector3((s.x - r.x) / r.width, (s.y - r.y) / r.height, s.z);
+        }
+
+        public Ray ScreenPointToRay(Vector3 screen)
+        {
+            Rect r = pixelRect;
+            float f = 0.5f * pixelHeight / (float)Math.Tan(m_FieldOfView * 0.5f * Mathf.Deg2Rad);
+            Vector3 local = new Vector3(screen.x - r.x - r.width / 2, screen.y - r.y - r.height / 2, f);
+            return new Ray(transform.position, transform.TransformDirection(local));
+        }
+    }
+
+    public class Animator : Behaviour
+    {
+        private readonly Dictionary<string, object> parameters = new Dictionary<string, object>();
+        private readonly HashSet<string> triggers = new HashSet<string>();
+
+        public float speed { get; set; }
+        public bool applyRootMotion { get; set; }
+        public RuntimeAnimatorController runtimeAnimatorController { get; set; }
+
+        public void SetTrigger(string n) { triggers.Add(n); }
+        public void ResetTrigger(string n) { triggers.Remove(n); }
+        /// <summary>Host side: whether a trigger was set and not reset (no animation is played).</summary>
+        public bool IsTriggerSet(string n) { return triggers.Contains(n); }
+        public void SetBool(string n, bool v) { parameters[n] = v; }
+        public bool GetBool(string n) { object v; return parameters.TryGetValue(n, out v) && (bool)v; }
+        public void SetFloat(string n, float v) { parameters[n] = v; }
+        public void SetFloat(string n, float v, float dampTime, float deltaTime) { parameters[n] = v; }
+        public float GetFloat(string n) { object v; return parameters.TryGetValue(n, out v) ? (float)v : 0f; }
+        public void SetInteger(string n, int v) { parameters[n] = v; }
+        public int GetInteger(string n) { object v; return parameters.TryGetValue(n, out v) ? (int)v : 0; }
+        public void Play(string state) { parameters["state"] = state; }
+        public void Play(string state, int layer, float time) { parameters["state"] = state; }
+    }
+
+    public class RuntimeAnimatorController : Object
+    {
+    }
+
+    public class Animation : Behaviour
+    {
+        public bool isPlaying { get; private set; }
+        public bool Play() { isPlaying = true; return true; }
+        public bool Play(string clip) { isPlaying = true; return true; }
+        public void Stop() { isPlaying = false; }
+    }
+
+    public class ParticleSystem : Component
+    {
+        [SerializeField]
+        private float m_Duration = 1;
+        [SerializeField]
+        private bool m_Loop;
+        private float stopAt = -1;
+        private bool playing;
+
+        public Color startColor { get; set; }
+        public float startSize { get; set; }
+        public float startLifetime { get; set; }
+        public float startSpeed { get; set; }
+        public float duration { get { return m_Duration; } set { m_Duration = value; } }
+        public bool loop { get { return m_Loop; } set { m_Loop = value; } }
+        public bool playOnAwake { get; set; }
+        public float time { get { return 0; } }
+        public int particleCount { get { return isPlaying ? 1 : 0; } }
+        public bool isPlaying { get { return playing && (m_Loop || Time.time < stopAt); } }
+        public bool isStopped { get { return !isPlaying; } }
+        public EmissionModule emission { get { return new EmissionModule(this); } }
+        public MainModule main { get { return new MainModule(this); } }
+        internal bool emissionEnabled = true;
+
+        public void Play() { Play(true); }
+        public void Play(bool withChildren)
+        {
+            playing = true;
+            stopAt = Time.time + m_Duration;
+            if (withChildren)
+            {
+                foreach (ParticleSystem ps in GetComponentsInChildren<ParticleSystem>())
+                {
+                    if (ps != this)
+                    {
+                        ps.Play(false);
+                    }
+                }
+            }
+        }
+        public void Stop() { playing = false; }
+        public void Stop(bool withChildren) { playing = false; }
+        public void Pause() { playing = false; }
+        public void Clear() { }
+        public void Clear(bool withChildren) { }
+        public void Emit(int count) { Play(false); }
+        public bool IsAlive() { return isPlaying; }
+        public bool IsAlive(bool withChildren) { return isPlaying; }
+
+        public struct EmissionModule
+        {
+            private readonly ParticleSystem ps;
+            internal EmissionModule(ParticleSystem ps) { this.ps = ps; }
+            public bool enabled { get { return ps.emissionEnabled; } set { ps.emissionEnabled = value; } }
+        }
+
+        [SerializeField]
+        private float m_ShapeRadius = 1;
+        [SerializeField]
+        private ParticleSystem m_Birth0;
+
+        public ShapeModule shape { get { return new ShapeModule(this); } }
+        public SubEmittersModule subEmitters { get { return new SubEmittersModule(this); } }
+
+        public struct ShapeModule
+        {
+            private readonly ParticleSystem ps;
+            internal ShapeModule(ParticleSystem ps) { this.ps = ps; }
+            public float radius { get { return ps.m_ShapeRadius; } set { ps.m_ShapeRadius = value; } }
+        }
+
+        public struct SubEmittersModule
+        {
+            private readonly ParticleSystem ps;
+            internal SubEmittersModule(ParticleSystem ps) { this.ps = ps; }
+            public ParticleSystem birth0 { get { return ps.m_Birth0; } set { ps.m_Birth0 = value; } }
+        }
+
+        public struct MainModule
+        {
+            private readonly ParticleSystem ps;
+            internal MainModule(ParticleSystem ps) { this.ps = ps; }
+            public float duration { get { return ps.duration; } }
+            public bool loop { get { return ps.loop; } set { ps.loop = value; } }
+        }
+    }
+
+    public class ParticleSystemRenderer : Renderer
+    {
+        [SerializeField]
+        private float m_VelocityScale;
+
+        public float velocityScale { get { return m_VelocityScale; } set { m_VelocityScale = value; } }
+    }
+
+    public static class Gizmos
+    {
+        public static Color color { get; set; }
+        public static void DrawLine(Vector3 a, Vector3 b) { }
+        public static void DrawSphere(Vector3 c, float r) { }
+        public static void DrawWireSphere(Vector3 c, float r) { }
+        public static void DrawWireCube(Vector3 c, Vector3 s) { }
+        public static void DrawCube(Vector3 c, Vector3 s) { }
+    }
+
+    public static class QualitySettings
+    {
+        public static int vSyncCount { get; set; }
+    }
+}
