@@ -16,10 +16,13 @@ public class MenuControllerV2 : MonoBehaviour
 
     #region MonoBehaviour
 
-    void Start()
+    void Update()
     {
-        // Back from a game: no title page again
-        SetNextPage(GameManager.Instance.IsPlayed ? "MainMenu" : firstPage);
+        // First page, once every object of the menu has started (back from a game: no title page again)
+        if (currentPage == null)
+        {
+            SetNextPage(GameManager.Instance.IsPlayed ? "MainMenu" : firstPage);
+        }
     }
 
     #endregion MonoBehaviour

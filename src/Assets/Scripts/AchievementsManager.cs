@@ -187,7 +187,7 @@ public class AchievementsManager : MonoBehaviour
             instance.InitAchievmentData();
             DontDestroyOnLoad(this);
         }
-        else
+        else if (instance != this)
         {
             Destroy(this.gameObject);
         }

@@ -38,7 +38,7 @@ public class BonusManager : MonoBehaviour
             instance.Initialisation();
             DontDestroyOnLoad(this);
         }
-        else
+        else if (instance != this)
         {
             Destroy(this.gameObject);
         }

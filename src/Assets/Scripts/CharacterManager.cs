@@ -39,7 +39,7 @@ public class CharacterManager : MonoBehaviour
 			instance = this;
 			instance.Initialisation ();
 			DontDestroyOnLoad(this);
-		}else
+		}else if (instance != this)
 		{
 			Destroy (this.gameObject);	
 		}

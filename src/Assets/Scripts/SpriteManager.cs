@@ -42,7 +42,7 @@ public class SpriteManager : MonoBehaviour
       spritePlayerAttack[1,1] = spritePlayer2Attack[1];
       DontDestroyOnLoad(this);
     }
-    else
+    else if (instance != this)
     {
       Destroy(gameObject);
     }

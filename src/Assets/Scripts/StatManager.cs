@@ -43,7 +43,7 @@ public class StatManager : MonoBehaviour
     {
       instance = this;
     }
-    else
+    else if (instance != this)
     {
       Destroy(gameObject);
     }

@@ -34,7 +34,7 @@ public class PoolManager : MonoBehaviour
 			instance.Initialisation();
 			DontDestroyOnLoad(this);
 		}
-		else
+		else if (instance != this)
 		{
 			Destroy(gameObject);  // on supprime le doublon
 		}

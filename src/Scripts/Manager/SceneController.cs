@@ -61,7 +61,7 @@ public class SceneController : MonoBehaviour
             instance.InitCurrentScene();
             DontDestroyOnLoad(this);
         }
-        else
+        else if (instance != this)
         {
             Destroy(gameObject);  // on supprime le doublon
         }

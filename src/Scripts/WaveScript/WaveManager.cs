@@ -88,7 +88,7 @@ public class WaveManager : MonoBehaviour {
                 }
 			}
 		}
-		else {
+		else if (instance != this) {
 			Destroy(this.gameObject);
 		}
 	}

@@ -42,7 +42,7 @@ public class PageTransition : MonoBehaviour
             instance = this;
             instance.Initialization();
         }
-        else
+        else if (instance != this)
         {
             Destroy(this.gameObject);
         }

@@ -32,7 +32,7 @@ public class GameManager : MonoBehaviour
             instance.Initialisation();
             DontDestroyOnLoad(this);
         }
-        else
+        else if (instance != this)
             Destroy(gameObject);
     }
     #endregion

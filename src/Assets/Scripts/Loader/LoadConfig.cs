@@ -12,7 +12,7 @@ public class LoadConfig : MonoBehaviour
 	// Use this for initialization
 	void Start ()
     {
-        string path = Application.dataPath + "/Resources/config.json";
+        string path = Application.dataPath + "/_Contents/Config/config.json";
 
         if (File.Exists(path))
         {
@@ -26,7 +26,7 @@ public class LoadConfig : MonoBehaviour
             {
                 if (entries[i].key == "isVerticale")
                 {
-                    if (entries[i].value == "true")
+                    if (entries[i].value == "True")
                     {
                         SceneController.Instance.IsVertical = true;
                     }

@@ -73,7 +73,7 @@ public class TrapManager : MonoBehaviour {
             instance = this;
             DontDestroyOnLoad(this);
         }
-        else
+        else if (instance != this)
         {
             Destroy(gameObject);
         }

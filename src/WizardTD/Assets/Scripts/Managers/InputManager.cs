@@ -61,7 +61,7 @@ public class InputManager : MonoBehaviour
             instance.Initialized();
             DontDestroyOnLoad(this);
         }
-        else
+        else if (instance != this)
             Destroy(gameObject);
     }
 

@@ -1,0 +1,111 @@
+using System;
+using System.Globalization;
+using System.IO;
+using System.Linq;
+using UnityEngine;
+using UnityEngine.SceneManagement;
+using UnityEngine.UI;
+
+namespace Example
+{
+    /// <summary>
+    /// The start: plays the Unity player's part. Registers the scenes, loads the first, steps frames and
+    /// reads the player's commands from standard input, one a line (see README).
+    /// </summary>
+    public static class Program
+    {
+        public static int Main(string[] args)
+        {
+            Scenes.SetDataPath(args.Length > 0 ? args[0] : Path.Combine(AppContext.BaseDirectory, "Assets"));
+            Scenes.Register();
+            Engine.LoadFirstScene();
+            Engine.Step();
+            string line;
+            while ((line = Console.ReadLine()) != null)
+            {
+                if (!Run(line.Trim()))
+                {
+                    break;
+                }
+            }
+            Engine.SendToAll("OnApplicationQuit");
+            return 0;
+        }
+
+        /// <summary>Runs one command; false once the player quits.</summary>
+        public static bool Run(string line)
+        {
+            string[] w = line.Split(new[] { ' ' }, StringSplitOptions.RemoveEmptyEntries);
+            if (w.Length == 0 || w[0].StartsWith("#"))
+            {
+                return true;
+            }
+            switch (w[0])
+            {
+                case "key":
+                    Hold(() => Input.SetKey(w[1], true), () => Input.SetKey(w[1], false), Frames(w, 2));
+                    break;
+                case "button":
+                    Hold(() => Input.SetButton(w[1], true), () => Input.SetButton(w[1], false), Frames(w, 2));
+                    break;
+                case "axis":
+                    Hold(() => Input.SetAxis(w[1], Number(w[2])), () => Input.SetAxis(w[1], 0), Frames(w, 3));
+                    break;
+                case "mouse":
+                    Input.SetMousePosition(new Vector3(Number(w[1]), Number(w[2]), 0));
+                    Engine.Step();
+                    break;
+                case "wait":
+                    Engine.Step(Frames(w, 1));
+                    break;
+                case "click":
+                    Click(string.Join(" ", w.Skip(1)));
+                    break;
+                case "show":
+                    Console.WriteLine(Screen());
+                    break;
+                case "quit":
+                    return false;
+                default:
+                    Console.WriteLine("? " + line + "  (key K N | button B N | axis A V N | mouse X Y | wait N | click NAME | show | quit)");
+                    break;
+            }
+            return true;
+        }
+
+        private static int Frames(string[] w, int i) { return w.Length > i ? int.Parse(w[i]) : 1; }
+
+        private static float Number(string s) { return float.Parse(s, CultureInfo.InvariantCulture); }
+
+        private static void Hold(Action press, Action release, int frames)
+        {
+            press();
+            Engine.Step(frames);
+            release();
+            Engine.Step();
+        }
+
+        /// <summary>Presses a button by its object's name, as a click on it does.</summary>
+        public static void Click(string name)
+        {
+            GameObject go = GameObject.Find(name);
+            Button b = go == null ? null : go.GetComponent<Button>();
+            if (b == null)
+            {
+                Console.WriteLine("no button " + name);
+                return;
+            }
+            b.onClick.Invoke();
+            Engine.Step();
+        }
+
+        /// <summary>The screen: the active scene and the text of every active UI Text.</summary>
+        public static string Screen()
+        {
+            string texts = string.Join("\n", UnityEngine.Object.FindObjectsOfType<Text>()
+                .Where(t => !string.IsNullOrEmpty(t.text))
+                .Select(t => "  " + t.name + ": " + t.text.Replace("\n", " / ")));
+            return "[" + SceneManager.GetActiveScene().name + "]\n" + texts;
+        }
+    }
+}
