@@ -18,6 +18,20 @@ namespace Game.Tests
             Directory.CreateDirectory(Application.dataPath);
         }
 
+        /// <summary>Starts the game as the example host does: the shipped data (Assets) copied to this test's folder, the scenes registered.</summary>
+        protected static void StartGame()
+        {
+            string assets = Path.Combine(AppContext.BaseDirectory, "Assets");
+            foreach (string file in Directory.GetFiles(assets, "*", SearchOption.AllDirectories))
+            {
+                string copy = Path.Combine(Application.dataPath, Path.GetRelativePath(assets, file));
+                Directory.CreateDirectory(Path.GetDirectoryName(copy));
+                File.Copy(file, copy);
+            }
+            Example.Scenes.SetDataPath(Application.dataPath);
+            Example.Scenes.Register();
+        }
+
         public void Dispose()
         {
             Engine.Reset();

@@ -785,6 +785,7 @@ public class InputManager : MonoBehaviour
     // Update is called once per frame
     void Update()
     {
+        if (instance != this) return; // doublon détruit en fin de frame : pas de tableaux
         //Detect new controller add
         DetectController();
 
