@@ -68,7 +68,7 @@ namespace Example
                 "materialPlayerJaune", Material("Jaune"), "materialPlayerBleu", Material("Bleu"), "materialPlayerVert", Material("Vert"),
                 "materialPlayerGirly", Material("Girly"), "materialPlayerIron", Material("Iron"), "materialPlayerMister", Material("Mister"),
                 "acessPlayerGirly", Kit.Prefab("AccessoireGirly"), "acessPlayerMister", Kit.Prefab("AccessoireMister"));
-            // The wave manager starts after the player instantiator (the tutorial's needs the HUD) and before the spawners (they ask it).
+            // The wave manager starts after the player instantiator (in _TUTO it looks up the HUD) and before the spawners (they ask it for Power).
             Kit.Add<WaveManager>(Kit.Obj("WaveManager"));
             GameObject enemy = Enemy();
             for (int i = 0; i < spawners.Length; i += 3)
@@ -169,7 +169,7 @@ namespace Example
             Kit.Add<ParticleSystem>(Kit.Obj("Explosion", p));
 
             GameObject rocket = Kit.Prefab("Rocket");
-            Kit.Add<Rigidbody>(rocket).useGravity = false;
+            Kit.Add<Rigidbody>(rocket);
             Kit.Box(rocket, new Vector3(0.3f, 0.3f, 0.6f), true);
             Kit.Add<ArtilleurAttackController>(p, "rocketPrefab", rocket, "fireParticle", guns, "muzzleFlash", muzzles,
                 "fireRockect", rockets, "SmokeOverHeat", new[] { smoke });
@@ -210,7 +210,7 @@ namespace Example
         private static GameObject GoldPrefab()
         {
             GameObject g = Kit.Prefab("Boulon");
-            Kit.Add<Rigidbody>(g).useGravity = false;
+            Kit.Add<Rigidbody>(g);
             Kit.Box(g, new Vector3(0.5f, 0.5f, 0.5f), true);
             Kit.Add<Gold>(g, "targetMask", (LayerMask)LayerMask.GetMask("Ground"));
             return g;
@@ -380,10 +380,16 @@ namespace Example
             }
         }
 
-        /// <summary>The HUD shared by the players: the nexus' life and (in the levels) the minimap.</summary>
+        /// <summary>The HUD shared by the players: the nexus' life, the achievement pop-up and (in the levels) the minimap.</summary>
         private static GameObject General(bool minimap)
         {
             GameObject ui = Kit.Prefab("UIGeneral", true);
+            GameObject tip = Kit.Ui("ToolTip", ui);
+            tip.tag = "ToolTip";
+            Kit.Add<ToolTip>(tip).uiSettings = new ToolTip.UISettings
+            {
+                imageTxtBox = Kit.Img("TextBox", tip), image = Kit.Img("Image", tip), txtBox = Kit.Label("Text", tip)
+            };
             GameObject life = Kit.Ui("LifeNexus", ui);
             Image hit = Kit.Img("FeedbackHitNexus", life);
             hit.gameObject.SetActive(false);

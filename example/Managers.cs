@@ -14,7 +14,7 @@ namespace Example
     public static class Managers
     {
         /// <summary>The project's user layers, in order: the scripts test Ground as layer 8 and Enemy as 12.</summary>
-        public static readonly string[] Layers = { "Ground", "Player", "Trap", "Bullet", "Enemy" };
+        private static readonly string[] Layers = { "Ground", "Player", "Trap", "Bullet", "Enemy" };
 
         private static readonly string[] FxSounds =
         {
@@ -70,7 +70,6 @@ namespace Example
             s.sounds = new List<SoundManagerV2.SoundManagerData>();
             s.playListsData = new List<SoundManagerV2.PlayList>();
             s.world2DSoundListData = new List<SoundManagerV2.WorldSound>();
-            s.world3DSoundListData = new List<SoundManagerV2.WorldSound>();
             foreach (string n in FxSounds)
             {
                 s.sounds.Add(SoundData(n, SoundManagerV2.SoundType.FxSound, false));
@@ -94,7 +93,6 @@ namespace Example
                 list.list.Add(n);
                 s.playListsData.Add(list);
             }
-            s.soundsName = s.sounds.ConvertAll(d => d.name);
         }
 
         private static SoundManagerV2.SoundManagerData SoundData(string name, SoundManagerV2.SoundType type, bool music)

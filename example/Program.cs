@@ -55,6 +55,10 @@ namespace Example
                     Input.SetMousePosition(new Vector3(Number(w[1]), Number(w[2]), 0));
                     Engine.Step();
                     break;
+                case "pads":
+                    Input.SetJoystickNames(Enumerable.Range(1, int.Parse(w[1])).Select(i => "Pad " + i).ToArray());
+                    Engine.Step();
+                    break;
                 case "wait":
                     Engine.Step(Frames(w, 1));
                     break;
@@ -67,7 +71,7 @@ namespace Example
                 case "quit":
                     return false;
                 default:
-                    Console.WriteLine("? " + line + "  (key K N | button B N | axis A V N | mouse X Y | wait N | click NAME | show | quit)");
+                    Console.WriteLine("? " + line + "  (key K N | button B N | axis A V N | mouse X Y | pads N | wait N | click NAME | show | quit)");
                     break;
             }
             return true;
