@@ -32,6 +32,21 @@ namespace Game.Tests
             Example.Scenes.Register();
         }
 
+        /// <summary>Starts the game straight into a level, as the menu leaves it: four traps each, solo or duo.</summary>
+        protected static void StartLevel(string level = "_PTS", bool solo = true)
+        {
+            StartGame();
+            TRAP[] traps = { TRAP.WALLDAMAGE, TRAP.TURRET, TRAP.ELECTRICK, TRAP.ACID };
+            for (int i = 0; i < 4; i++)
+            {
+                GameManager.Instance.TrapsPlayers[0, i] = traps[i];
+                GameManager.Instance.TrapsPlayers[1, i] = traps[i];
+            }
+            GameManager.Instance.IsSolo = solo;
+            UnityEngine.SceneManagement.SceneManager.LoadScene(level);
+            Engine.Step(5);
+        }
+
         public void Dispose()
         {
             Engine.Reset();

@@ -1,0 +1,116 @@
+using System.Linq;
+using UnityEngine;
+using Xunit;
+
+namespace Game.Tests
+{
+    /// <summary>The rules of life and death (EntityBasicStats), of the nexus and of saving, through a running level.</summary>
+    public class EntityTests : EngineTest
+    {
+        // The first enemy the first wave sends
+        private static IA FirstEnemy()
+        {
+            Input.SetKey(KeyCode.N, true);
+            Engine.Step();
+            Input.SetKey(KeyCode.N, false);
+            for (int i = 0; i < 500 && Object.FindObjectOfType<IA>() == null; i++)
+            {
+                Engine.Step();
+            }
+            return Object.FindObjectOfType<IA>();
+        }
+
+        [Fact]
+        public void AnEnemyKilledByATrapIsCreditedToItsOwnerDropsGoldAndLeaves()
+        {
+            StartLevel();
+            IA enemy = FirstEnemy();
+            int killed = AchievementsManager.Instance.EnemysKilled;
+            EntityBasicStats stats = enemy.GetComponent<EntityBasicStats>();
+            Vector3 at = enemy.transform.position;
+
+            stats.AddLifeImpactTrap(-stats.LifeMax, Player.Player2);
+
+            Gold gold = Object.FindObjectsOfType<Gold>().Single(g => g.transform.position == at);
+            Assert.Equal(enemy.GoldValue, gold.GoldValue);
+            Engine.Step();
+            Assert.True(enemy == null);
+            Assert.Equal(0, StatManager.Instance.MobTueJ1);
+            Assert.Equal(1, StatManager.Instance.MobTueJ2);
+            Assert.Equal(killed + 1, AchievementsManager.Instance.EnemysKilled);
+        }
+
+        [Fact]
+        public void DamageIsIgnoredWhileImmortalAndAPlayerDiesOnce()
+        {
+            StartLevel();
+            Nexus nexus = Object.FindObjectOfType<Nexus>();
+            EntityBasicStats player = GameObject.Find("Player1").GetComponent<EntityBasicStats>();
+
+            player.IsImmortal = true;
+            player.AddLifeImpact(-30);
+            Assert.Equal(player.LifeMax, player.Life);
+            player.IsImmortal = false;
+            player.AddLifeImpact(-30);
+            Assert.Equal(player.LifeMax - 30, player.Life);
+
+            player.AddLifeImpact(-player.LifeMax);
+            player.AddLifeImpact(-10);
+            Engine.Step(250);
+            Assert.Equal(1, StatManager.Instance.MortJ1);
+            Assert.Equal(nexus.LifeNexusMax - 5, nexus.Life_Nexus);
+        }
+
+        [Fact]
+        public void TheNexusFallsOnceToTheEnemiesThatReachIt()
+        {
+            StartLevel();
+            Nexus nexus = Object.FindObjectOfType<Nexus>();
+            nexus.Life_Nexus = 1;
+            FirstEnemy();
+            GameObject loose = GameObject.Find("Vic_Def").transform.Find("Loose").gameObject;
+            for (int i = 0; i < 2000 && !loose.activeSelf; i++)
+            {
+                Engine.Step();
+            }
+            Assert.Equal(0, nexus.Life_Nexus);
+            Assert.Equal(0, Time.timeScale);
+
+            loose.SetActive(false);
+            nexus.Life_Nexus -= 5;
+            Assert.False(loose.activeSelf);
+        }
+
+        [Fact]
+        public void SavedSettingsAndAchievementsAreReadBackAtTheNextStart()
+        {
+            StartGame();
+            Engine.LoadFirstScene();
+            Engine.Step(5);
+            GameManager.Instance.SensivityPlayers[0] = 42;
+            GameManager.Instance.MusicVolume = 0.7f;
+            GameManager.Instance.FirstTime = false;
+            SceneController.Instance.IsVertical = false;
+            LanguageSO.LoadDatabase("FR");
+            AchievementsManager.Instance.EnemysKilled = 12;
+            AchievementsManager.Instance.TabBoolAchievement[0] = true;
+            Autosave.Save();
+
+            string data = Application.dataPath;
+            Engine.Reset();
+            LanguageSO.LoadDatabase("EN");
+            Example.Scenes.SetDataPath(data);
+            Example.Scenes.Register();
+            Engine.LoadFirstScene();
+            Engine.Step(5);
+
+            Assert.Equal(42, GameManager.Instance.SensivityPlayers[0]);
+            Assert.Equal(0.7f, GameManager.Instance.MusicVolume, 3);
+            Assert.False(GameManager.Instance.FirstTime);
+            Assert.False(SceneController.Instance.IsVertical);
+            Assert.Equal("FR", LanguageSO.LanguageName);
+            Assert.Equal(12, AchievementsManager.Instance.EnemysKilled);
+            Assert.True(AchievementsManager.Instance.TabBoolAchievement[0]);
+        }
+    }
+}
