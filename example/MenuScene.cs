@@ -353,7 +353,7 @@ namespace Example
                 }
                 list.Add(new SelectButtons.ButtonsRef { buttons = branches[i] });
             }
-            Kit.Add<SelectButtons>(page, "buttonsBranch", list, "selectionRef", selection, "playerControl", player,
+            Kit.Set(page.AddComponent<SelectButtons>(), "buttonsBranch", list, "selectionRef", selection, "playerControl", player,
                 "isMouseInteraction", player == Player.Player1);
         }
 

@@ -52,8 +52,7 @@ namespace Example
                     Hold(() => Input.SetAxis(w[1], Number(w[2])), () => Input.SetAxis(w[1], 0), Frames(w, 3));
                     break;
                 case "mouse":
-                    Input.SetMousePosition(new Vector3(Number(w[1]), Number(w[2]), 0));
-                    Engine.Step();
+                    Mouse(new Vector3(Number(w[1]), Number(w[2]), 0));
                     break;
                 case "pads":
                     Input.SetJoystickNames(Enumerable.Range(1, int.Parse(w[1])).Select(i => "Pad " + i).ToArray());
@@ -87,6 +86,15 @@ namespace Example
             Engine.Step(frames);
             release();
             Engine.Step();
+        }
+
+        /// <summary>Moves the mouse: the Mouse X / Mouse Y axes give the move (times Unity's default sensitivity 0.1) for a frame.</summary>
+        private static void Mouse(Vector3 to)
+        {
+            Vector3 move = (to - Input.mousePosition) * 0.1f;
+            Input.SetMousePosition(to);
+            Hold(() => { Input.SetAxis("Mouse X", move.x); Input.SetAxis("Mouse Y", move.y); },
+                () => { Input.SetAxis("Mouse X", 0); Input.SetAxis("Mouse Y", 0); }, 1);
         }
 
         /// <summary>Presses a button by its object's name, as a click on it does.</summary>

@@ -55,7 +55,6 @@ public class LoadScene2 : MonoBehaviour {
 		timer2+=Time.deltaTime;
 		
 		CheckTab();
-		SceneController.Instance.IsVertical = true;
 		
         if (ready1Active == true && ready2Active == true)
         {
