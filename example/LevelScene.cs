@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using System.Reflection;
 using UnityEngine;
 using UnityEngine.UI;
 
@@ -10,17 +11,33 @@ namespace Example
         /// <summary>The resource Spawner loads for the ghost runners that preview its path between waves.</summary>
         public const string GhostRunner = "SniperGhostRiderWarriorD'EliteNovaV4";
 
-        /// <summary>Each level's spawners: object name, wave file (Resources/&lt;name&gt;.json), position.</summary>
+        /// <summary>
+        /// Each level's spawners: object name, wave file (Resources/&lt;name&gt;.json), position. Ground spawners send the
+        /// enemy along their path, flying ones (Volant) the flying enemy high above, boss ones (Boss) the level's boss.
+        /// </summary>
         private static readonly Dictionary<string, object[]> Spawners = new Dictionary<string, object[]>
         {
             { "_TUTO", new object[] { "SpawnerPrefabsTuto", "TUTO_Spawner", new Vector3(40, 1, 0) } },
-            { "_PTS", new object[] { "SpawnerPrefabsBase1", "PTS_Base1", new Vector3(40, 1, 0), "SpawnerPrefabsBase2", "PTS_Base2", new Vector3(-40, 1, 0) } },
-            { "_LVL2", new object[] { "SpawnerPrefabsBase1", "LVL2_Base1", new Vector3(40, 1, 0), "SpawnerPrefabsBase2", "LVL2_Base2", new Vector3(-40, 1, 0) } },
+            {
+                "_PTS", new object[]
+                {
+                    "SpawnerPrefabsBase1", "PTS_Base1", new Vector3(40, 1, 0), "SpawnerPrefabsBase2", "PTS_Base2", new Vector3(-40, 1, 0),
+                    "SpawnerPrefabsBoss1", "PTS_Boss1", new Vector3(40, 1, 0)
+                }
+            },
+            {
+                "_LVL2", new object[]
+                {
+                    "SpawnerPrefabsBase1", "LVL2_Base1", new Vector3(40, 1, 0), "SpawnerPrefabsBase2", "LVL2_Base2", new Vector3(-40, 1, 0),
+                    "SpawnerPrefabsVolant1", "LVL2_Volant1", new Vector3(30, 10, 30), "SpawnerPrefabsBoss1", "LVL2_Boss1", new Vector3(40, 1, 0)
+                }
+            },
             {
                 "_LVL3", new object[]
                 {
                     "SpawnerPrefabsBase1", "LVL3_Base1", new Vector3(40, 1, 0), "SpawnerPrefabsBase2", "LVL3_Base2", new Vector3(-40, 1, 0),
-                    "SpawnerPrefabsBase3", "LVL3_Base3", new Vector3(0, 1, 40)
+                    "SpawnerPrefabsBase3", "LVL3_Base3", new Vector3(0, 1, 40), "SpawnerPrefabsVolant1", "LVL3_Volant1", new Vector3(30, 10, 30),
+                    "SpawnerPrefabsBoss1", "LVL3_Boss1", new Vector3(40, 1, 0)
                 }
             }
         };
@@ -32,10 +49,16 @@ namespace Example
             Managers.Build();
             bool tuto = level == "_TUTO";
             Resources.Register(GhostRunner, Ghost());
+            Resources.Register("MenuPause", PauseMenu.Prefab());
 
             GameObject ground = Kit.Obj("Ground", null, "Ground", new Vector3(0, -0.5f, 0));
             ground.layer = LayerMask.NameToLayer("Ground");
             Kit.Box(ground, new Vector3(200, 1, 200));
+            Traps.Surfaces(level);
+            if (tuto)
+            {
+                TutoScene.Build();
+            }
 
             GameObject nexus = Kit.Obj("Nexus", null, "Nexus", new Vector3(0, 1, 0));
             Kit.Add<Nexus>(nexus);
@@ -45,7 +68,17 @@ namespace Example
             object[] spawners = Spawners[level];
             for (int i = 0; i < spawners.Length; i += 3)
             {
-                Path("Path" + i / 3, (Vector3)spawners[i + 2]);
+                string name = (string)spawners[i];
+                if (name.Contains("Volant"))
+                {
+                    FlyingPath((Vector3)spawners[i + 2]);
+                }
+                else if (!name.Contains("Boss"))
+                {
+                    Path("Path" + i / 3, (Vector3)spawners[i + 2]);
+                    // In _PTS and _LVL3 the boss comes out at one of these, drawn at random.
+                    Kit.Obj("SpawnBoss" + (i / 3 + 1), null, null, (Vector3)spawners[i + 2]);
+                }
             }
             for (int i = 0; i < Doors.Length; i++)
             {
@@ -71,18 +104,20 @@ namespace Example
             // The wave manager starts after the player instantiator (in _TUTO it looks up the HUD) and before the spawners (they ask it for Power).
             Kit.Add<WaveManager>(Kit.Obj("WaveManager"));
             GameObject enemy = Enemy();
+            GameObject flying = Flying();
+            GameObject boss = Boss(level == "_LVL2" ? "Ennemi Boss LVL2" : "Ennemi Boss", enemy);
             for (int i = 0; i < spawners.Length; i += 3)
             {
-                Kit.Add<Spawner>(Kit.Obj((string)spawners[i], null, "Spawner", (Vector3)spawners[i + 2]), "nameOfSpawner", spawners[i + 1],
-                    "EnnemyPrefabs", enemy);
+                string name = (string)spawners[i];
+                Kit.Add<Spawner>(Kit.Obj(name, null, "Spawner", (Vector3)spawners[i + 2]), "nameOfSpawner", spawners[i + 1],
+                    "EnnemyPrefabs", name.Contains("Boss") ? boss : name.Contains("Volant") ? flying : enemy);
             }
 
             GameObject vicDef = Kit.Ui("Vic_Def");
             foreach (string panel in new[] { "Victory", "Loose" })
             {
                 GameObject p = Kit.Ui(panel, vicDef);
-                Kit.Ui("Stats1J", p).SetActive(false);
-                Kit.Ui("Stats2J", p).SetActive(false);
+                EndPanel(p, panel == "Victory" ? "End_Victory" : "End_Defeat");
                 p.SetActive(false);
             }
             Kit.Add<Camera>(Kit.Obj("CameraMinimap"));
@@ -109,22 +144,68 @@ namespace Example
             Kit.Add<Paths>(path, "points", list);
         }
 
-        /// <summary>A ground enemy: the body (tag Enemy, layer Enemy) that shots and sights hit, its hitbox (tag Enemys) that traps and the nexus count.</summary>
-        private static GameObject Enemy()
+        /// <summary>The flying enemies' way: one waypoint before their spawner (no IAPathStart: ground previews skip it), then NexusFly.</summary>
+        private static void FlyingPath(Vector3 spawner)
         {
-            GameObject e = Kit.Prefab("Ennemi");
+            GameObject path = Kit.Obj("PathVolant", null, null, spawner * 0.9f);
+            GameObject w = Kit.Obj("WaypointPath0", path, "IAPaths");
+            w.transform.position = path.transform.position;
+            Kit.Add<WaypointPath>(w);
+            Kit.Add<Paths>(path, "points", new List<Transform> { w.transform });
+        }
+
+        /// <summary>A ground enemy: the body (tag Enemy, layer Enemy) that shots and sights hit, its hitbox (tag Enemys) that traps and the nexus count.</summary>
+        private static GameObject Enemy(string name = "Ennemi", float life = 100, float speed = 3.5f)
+        {
+            GameObject e = Kit.Prefab(name);
             e.tag = "Enemy";
             e.layer = LayerMask.NameToLayer("Enemy");
-            Kit.Add<NavMeshAgent>(e).speed = 3.5f;
-            Kit.Add<EntityBasicStats>(e);
-            Kit.Add<IA>(e);
+            Kit.Add<NavMeshAgent>(e).speed = speed;
+            Kit.Add<EntityBasicStats>(e, "life", life, "lifeMax", life);
+            if (!name.Contains("Boss"))
+            {
+                Kit.Add<IA>(e);
+                Kit.Add<ParticleSystem>(Kit.Obj("HitOnPlayer", e));
+            }
             Kit.Add<Rigidbody>(e).isKinematic = true;
             CapsuleCollider body = Kit.Add<CapsuleCollider>(e);
             body.height = 2;
             body.radius = 0.5f;
             Kit.Box(Kit.Obj("Hitbox", e, "Enemys"), new Vector3(1.2f, 2, 1.2f), true);
-            Kit.Add<ParticleSystem>(Kit.Obj("HitOnPlayer", e));
+            Kit.Obj("TargetTurret", e).transform.localPosition = new Vector3(0, 0.5f, 0);
             return e;
+        }
+
+        /// <summary>A flying enemy: an IA of type Flying, which ignores the players and ends its way at NexusFly.</summary>
+        private static GameObject Flying()
+        {
+            GameObject e = Enemy("Ennemi Volant", 60, 6);
+            IA ia = e.GetComponent<IA>();
+            Engine.Set(ia, "type", System.Enum.Parse(typeof(IA).GetField("type", BindingFlags.NonPublic | BindingFlags.Instance).FieldType, "Flying"));
+            return e;
+        }
+
+        /// <summary>
+        /// The boss: walks to the nexus and, below half life, stops to send its minions (the ground enemy). Its gun (BossTir: a zone
+        /// that sees the players, Canon, Line) shoots a player in range; its TrapAttack zone crushes the traps it touches.
+        /// </summary>
+        private static GameObject Boss(string name, GameObject minion)
+        {
+            GameObject b = Enemy(name, 2000, 2);
+            Kit.Add<Boss>(b, "mobToSpawn", minion, "numberOfIAToSpawn", 5);
+            Kit.Obj("Model", b);
+            GameObject gun = Kit.Obj("BossTir", b);
+            gun.transform.localPosition = new Vector3(0, 2, 0);
+            Kit.Box(gun, new Vector3(30, 10, 30), true);
+            Kit.Obj("Canon", gun);
+            Kit.Add<LineRenderer>(Kit.Obj("Line", gun));
+            GameObject fire = Kit.Obj("FireParticle", gun);
+            Kit.Add<ParticleSystem>(Kit.Obj("Particle System", fire));
+            Kit.Add<BossTir>(gun, "cdShoot", 1f, "fireParticle", new[] { fire.transform },
+                "muzzleFlash", new[] { Kit.Add<ParticleSystem>(Kit.Obj("MuzzleFlash", gun)) }, "targetMask", (LayerMask)LayerMask.GetMask("Ground", "Player"));
+            Kit.Add<BossTrapAttack>(Kit.Obj("TrapAttack", b));
+            Kit.Box(b.transform.FindChild("TrapAttack").gameObject, new Vector3(4, 3, 4), true);
+            return b;
         }
 
         private static GameObject Ghost()
@@ -135,10 +216,81 @@ namespace Example
             return g;
         }
 
-        /// <summary>The player (T-Rot, the Artilleur): movement, controls, life, minigun and rockets, and the rig the scripts look into.</summary>
+        /// <summary>The player (T-Rot, the Artilleur): minigun with overheat, rocket salvo, and the rig the scripts look into.</summary>
         public static GameObject PlayerPrefab(uint gold)
         {
-            GameObject p = Kit.Prefab("Player");
+            GameObject p = Character("Player", gold, "T_Rot_Rig", "T_Rot",
+                new AttackStats.FireImpact { fireImpactType = FireImpactType.InstantDamage, fireType = FireType.RaycastHit, impactValue = -2, fireDelay = 0.05f },
+                new AttackStats.FireImpact { fireImpactType = FireImpactType.InstantDamage, fireType = FireType.Projectile, impactValue = -40, fireDelay = 8 });
+            GameObject rig = p.transform.FindChild("T_Rot_Rig").gameObject;
+            Kit.Add<Light>(Kit.Obj("Spotlight", rig));
+            GameObject root = Kit.Obj("Root", Kit.Obj("nurbsCircle11", rig));
+            Kit.Obj("polySurface3", root);
+            ParticleSystem[] muzzles = { Muzzle("MuzzleFlash1", root), Muzzle("MuzzleFlash2", root) };
+            Transform[] guns = { Gun("RightGun", p), Gun("LeftGun", p) };
+            Transform[] rockets =
+            {
+                Kit.Obj("RocketRight", p, null, new Vector3(0.6f, 1.6f, 0)).transform, Kit.Obj("RocketLeft", p, null, new Vector3(-0.6f, 1.6f, 0)).transform
+            };
+            ParticleSystem smoke = Kit.Add<ParticleSystem>(Kit.Obj("SmokeOverHeat", p));
+            Kit.Add<ParticleSystem>(Kit.Obj("Explosion", p));
+
+            // The rocket, with its smoke trail that ImpactFire detaches at the explosion and ParentData puts back.
+            GameObject rocket = Shot("Rocket", new Vector3(0.3f, 0.3f, 0.6f));
+            ParticleSystem trail = Kit.Add<ParticleSystem>(Kit.Obj("Trail", rocket));
+            GameObject trailSmoke = Kit.Obj("TrailSmoke", trail.gameObject);
+            Kit.Add<ParentData>(trailSmoke);
+            Engine.Set(trail, "m_Birth0", Kit.Add<ParticleSystem>(trailSmoke));
+            Kit.Add<ArtilleurAttackController>(p, "rocketPrefab", rocket, "fireParticle", guns, "muzzleFlash", muzzles,
+                "fireRockect", rockets, "SmokeOverHeat", new[] { smoke }, "increaseHeatValue", 3f);
+            return p;
+        }
+
+        /// <summary>The Assault: bolt, orb charged while Fire2 is held, sprint (with a cooldown once released).</summary>
+        public static GameObject AssaultPrefab()
+        {
+            GameObject p = Character("Assault", 2500, "Assault_Rig", "Assault",
+                new AttackStats.FireImpact { fireImpactType = FireImpactType.InstantDamage, fireType = FireType.OpactProjectile, impactValue = -10, fireDelay = 0.25f },
+                new AttackStats.FireImpact { fireImpactType = FireImpactType.InstantDamage, fireType = FireType.OpactProjectile, impactValue = -20, fireDelay = 2 },
+                "typeDelayFire2", AttackStats.TypeDelay.UpInput, "shiftDelay", 2f, "typeDelayShift", AttackStats.TypeDelay.UpInput);
+            Kit.Add<AssaultAnim>(p.transform.FindChild("Assault_Rig").gameObject);
+            foreach (string n in new[] { "ChargeLines", "ChargeAura", "ChargeRelease" })
+            {
+                GameObject g = Kit.Obj(n, p);
+                Kit.Add<ParticleSystem>(g);
+                Kit.Add<ParticleSystemRenderer>(g);
+            }
+            Kit.Add<ParticleSystem>(Kit.Obj("Explosion", p));
+            GameObject bolt = Shot("Bolt", new Vector3(0.3f, 0.3f, 0.3f));
+            Kit.Add<Bullet>(bolt);
+            GameObject orb = Shot("Orb", new Vector3(1, 1, 1));
+            orb.transform.localScale = new Vector3(0.1f, 0.1f, 0.1f);
+            Kit.Add<TrailRenderer>(orb);
+            Kit.Add<AttackController>(p, "prefabFire1", bolt, "prefabFire2", orb);
+            return p;
+        }
+
+        /// <summary>The Shotgun: a spread of pellets, and a dash on Sprint.</summary>
+        public static GameObject ShotgunPrefab()
+        {
+            GameObject p = Character("Shotgun", 2500, "Shotgun_Rig", "Shotgun",
+                new AttackStats.FireImpact { fireImpactType = FireImpactType.InstantDamage, fireType = FireType.OpactProjectile, impactValue = -3, fireDelay = 0.8f },
+                new AttackStats.FireImpact(), "shiftDelay", 1f);
+            Kit.Add<ParticleSystem>(Kit.Obj("Explosion", p));
+            GameObject pellet = Shot("Pellet", new Vector3(0.1f, 0.1f, 0.1f));
+            Kit.Add<Bullet>(pellet);
+            Kit.Add<AttackControllerShotgun>(p, "prefabFire1", pellet);
+            return p;
+        }
+
+        /// <summary>
+        /// What every character has: movement, controls, life, trap highlighting, its attacks' stats (with more AttackStats fields,
+        /// name then value), the point enemy turrets aim at, and the animated rig with its skinned body.
+        /// </summary>
+        private static GameObject Character(string name, uint gold, string rigName, string body, AttackStats.FireImpact fire1, AttackStats.FireImpact fire2,
+            params object[] stats)
+        {
+            GameObject p = Kit.Prefab(name);
             p.tag = "Player";
             p.layer = LayerMask.NameToLayer("Player");
             Kit.Add<Rigidbody>(p);
@@ -150,30 +302,23 @@ namespace Example
             Kit.Add<PlayerMovement>(p, "jumpMask", (LayerMask)LayerMask.GetMask("Ground"));
             Kit.Add<PlayerController>(p);
             Kit.Add<HighlightingTrap>(p, "highlightColored", Shader.Find("Highlighted/Colored"));
-            Kit.Add<AttackStats>(p,
-                "fire1Stats", new AttackStats.FireImpact { fireImpactType = FireImpactType.InstantDamage, fireType = FireType.RaycastHit, impactValue = -2, fireDelay = 0.05f },
-                "fire2Stats", new AttackStats.FireImpact { fireImpactType = FireImpactType.InstantDamage, fireType = FireType.Projectile, impactValue = -40, fireDelay = 8 },
-                "targetMask", (LayerMask)LayerMask.GetMask("Ground", "Enemy"));
-
-            GameObject rig = Kit.Obj("T_Rot_Rig", p);
+            Kit.Set(Kit.Add<AttackStats>(p, "fire1Stats", fire1, "fire2Stats", fire2, "targetMask", (LayerMask)LayerMask.GetMask("Ground", "Enemy")), stats);
+            Kit.Obj("TargetTurret", p).transform.localPosition = new Vector3(0, 0.5f, 0);
+            GameObject rig = Kit.Obj(rigName, p);
             Kit.Add<Animator>(rig);
             Kit.Add<PlayerStandardAnim>(rig);
-            Kit.Add<SkinnedMeshRenderer>(Kit.Obj("T_Rot", rig));
-            Kit.Add<Light>(Kit.Obj("Spotlight", rig));
-            GameObject root = Kit.Obj("Root", Kit.Obj("nurbsCircle11", rig));
-            Kit.Obj("polySurface3", root);
-            ParticleSystem[] muzzles = { Muzzle("MuzzleFlash1", root), Muzzle("MuzzleFlash2", root) };
-            Transform[] guns = { Gun("RightGun", p), Gun("LeftGun", p) };
-            Transform[] rockets = { Kit.Obj("RocketRight", p).transform, Kit.Obj("RocketLeft", p).transform };
-            ParticleSystem smoke = Kit.Add<ParticleSystem>(Kit.Obj("SmokeOverHeat", p));
-            Kit.Add<ParticleSystem>(Kit.Obj("Explosion", p));
-
-            GameObject rocket = Kit.Prefab("Rocket");
-            Kit.Add<Rigidbody>(rocket);
-            Kit.Box(rocket, new Vector3(0.3f, 0.3f, 0.6f), true);
-            Kit.Add<ArtilleurAttackController>(p, "rocketPrefab", rocket, "fireParticle", guns, "muzzleFlash", muzzles,
-                "fireRockect", rockets, "SmokeOverHeat", new[] { smoke });
+            Kit.Add<SkinnedMeshRenderer>(Kit.Obj(body, rig));
             return p;
+        }
+
+        /// <summary>A shot: a trigger box on layer Bullet, moved by its Rigidbody.</summary>
+        private static GameObject Shot(string name, Vector3 size)
+        {
+            GameObject shot = Kit.Prefab(name);
+            shot.layer = LayerMask.NameToLayer("Bullet");
+            Kit.Add<Rigidbody>(shot);
+            Kit.Box(shot, size, true);
+            return shot;
         }
 
         private static ParticleSystem Muzzle(string name, GameObject root)
@@ -220,6 +365,7 @@ namespace Example
         {
             GameObject g = Kit.Prefab(name);
             Kit.Add<ParticleSystem>(g);
+            Kit.Add<DestructParticles>(g);
             return g;
         }
 
@@ -236,6 +382,7 @@ namespace Example
         {
             GameObject ui = Kit.Prefab(name, true);
             ui.tag = "UI";
+            Kit.Add<Pause>(ui);
             Text[] gold = new Text[players], insufficient = new Text[players], lifeText = new Text[players], enemies = new Text[players];
             Text[] timeNext = new Text[players], press = new Text[players], toPass = new Text[players], ready = new Text[players];
             Text[] targetedName = new Text[players];
@@ -321,7 +468,15 @@ namespace Example
             Text nbWaveText = Kit.Label("NbWaveText", number);
             Text nbWaveIndex = Kit.Label("NbWaveIndex", number);
             Text waveClear = Kit.Label("WaveClear", ui);
-            MobsToFight(ui, numberWave);
+            MobsToFight(ui, numberWave, players);
+            GameObject info = Kit.Ui("InfoWave", ui);
+            Text[] infoEnemies = new Text[players];
+            for (int p = 0; p < players; p++)
+            {
+                infoEnemies[p] = Kit.Label("InfoEnnemisJ" + (p + 1), info);
+            }
+            Kit.Add<LanguageUpdaterUIInfoWave>(info, "nbWaveText", Kit.Label("InfoWaveText", info), "nbWaveIndex", Kit.Label("InfoWaveIndex", info),
+                "nbEnnemis", infoEnemies);
 
             Kit.Add<UIGold>(ui, "goldText", gold, "goldInsuffisant", insufficient, "timerMsgInsuffisant", 2f, "goldGainj1", gains[0],
                 "timerMsgGold", 1f);
@@ -368,10 +523,42 @@ namespace Example
             Kit.Add<OverHeat>(o, "player", player, "surchauffeImages", segments, "background", Kit.Img("Background", o), "textWarning", warning);
         }
 
-        /// <summary>The icons of the enemy kinds in the next wave.</summary>
-        private static void MobsToFight(GameObject ui, UINumberWave numberWave)
+        private static readonly string[] StatNames = { "Enemies", "Deaths", "Gold", "Traps" };
+
+        /// <summary>An end panel: its title, the 1P and 2P stats (SceneController shows one), the Restart and Back buttons.</summary>
+        private static void EndPanel(GameObject panel, string title)
+        {
+            Kit.Add<LanguageUpdater>(Kit.Label("EndTitle", panel).gameObject, "key", title);
+            System.Type type = typeof(StatTextUpdater).GetNestedType("TypeStat", BindingFlags.NonPublic);
+            for (int players = 1; players <= 2; players++)
+            {
+                GameObject stats = Kit.Ui("Stats" + players + "J", panel);
+                Text[] labels = new Text[4];
+                for (int t = 0; t < 4; t++)
+                {
+                    labels[t] = Kit.Label("Stats" + StatNames[t], stats);
+                    for (int p = 0; p < players; p++)
+                    {
+                        Kit.Add<StatTextUpdater>(Kit.Label("Stat" + StatNames[t] + "J" + (p + 1), stats).gameObject,
+                            "typeStat", System.Enum.ToObject(type, t), "player", (Player)p);
+                    }
+                }
+                if (players == 2)
+                {
+                    Kit.Add<LanguageUpdater>(Kit.Label("StatsPlayer1", stats).gameObject, "key", "Player1");
+                    Kit.Add<LanguageUpdater>(Kit.Label("StatsPlayer2", stats).gameObject, "key", "Player2");
+                }
+                Kit.Add<UIStats>(stats, "statsEnemies", labels[0], "statsDeaths", labels[1], "statsGold", labels[2], "statsTraps", labels[3]);
+                stats.SetActive(false);
+            }
+            PauseMenu.Buttons(panel, "Restart", "Pause_Restart", "Back", "Pause_Menu");
+        }
+
+        /// <summary>The icons of the enemy kinds in the next wave, slid in between waves (from the left in solo, from below in duo).</summary>
+        private static void MobsToFight(GameObject ui, UINumberWave numberWave, int players)
         {
             GameObject mobs = Kit.Ui("MobToFight", ui);
+            mobs.transform.localPosition = players == 1 ? new Vector3(-790, 0, 0) : new Vector3(0, -250, 0);
             Kit.Add<MobTofight>(mobs);
             Kit.Add<AnimMobToFight>(mobs, "unw", numberWave);
             for (int i = 0; i < 6; i++)
@@ -386,7 +573,9 @@ namespace Example
             GameObject ui = Kit.Prefab("UIGeneral", true);
             GameObject tip = Kit.Ui("ToolTip", ui);
             tip.tag = "ToolTip";
-            Kit.Add<ToolTip>(tip).uiSettings = new ToolTip.UISettings
+            ToolTip toolTip = Kit.Add<ToolTip>(tip);
+            toolTip.animSettings.fTextSmooth = 1;
+            toolTip.uiSettings = new ToolTip.UISettings
             {
                 imageTxtBox = Kit.Img("TextBox", tip), image = Kit.Img("Image", tip), txtBox = Kit.Label("Text", tip)
             };
@@ -405,7 +594,28 @@ namespace Example
                     Kit.Img(icon, map);
                 }
             }
+            BossLife(ui);
             return ui;
+        }
+
+        /// <summary>The boss' life bar for each player, shown while the boss is in play, and the boss wave's title.</summary>
+        private static void BossLife(GameObject ui)
+        {
+            GameObject[] bars = new GameObject[2];
+            Image[] red = new Image[2], orange = new Image[2];
+            Text[] names = new Text[2];
+            for (int p = 0; p < 2; p++)
+            {
+                bars[p] = Kit.Ui("LifeBossJ" + (p + 1), ui);
+                orange[p] = Kit.Img("LifeBossOrange", bars[p]);
+                red[p] = Kit.Img("LifeBossRed", bars[p]);
+                names[p] = Kit.Label("TextLifeBoss", bars[p]);
+                bars[p].SetActive(false);
+            }
+            Text title = Kit.Label("TextBossWave", ui, "BOSS");
+            title.gameObject.SetActive(false);
+            Kit.Add<UILifeBoss>(Kit.Ui("LifeBoss", ui), "imageLifeOrange", orange, "imageLifeRed", red, "goLifeBoss", bars,
+                "textLifeBoss", names, "textBossWave", title);
         }
     }
 }

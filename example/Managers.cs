@@ -31,7 +31,7 @@ namespace Example
             "AttackBoss", "FirstAttack", "Missile", "MissileExplosion", "TrapElectrik", "TrapFLame", "TrapLaser", "surchauffe"
         };
 
-        /// <summary>Play lists 1 (title), 2 (between waves), 3 (wave).</summary>
+        /// <summary>Play lists 1 (title), 2 (between waves), 3 (wave), of two tracks each.</summary>
         private static readonly string[] Musics = { "MusicTitle", "MusicBetweenWaves", "MusicWave" };
 
         private static readonly string[] Achievements =
@@ -47,17 +47,24 @@ namespace Example
             {
                 LayerMask.NameToLayer(layer);
             }
+            // The layer collision matrix: shots touch neither their shooters, each other, nor plain (Default) zones and triggers.
+            foreach (string layer in new[] { "Default", "Player", "Bullet" })
+            {
+                Physics.IgnoreLayerCollision(LayerMask.NameToLayer("Bullet"), LayerMask.NameToLayer(layer));
+            }
             Kit.Add<GameManager>(Kit.Obj("GameManager"));
             Kit.Add<SceneController>(Kit.Obj("SceneManager"), "scenes", new[] { "_Menu", "_Empty", "_TUTO", "_PTS", "_LVL2", "_LVL3" });
             Sound();
             Kit.Add<InputManager>(Kit.Obj("InputManager")).inputs = Inputs();
             Achievement();
-            Kit.Add<TrapManager>(Kit.Obj("TrapManager"), "allTraps", Traps());
+            Kit.Add<TrapManager>(Kit.Obj("TrapManager"), "allTraps", Traps.Catalogue());
             Kit.Add<PoolManager>(Kit.Obj("PoolManager"));
             Kit.Add<StatManager>(Kit.Obj("StatManager"));
             Kit.Add<CharacterManager>(Kit.Obj("CharacterManager"), "charactersList", new List<CharacterManager.CharacterData>
             {
-                new CharacterManager.CharacterData { name = "Artilleur", prefab = LevelScene.PlayerPrefab(2500) }
+                new CharacterManager.CharacterData { name = "Artilleur", prefab = LevelScene.PlayerPrefab(2500) },
+                new CharacterManager.CharacterData { name = "Assault", prefab = LevelScene.AssaultPrefab() },
+                new CharacterManager.CharacterData { name = "Shotgun", prefab = LevelScene.ShotgunPrefab() }
             });
             Sprites();
             Kit.Add<BonusManager>(Kit.Obj("BonusManager"), "bonusStatsList", Bonuses());
@@ -80,7 +87,10 @@ namespace Example
             }
             foreach (string n in WorldSounds)
             {
-                s.sounds.Add(SoundData(n, SoundManagerV2.SoundType.FxSound, false));
+                SoundManagerV2.SoundManagerData data = SoundData(n, SoundManagerV2.SoundType.FxSound, false);
+                data.soundSettings.spatialBlend = 1;
+                data.soundSettings.maxDistance = 50;
+                s.sounds.Add(data);
                 s.world2DSoundListData.Add(new SoundManagerV2.WorldSound
                 {
                     worldName = n, soundName = n, nbInstance = 5, worldSoundType = SoundManagerV2.WorldSoundType.Dynamic
@@ -88,9 +98,12 @@ namespace Example
             }
             foreach (string n in Musics)
             {
-                s.sounds.Add(SoundData(n, SoundManagerV2.SoundType.Music, true));
                 SoundManagerV2.PlayList list = new SoundManagerV2.PlayList();
-                list.list.Add(n);
+                for (int i = 1; i <= 2; i++)
+                {
+                    s.sounds.Add(SoundData(n + i, SoundManagerV2.SoundType.Music, true));
+                    list.list.Add(n + i);
+                }
                 s.playListsData.Add(list);
             }
         }
@@ -99,7 +112,7 @@ namespace Example
         {
             return new SoundManagerV2.SoundManagerData
             {
-                name = name, audioClip = Kit.Clip(name, music ? 120f : 1f), soundType = type
+                name = name, audioClip = Kit.Clip(name, music ? 30f : 1f), soundType = type
             };
         }
 
@@ -197,19 +210,6 @@ namespace Example
                 a.SetValue(d, i);
             }
             Engine.Set(m, "achievments", a);
-        }
-
-        /// <summary>The trap catalogue: type and spot of each trap (the trap prefabs come with the traps).</summary>
-        private static TrapManager.sTraps[] Traps()
-        {
-            TRAP[] types = { TRAP.BARRICADE, TRAP.TURRET, TRAP.ACID, TRAP.WALLDAMAGE, TRAP.ELECTRICK, TRAP.WALL_TURRET, TRAP.FLAME };
-            SPOT_TRAP[] spots = { SPOT_TRAP.GROUND, SPOT_TRAP.GROUND, SPOT_TRAP.CEILING, SPOT_TRAP.WALL, SPOT_TRAP.GROUND, SPOT_TRAP.WALL, SPOT_TRAP.WALL };
-            TrapManager.sTraps[] traps = new TrapManager.sTraps[types.Length];
-            for (int i = 0; i < traps.Length; i++)
-            {
-                traps[i] = new TrapManager.sTraps { _type = types[i], _spot = spots[i] };
-            }
-            return traps;
         }
 
         private static void Sprites()

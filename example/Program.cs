@@ -49,7 +49,10 @@ namespace Example
                     Hold(() => Input.SetButton(w[1], true), () => Input.SetButton(w[1], false), Frames(w, 2));
                     break;
                 case "axis":
-                    Hold(() => Input.SetAxis(w[1], Number(w[2])), () => Input.SetAxis(w[1], 0), Frames(w, 3));
+                    // The axis name may hold spaces ("Mouse X"): it runs up to the value.
+                    int v = Array.FindIndex(w, 2, t => float.TryParse(t, NumberStyles.Float, CultureInfo.InvariantCulture, out _));
+                    string axis = string.Join(" ", w, 1, v - 1);
+                    Hold(() => Input.SetAxis(axis, Number(w[v])), () => Input.SetAxis(axis, 0), Frames(w, v + 1));
                     break;
                 case "mouse":
                     Mouse(new Vector3(Number(w[1]), Number(w[2]), 0));
@@ -117,7 +120,9 @@ namespace Example
             string texts = string.Join("\n", UnityEngine.Object.FindObjectsOfType<Text>()
                 .Where(t => !string.IsNullOrEmpty(t.text))
                 .Select(t => "  " + t.name + ": " + t.text.Replace("\n", " / ")));
-            return "[" + SceneManager.GetActiveScene().name + "]\n" + texts;
+            string sounds = string.Join(", ", UnityEngine.Object.FindObjectsOfType<AudioSource>().Where(a => a.isPlaying && a.clip != null)
+                .Select(a => a.clip.name + " " + a.volume.ToString("0.00", CultureInfo.InvariantCulture)));
+            return "[" + SceneManager.GetActiveScene().name + "]\n" + texts + (sounds.Length > 0 ? "\n  sounds: " + sounds : "");
         }
     }
 }

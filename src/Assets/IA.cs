@@ -261,7 +261,7 @@ public class IA : MonoBehaviour,IEntiyState
         if (agent.pathStatus == UnityEngine.NavMeshPathStatus.PathPartial && phase != PHASE.ReachObstacle && phase != PHASE.AttackObstacle)
         {
             phase = PHASE.ReachObstacle;
-            Vector3 origin = agent.destination;
+            Vector3 origin = transform.position;
             if (CurrentDirection != null)
             {
                 RaycastHit[] hits = Physics.RaycastAll(origin, (CurrentDirection.transform.position - transform.position).normalized);

@@ -1,7 +1,9 @@
 // Stand-in for the Unity engine API: plain physics. Colliders are boxes placed by their transform;
 // rays are tested against them; once per fixed step overlapping pairs with a trigger get
-// OnTriggerEnter/Stay/Exit, other pairs with a Rigidbody OnCollisionEnter. Rigidbodies move by their
-// velocity; no collision response. NavMeshAgent walks straight to its destination (no path finding).
+// OnTriggerEnter/Stay/Exit, other pairs with a Rigidbody OnCollisionEnter (unless the layer collision
+// matrix ignores their layers). Rigidbodies move by their velocity and are pushed out of the solid
+// colliders they enter. NavMeshAgent walks straight to its destination (no path finding); a carving
+// NavMeshObstacle across its way makes its path partial.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -278,7 +280,8 @@ namespace UnityEngine
         public Vector3 point { get; set; }
         public Vector3 normal { get; set; }
         public float distance { get; set; }
-        public Transform transform { get { return collider == null ? null : collider.transform; } }
+        /// <summary>As in Unity: the transform of the collider's Rigidbody when it has one, else the collider's.</summary>
+        public Transform transform { get { return rigidbody != null ? rigidbody.transform : collider == null ? null : collider.transform; } }
         public Rigidbody rigidbody { get { return collider == null ? null : collider.attachedRigidbody; } }
     }
 
@@ -291,7 +294,25 @@ namespace UnityEngine
 
         static Physics() { gravity = new Vector3(0, -9.81f, 0); }
 
-        internal static void Reset() { contacts.Clear(); }
+        /// <summary>The project's layer collision matrix: bit j of ignored[i] set = layers i and j don't collide.</summary>
+        private static readonly int[] ignored = new int[32];
+
+        internal static void Reset()
+        {
+            contacts.Clear();
+            NavMeshAgent.obstacles = null;
+            Array.Clear(ignored, 0, ignored.Length);
+        }
+
+        public static void IgnoreLayerCollision(int layer1, int layer2, bool ignore = true)
+        {
+            ignored[layer1] = ignore ? ignored[layer1] | 1 << layer2 : ignored[layer1] & ~(1 << layer2);
+            ignored[layer2] = ignore ? ignored[layer2] | 1 << layer1 : ignored[layer2] & ~(1 << layer1);
+        }
+
+        public static bool GetIgnoreLayerCollision(int layer1, int layer2) { return (ignored[layer1] & 1 << layer2) != 0; }
+
+        private static bool Ignored(Collider a, Collider b) { return GetIgnoreLayerCollision(a.gameObject.layer, b.gameObject.layer); }
 
         private static List<Collider> Colliders()
         {
@@ -349,11 +370,54 @@ namespace UnityEngine
         #region Simulation (host side, once per fixed step)
         internal static void Simulate(float dt)
         {
+            List<Collider> solids = null;
             foreach (Rigidbody rb in Engine.LiveObjects().Where(g => g.activeInHierarchy).SelectMany(g => g.components.OfType<Rigidbody>()).ToList())
             {
                 if (!rb.isKinematic && !rb.destroyed)
                 {
                     rb.transform.position += rb.velocity * dt;
+                    Separate(rb, solids = solids ?? Colliders().Where(c => !c.isTrigger).ToList());
+                }
+            }
+        }
+
+        /// <summary>
+        /// Collision response, plain: the body's solid colliders are pushed out of the other solid colliders they entered,
+        /// along the axis of least overlap, and the body's velocity into them is dropped (it rests on the ground, stops at walls).
+        /// </summary>
+        private static void Separate(Rigidbody rb, List<Collider> solids)
+        {
+            foreach (Collider own in solids.Where(c => c.attachedRigidbody == rb))
+            {
+                foreach (Collider other in solids.Where(c => c.attachedRigidbody != rb && !Ignored(own, c)))
+                {
+                    Bounds a = own.bounds;
+                    Bounds b = other.bounds;
+                    int axis = 0;
+                    float depth = float.PositiveInfinity;
+                    for (int i = 0; i < 3; i++)
+                    {
+                        float d = a.extents[i] + b.extents[i] - Math.Abs(a.center[i] - b.center[i]);
+                        if (d < depth)
+                        {
+                            depth = d;
+                            axis = i;
+                        }
+                    }
+                    if (depth <= 0)
+                    {
+                        continue;
+                    }
+                    float side = a.center[axis] < b.center[axis] ? -1 : 1;
+                    Vector3 push = Vector3.zero;
+                    push[axis] = depth * side;
+                    rb.transform.position += push;
+                    Vector3 v = rb.velocity;
+                    if (v[axis] * side < 0)
+                    {
+                        v[axis] = 0;
+                        rb.velocity = v;
+                    }
                 }
             }
         }
@@ -369,7 +433,7 @@ namespace UnityEngine
                 {
                     Collider a = all[i];
                     Collider b = all[j];
-                    if (a.transform.root == b.transform.root && a.attachedRigidbody == b.attachedRigidbody || !bounds[i].Intersects(bounds[j]))
+                    if (!bounds[i].Intersects(bounds[j]) || a.transform.root == b.transform.root && a.attachedRigidbody == b.attachedRigidbody || Ignored(a, b))
                     {
                         continue;
                     }
@@ -446,6 +510,11 @@ namespace UnityEngine
         private Vector3 destinationValue;
         private bool hasDestination;
         private bool stopped;
+        private Vector3 velocityValue;
+        private bool velocitySet;
+        /// <summary>The obstacles in play, looked up once a frame.</summary>
+        internal static NavMeshObstacle[] obstacles;
+        private static int obstaclesFrame;
 
         [SerializeField]
         private float m_Speed = 3.5f;
@@ -459,13 +528,29 @@ namespace UnityEngine
         public bool autoBraking { get; set; }
         public bool updateRotation { get; set; } = true;
         public int areaMask { get; set; }
-        public float radius { get; set; }
+        public float radius { get; set; } = 0.5f;
         public float height { get; set; }
-        public Vector3 velocity { get; set; }
+        /// <summary>Set by a script, it is the agent's velocity for its next move (zero holds it in place, as a stun does in Unity).</summary>
+        public Vector3 velocity
+        {
+            get { return velocityValue; }
+            set
+            {
+                velocityValue = value;
+                velocitySet = true;
+            }
+        }
         public bool hasPath { get { return hasDestination; } }
         public bool pathPending { get { return false; } }
         public bool isOnNavMesh { get { return true; } }
-        public NavMeshPathStatus pathStatus { get { return NavMeshPathStatus.PathComplete; } }
+        /// <summary>
+        /// Partial while an enabled carving NavMeshObstacle stands across the straight way to the destination, as the hole
+        /// it carves in the navmesh does: the path then ends a radius before the obstacle's box, where the agent stops.
+        /// </summary>
+        public NavMeshPathStatus pathStatus
+        {
+            get { return hasDestination && Blocked() < 1 ? NavMeshPathStatus.PathPartial : NavMeshPathStatus.PathComplete; }
+        }
         public Vector3 nextPosition { get { return transform.position; } set { transform.position = value; } }
 
         public Vector3 destination
@@ -478,7 +563,7 @@ namespace UnityEngine
             }
         }
 
-        public float remainingDistance { get { return hasDestination ? Vector3.Distance(transform.position, destinationValue) : 0; } }
+        public float remainingDistance { get { return hasDestination ? Vector3.Distance(transform.position, PathEnd()) : 0; } }
 
         public bool SetDestination(Vector3 target)
         {
@@ -492,6 +577,58 @@ namespace UnityEngine
         public void ResetPath() { hasDestination = false; }
         public bool Warp(Vector3 p) { transform.position = p; return true; }
 
+        /// <summary>Where the path ends: the destination, or a radius before the first carving obstacle across the way (not behind the agent).</summary>
+        private Vector3 PathEnd()
+        {
+            Vector3 from = transform.position;
+            Vector3 way = destinationValue - from;
+            float t = Blocked();
+            return t >= 1 ? destinationValue : from + way * Math.Max(0, t - radius / way.magnitude);
+        }
+
+        /// <summary>
+        /// How far along the straight way to the destination (0 to 1) it first enters the box (center, size) of an enabled
+        /// carving NavMeshObstacle, one the agent stands in aside; 1 when none does.
+        /// </summary>
+        private float Blocked()
+        {
+            if (obstacles == null || obstaclesFrame != Time.frameCount)
+            {
+                obstacles = Object.FindObjectsOfType<NavMeshObstacle>();
+                obstaclesFrame = Time.frameCount;
+            }
+            float first = 1;
+            foreach (NavMeshObstacle o in obstacles)
+            {
+                if (!o.carving || !o.isActiveAndEnabled)
+                {
+                    continue;
+                }
+                Vector3 a = o.transform.InverseTransformPoint(transform.position) - o.center;
+                Vector3 d = o.transform.InverseTransformPoint(destinationValue) - o.center - a;
+                float enter = 0, exit = 1;
+                bool inside = true;
+                for (int i = 0; i < 3; i++)
+                {
+                    float h = o.size[i] * 0.5f;
+                    inside &= Math.Abs(a[i]) <= h;
+                    if (Math.Abs(d[i]) < 1e-6f)
+                    {
+                        exit = Math.Abs(a[i]) <= h ? exit : -1;
+                        continue;
+                    }
+                    float t1 = (-h - a[i]) / d[i], t2 = (h - a[i]) / d[i];
+                    enter = Math.Max(enter, Math.Min(t1, t2));
+                    exit = Math.Min(exit, Math.Max(t1, t2));
+                }
+                if (!inside && enter <= exit && enter < first)
+                {
+                    first = enter;
+                }
+            }
+            return first;
+        }
+
         internal static void MoveAll(float dt)
         {
             foreach (NavMeshAgent a in Engine.LiveObjects().Where(g => g.activeInHierarchy).SelectMany(g => g.components.OfType<NavMeshAgent>()).ToList())
@@ -502,14 +639,16 @@ namespace UnityEngine
 
         private void Move(float dt)
         {
+            bool set = velocitySet;
+            velocitySet = false;
             if (!enabled || destroyed || stopped || !hasDestination || dt <= 0)
             {
-                velocity = Vector3.zero;
+                velocityValue = Vector3.zero;
                 return;
             }
             Vector3 pos = transform.position;
-            Vector3 next = Vector3.MoveTowards(pos, destinationValue, m_Speed * dt);
-            velocity = (next - pos) / dt;
+            Vector3 next = set ? pos + velocityValue * dt : Vector3.MoveTowards(pos, PathEnd(), m_Speed * dt);
+            velocityValue = (next - pos) / dt;
             transform.position = next;
             Vector3 flat = new Vector3(velocity.x, 0, velocity.z);
             if (updateRotation && flat.sqrMagnitude > 1e-6f)
@@ -521,8 +660,15 @@ namespace UnityEngine
 
     public class NavMeshObstacle : Behaviour
     {
-        public bool carving { get; set; }
-        public Vector3 size { get; set; }
-        public Vector3 center { get; set; }
+        [SerializeField]
+        private bool m_Carve;
+        [SerializeField]
+        private Vector3 m_Size = Vector3.one;
+        [SerializeField]
+        private Vector3 m_Center;
+
+        public bool carving { get { return m_Carve; } set { m_Carve = value; } }
+        public Vector3 size { get { return m_Size; } set { m_Size = value; } }
+        public Vector3 center { get { return m_Center; } set { m_Center = value; } }
     }
 }

@@ -1,5 +1,7 @@
 using System;
 using System.IO;
+using System.Linq;
+using System.Reflection;
 using UnityEngine;
 using Xunit;
 
@@ -13,6 +15,11 @@ namespace Game.Tests
         protected EngineTest()
         {
             Engine.Reset();
+            // The sound manager's static state (the play list playing, a switch under way) starts afresh, as in a new run of the game
+            foreach (FieldInfo f in typeof(SoundManagerV2).GetFields(BindingFlags.Static | BindingFlags.NonPublic).Where(f => !f.IsLiteral))
+            {
+                f.SetValue(null, f.FieldType.IsValueType ? Activator.CreateInstance(f.FieldType) : null);
+            }
             Debug.Quiet = true;
             Application.dataPath = Path.Combine(Path.GetTempPath(), "game-tests-" + Guid.NewGuid().ToString("N"));
             Directory.CreateDirectory(Application.dataPath);

@@ -35,12 +35,14 @@ public class MobTofight : MonoBehaviour
     void UpdateTabMob()                                   //Update le tableau de mobs avec les ennemies qui participe dans la vague
     {
         GameObject[] ennemieSpawner = GameObject.FindGameObjectsWithTag("Spawner");
+        tabMob = new bool[6];
         
         foreach (GameObject de_moy in ennemieSpawner)
         {
             if(de_moy.GetComponent<Spawner>() != null)
             {
                 Spawner temp = de_moy.GetComponent<Spawner>();
+                if (temp.NumberOfIAToSpawn[currentWave] == 0) continue;
                 
 
                 if (de_moy.name.Contains("Volant"))

@@ -47,6 +47,7 @@ public class BonusManager : MonoBehaviour
     private void Initialisation()
     {
         bonusStatsData = new Dictionary<string, BonusStats>();
+        InitBonusData();
     }
 
     private void InitBonusData()

@@ -757,7 +757,7 @@ public class PlayerController : MonoBehaviour
                     else if (Mathf.Abs(x1 % 3) == 2)
                     {
                         x1 /= 3;
-                        if (x1 >= 0)
+                        if (hitPoint.x >= 0)
                         {
                             x1++;
                         }
@@ -775,7 +775,7 @@ public class PlayerController : MonoBehaviour
                     else if (Mathf.Abs(z1 % 3) == 2)
                     {
                         z1 /= 3;
-                        if (z1 > 0)
+                        if (hitPoint.z >= 0)
                         {
                             z1++;
                         }
@@ -804,7 +804,7 @@ public class PlayerController : MonoBehaviour
                     else if (Mathf.Abs(x1 % 3) == 2)
                     {
                         x1 /= 3;
-                        if (x1 >= 0)
+                        if (hitPoint.x >= 0)
                         {
                             x1++;
                         }
@@ -842,7 +842,7 @@ public class PlayerController : MonoBehaviour
                     else if (Mathf.Abs(z1 % 3) == 2)
                     {
                         z1 /= 3;
-                        if (z1 >= 0)
+                        if (hitPoint.z >= 0)
                         {
                             z1++;
                         }
@@ -882,7 +882,7 @@ public class PlayerController : MonoBehaviour
                     else if (Mathf.Abs(x1 % 3) == 2)
                     {
                         x1 /= 3;
-                        if (x1 >= 0)
+                        if (hitPoint.x >= 0)
                         {
                             x1++;
                         }
@@ -900,7 +900,7 @@ public class PlayerController : MonoBehaviour
                     else if (Mathf.Abs(z1 % 3) == 2)
                     {
                         z1 /= 3;
-                        if (z1 > 0)
+                        if (hitPoint.z >= 0)
                         {
                             z1++;
                         }

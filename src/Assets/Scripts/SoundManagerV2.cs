@@ -278,6 +278,7 @@ public class SoundManagerV2 : MonoBehaviour
         isSwitching = false;
         updateTimerList = 0;
         playsListRef[nextPlayList.Value].GetComponent<PlayListData>().PlaySoundList();
+        playsListRef[nextPlayList.Value].GetComponent<PlayListData>().ApplyVolume();
         playsListRef[currentPlayList.Value].GetComponent<PlayListData>().StopSoundList();
         playsListRef[currentPlayList.Value].GetComponent<PlayListData>().ApplyVolume();
         currentPlayList = nextPlayList;
@@ -450,7 +451,7 @@ public class SoundManagerV2 : MonoBehaviour
     if(audioSourceData!= null)
       foreach(KeyValuePair<string, AudioSourceData> entry in audioSourceData)
         if(entry.Value.soundType == SoundType.Voices)
-          entry.Value.audioSource.volume = GameManager.Instance.FxVolume;
+          entry.Value.audioSource.volume = GameManager.Instance.VoiceVolume;
     
     //Pool for world 2D sound
     if(world2DSoundData!= null)
@@ -466,7 +467,7 @@ public class SoundManagerV2 : MonoBehaviour
     if(otherAudioSources!=null)
       for(int i=0; i<otherAudioSources.Count; i++)
         if(otherAudioSources[i].soundType == SoundType.Voices)
-          otherAudioSources[i].audioSource.volume = GameManager.Instance.FxVolume;
+          otherAudioSources[i].audioSource.volume = GameManager.Instance.VoiceVolume;
   }
   
   public static void ChangeMusicVolume()

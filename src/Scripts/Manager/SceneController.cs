@@ -126,6 +126,12 @@ public class SceneController : MonoBehaviour
     void Multi()
     {
     }
+
+    void OnLevelWasLoaded(int level)
+    {
+        isVictory = false;
+        isDefeat = false;
+    }
     public void SplitScreen(GameObject Cam1, GameObject Cam2)
     {
         if (IsVertical)

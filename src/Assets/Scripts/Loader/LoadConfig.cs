@@ -88,10 +88,10 @@ public class LoadConfig : MonoBehaviour
             defaultJson += "},\"float\":{";
             defaultJson += "\"sensiJ1\":" + 160 + ",";
             defaultJson += "\"sensiJ2\":" + 160 + ",";
-            defaultJson += "\"musicVolume\":" + (float)0.25 + ",";
-            defaultJson += "\"fxVolume\":" + (float)0.25 + ",";
-            defaultJson += "\"voiceVolume\":" + (float)0.25 + ",";
-            defaultJson += "\"generalVolume\":" + (float)0.5;
+            defaultJson += "\"musicVolume\":0.25,";
+            defaultJson += "\"fxVolume\":0.25,";
+            defaultJson += "\"voiceVolume\":0.25,";
+            defaultJson += "\"generalVolume\":0.5";
             defaultJson += "}}";
 
             JSONObject json = JSONObject.Parse(defaultJson);
@@ -99,7 +99,8 @@ public class LoadConfig : MonoBehaviour
             StreamWriter writer = File.CreateText(Application.dataPath + "/_Contents/Config/config.json");
             writer.WriteLine(json);
             writer.Dispose();
-
+            Start();
+            return;
         }
         SoundManagerV2.ChangeVoiceVolume();
         SoundManagerV2.ChangeFxVolume();

@@ -125,7 +125,7 @@ public class ImpactFire : MonoBehaviour
 					subEmittersModule.birth0.transform.GetComponent<ParentData>().SetParent(this.GetComponentInChildren<ParticleSystem>().transform, 1f);
 				}
 
-				GetComponent<PoolData>().GoBackToPool();
+				if (GetComponent<PoolData>() != null) GetComponent<PoolData>().GoBackToPool(); else Destroy(gameObject);
 			}
 		}
 	}
@@ -193,7 +193,7 @@ public class ImpactFire : MonoBehaviour
 					subEmittersModule.birth0.transform.GetComponent<ParentData>().SetParent(this.GetComponentInChildren<ParticleSystem>().transform, 1f);
 				}
 
-				GetComponent<PoolData>().GoBackToPool();
+				if (GetComponent<PoolData>() != null) GetComponent<PoolData>().GoBackToPool(); else Destroy(gameObject);
 			}
 		}
 	}

@@ -157,6 +157,8 @@ public class AttackControllerShotgun : MonoBehaviour, IFireSystem
             if(dashTimer <= 0)
             {
                 dashTimer = 0;
+                GetComponent<PlayerMovement>().EnableMovement(true);
+                GetComponent<PlayerMovement>().EnableGravity(true);
             }
         }
     }

@@ -357,6 +357,7 @@ public class ArtilleurAttackController : MonoBehaviour, IFireSystem
     private void Shoot()
     {
         targetShootHit = GetComponent<AttackStats>().GetShootPoint();
+        GetComponent<AttackStats>().SetTargetShoot(targetShootHit);
     }
 
     private void RocketShoot()

@@ -319,11 +319,11 @@ public class AttackStats : MonoBehaviour
 			// GESTION SHIFT ACTION   
 			if ((InputManager.Instance.GetKeyInput(InputManager.InputFocus.Sprint, player) || InputManager.Instance.GetButtonInput(InputManager.InputFocus.Sprint, player)) && delay3 <= 0) {
                 fireSystem.ShiftActionDown ();
-                if (typeDelayFire1 != TypeDelay.UpInput)
+                if (typeDelayShift != TypeDelay.UpInput)
                     delay3 = shiftDelay;
             } else if (InputManager.Instance.GetKeyInputUp(InputManager.InputFocus.Sprint, player) || InputManager.Instance.GetButtonInputUp(InputManager.InputFocus.Sprint, player)) {
                 fireSystem.ShiftActionUp();
-                if (typeDelayFire1 != TypeDelay.PressInput)
+                if (typeDelayShift != TypeDelay.PressInput)
                     delay3 = shiftDelay;
             }
 		}

@@ -165,6 +165,7 @@ public class ToolTip : MonoBehaviour
 	{
 		animSettings.Initialize();
 		uiSettings.Initialize();
+		isFinished = true;
 
 		if(uiSettings.playAtStart)
 		{
