@@ -16,6 +16,7 @@ namespace UnityEngine
         private static readonly Dictionary<string, float> axes = new Dictionary<string, float>();
         private static string pendingString = "";
         private static string[] joysticks = new string[0];
+        private static readonly Dictionary<string, KeyCode> parsed = new Dictionary<string, KeyCode>();
 
         public static Vector3 mousePosition { get; private set; }
         public static string inputString { get; private set; }
@@ -74,6 +75,17 @@ namespace UnityEngine
         }
 
         private static KeyCode Parse(string name)
+        {
+            KeyCode k;
+            if (!parsed.TryGetValue(name, out k))
+            {
+                k = ParseName(name);
+                parsed[name] = k;
+            }
+            return k;
+        }
+
+        private static KeyCode ParseName(string name)
         {
             string n = name.Replace(" ", "");
             int digit;

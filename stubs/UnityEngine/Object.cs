@@ -329,10 +329,10 @@ namespace UnityEngine
                 }
                 return null;
             }
-            return Engine.LiveObjects().FirstOrDefault(g => g.name == name && g.activeInHierarchy);
+            return Engine.FindActive(g => g.name == name);
         }
         public static GameObject FindGameObjectWithTag(string tag) { return FindWithTag(tag); }
-        public static GameObject FindWithTag(string tag) { return Engine.LiveObjects().FirstOrDefault(g => g.tag == tag && g.activeInHierarchy); }
+        public static GameObject FindWithTag(string tag) { return Engine.FindActive(g => g.tag == tag); }
         public static GameObject[] FindGameObjectsWithTag(string tag) { return Engine.LiveObjects().Where(g => g.tag == tag && g.activeInHierarchy).ToArray(); }
 
         public static GameObject CreatePrimitive(PrimitiveType type)
