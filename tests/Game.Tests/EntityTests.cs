@@ -4,7 +4,7 @@ using Xunit;
 
 namespace Game.Tests
 {
-    /// <summary>The rules of life and death (EntityBasicStats), of the nexus and of saving, through a running level.</summary>
+    /// <summary>The rules of life and death (EntityBasicStats) through a running level, and the achievements saved and read back.</summary>
     public class EntityTests : EngineTest
     {
         // The first enemy the first wave sends
@@ -62,55 +62,22 @@ namespace Game.Tests
         }
 
         [Fact]
-        public void TheNexusFallsOnceToTheEnemiesThatReachIt()
-        {
-            StartLevel();
-            Nexus nexus = Object.FindObjectOfType<Nexus>();
-            nexus.Life_Nexus = 1;
-            FirstEnemy();
-            GameObject loose = GameObject.Find("Vic_Def").transform.Find("Loose").gameObject;
-            for (int i = 0; i < 2000 && !loose.activeSelf; i++)
-            {
-                Engine.Step();
-            }
-            Assert.Equal(0, nexus.Life_Nexus);
-            Assert.Equal(0, Time.timeScale);
-
-            loose.SetActive(false);
-            nexus.Life_Nexus -= 5;
-            Assert.False(loose.activeSelf);
-        }
-
-        [Fact]
-        public void SavedSettingsAndAchievementsAreReadBackAtTheNextStart()
+        public void SavedAchievementsAreReadBackAtTheNextStart()
         {
             StartGame();
             Engine.LoadFirstScene();
-            Engine.Step(5);
-            GameManager.Instance.SensivityPlayers[0] = 42;
-            GameManager.Instance.MusicVolume = 0.7f;
-            GameManager.Instance.FirstTime = false;
-            SceneController.Instance.IsVertical = false;
-            LanguageSO.LoadDatabase("FR");
+            Engine.Step(3);
             AchievementsManager.Instance.EnemysKilled = 12;
-            AchievementsManager.Instance.TabBoolAchievement[0] = true;
+            AchievementsManager.Instance.TabBoolAchievement[4] = true;
+            AchievementsManager.Instance.Level2Finish = true;
             Autosave.Save();
 
-            string data = Application.dataPath;
-            Engine.Reset();
-            LanguageSO.LoadDatabase("EN");
-            Example.Scenes.SetDataPath(data);
-            Example.Scenes.Register();
-            Engine.LoadFirstScene();
-            Engine.Step(5);
+            Restart();
 
-            Assert.Equal(42, GameManager.Instance.SensivityPlayers[0]);
-            Assert.Equal(0.7f, GameManager.Instance.MusicVolume, 3);
-            Assert.False(GameManager.Instance.FirstTime);
-            Assert.False(SceneController.Instance.IsVertical);
-            Assert.Equal("FR", LanguageSO.LanguageName);
             Assert.Equal(12, AchievementsManager.Instance.EnemysKilled);
-            Assert.True(AchievementsManager.Instance.TabBoolAchievement[0]);
+            Assert.True(AchievementsManager.Instance.TabBoolAchievement[4]);
+            Assert.False(AchievementsManager.Instance.TabBoolAchievement[3]);
+            Assert.True(AchievementsManager.Instance.Level2Finish);
         }
     }
 }

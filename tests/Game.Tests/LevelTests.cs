@@ -157,6 +157,10 @@ namespace Game.Tests
             Assert.False(loose.Find("Stats1J").gameObject.activeSelf);
             Assert.Equal(0, Time.timeScale);
             Assert.Equal("0 / 100", TextOf("TextLifeNexus"));
+            loose.gameObject.SetActive(false);
+            Object.FindObjectOfType<Nexus>().Life_Nexus -= 5;
+            Assert.False(loose.gameObject.activeSelf);
+            loose.gameObject.SetActive(true);
 
             Play("click Restart");
             Play("wait 5");

@@ -11,17 +11,6 @@ namespace Game.Tests
     {
         private static string ConfigFile { get { return Application.dataPath + "/_Contents/Config/config.json"; } }
 
-        private static void Restart()
-        {
-            string data = Application.dataPath;
-            Engine.Reset();
-            LanguageSO.LoadDatabase("EN");
-            Example.Scenes.SetDataPath(data);
-            Example.Scenes.Register();
-            Engine.LoadFirstScene();
-            Engine.Step(3);
-        }
-
         [Fact]
         public void Job1_AFirstStartWritesTheDefaultSettingsUsesThemAndPlaysTheTitleList()
         {

@@ -54,6 +54,18 @@ namespace Game.Tests
             Engine.Step(5);
         }
 
+        /// <summary>Quits and starts the game again on the same data folder, as a new run of the example does.</summary>
+        protected static void Restart()
+        {
+            string data = Application.dataPath;
+            Engine.Reset();
+            LanguageSO.LoadDatabase("EN");
+            Example.Scenes.SetDataPath(data);
+            Example.Scenes.Register();
+            Engine.LoadFirstScene();
+            Engine.Step(3);
+        }
+
         public void Dispose()
         {
             Engine.Reset();
