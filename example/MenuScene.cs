@@ -32,7 +32,7 @@ namespace Example
             Kit.Set(menu, "pages", new[]
             {
                 SplashScreen(), ChooseTuto(), MainMenu(), SelectTrapSolo(), ChooseColor(), SelectTrapMulti(), Options(),
-                Achievements(), Manual()
+                Achievements(), Manual(), ChooseTrapGrid()
             });
         }
 
@@ -60,9 +60,9 @@ namespace Example
         {
             GameObject page = Page("MainMenu");
             GameObject buttons = Kit.Ui("Buttons", page);
-            string[] next = { "SelectTrapSolo", "ChooseColor", "Options", "Achievements", "Manual" };
-            string[] keys = { "Menu_Solo", "Menu_Multi", "Menu_Options", "Menu_Achievements", "Menu_Manual" };
-            string[] names = { "Solo", "Multi", "Options", "Achievements", "Manual" };
+            string[] next = { "SelectTrapSolo", "ChooseColor", "Options", "Achievements", "Manual", "ChooseTrapGrid" };
+            string[] keys = { "Menu_Solo", "Menu_Multi", "Menu_Options", "Menu_Achievements", "Menu_Manual", "Menu_ChooseTraps" };
+            string[] names = { "Solo", "Multi", "Options", "Achievements", "Manual", "Grid" };
             GameObject[] column = new GameObject[next.Length];
             for (int i = 0; i < next.Length; i++)
             {
@@ -264,6 +264,28 @@ namespace Example
         }
 
         /// <summary>A trap choice page: its panel (open once faded in) empties both players' slots.</summary>
+        /// <summary>The grid choice: a button a trap for each player (ChooseTrap, ChooseTrap2), the slots they fill.</summary>
+        private static GameObject ChooseTrapGrid()
+        {
+            GameObject page = Page("ChooseTrapGrid");
+            TRAP[] traps = { TRAP.BARRICADE, TRAP.TURRET, TRAP.ACID, TRAP.WALLDAMAGE, TRAP.ELECTRICK, TRAP.WALL_TURRET, TRAP.FLAME };
+            GameObject[][] branches = { new GameObject[traps.Length], new GameObject[traps.Length], new GameObject[4], new[] { Back(page) } };
+            for (int i = 0; i < traps.Length; i++)
+            {
+                GameObject one = Button("Grid" + traps[i], page, null, traps[i].ToString());
+                branches[0][i] = Wire(one, Kit.Add<ChooseTrap>(one, "typeTrap", traps[i]), "TrapChoose");
+                GameObject two = Button("Grid2" + traps[i], page, null, traps[i].ToString());
+                branches[1][i] = Wire(two, Kit.Add<ChooseTrap2>(two, "typeTrap", traps[i]), "TrapChoose");
+            }
+            for (int i = 0; i < 4; i++)
+            {
+                branches[2][i] = Button("GridSlot" + (i + 1), page);
+                Kit.Add<TextButtonUpdater>(branches[2][i], "index", i + 1, "player", Player.Player1);
+            }
+            Select(page, Player.Player1, branches);
+            return page;
+        }
+
         private static GameObject TrapPage(string name)
         {
             GameObject page = Page(name);

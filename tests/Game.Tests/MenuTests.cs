@@ -134,6 +134,17 @@ namespace Game.Tests
         }
 
         [Fact]
+        public void Job5_TheGridChoiceFillsTheFreeSlotsInOrderAndRefusesATrapHeld()
+        {
+            Open("Grid");
+            Play("click GridTURRET", "click GridFLAME", "click GridTURRET", "click Grid2ACID");
+
+            Assert.Equal(new[] { TRAP.TURRET, TRAP.FLAME, TRAP.NONE }, new[] { Slot(0, 0), Slot(0, 1), Slot(0, 2) });
+            Assert.Equal(TRAP.ACID, Slot(1, 0));
+            Assert.Equal("FLAME", TextOf("GridSlot2Label"));
+        }
+
+        [Fact]
         public void Job6_FourTrapsAndALevelLaunchTheLevelInSolo()
         {
             Open("Solo");
