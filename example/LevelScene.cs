@@ -405,6 +405,7 @@ namespace Example
                 GameObject panel = Kit.Ui("Player" + j, ui);
                 gold[p] = Kit.Label("Gold" + j, panel);
                 insufficient[p] = Kit.Label("GoldInsuffisant" + j, panel);
+                Kit.Add<LanguageUpdater>(insufficient[p].gameObject, "key", "UI_NotEnoughGold");
                 insufficient[p].gameObject.SetActive(false);
                 gains[p] = new Text[5];
                 for (int k = 0; k < 5; k++)

@@ -314,9 +314,17 @@ namespace UnityEngine
 
         private static bool Ignored(Collider a, Collider b) { return GetIgnoreLayerCollision(a.gameObject.layer, b.gameObject.layer); }
 
+        private static List<Collider> every = new List<Collider>();
+        private static int everyVersion = -1;
+
         private static List<Collider> Colliders()
         {
-            return Engine.LiveObjects().Where(g => g.activeInHierarchy).SelectMany(g => g.components.OfType<Collider>()).Where(c => c.Live).ToList();
+            if (everyVersion != Engine.Version)
+            {
+                every = Engine.LiveObjects().SelectMany(g => g.components.OfType<Collider>()).ToList();
+                everyVersion = Engine.Version;
+            }
+            return every.Where(c => c.Live).ToList();
         }
 
         #region Raycasts
