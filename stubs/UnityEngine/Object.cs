@@ -17,7 +17,6 @@ namespace UnityEngine
         internal bool destroyed;
 
         public string name { get; set; }
-        public HideFlags hideFlags { get; set; }
 
         public int GetInstanceID() { return instanceId; }
 
@@ -105,30 +104,6 @@ namespace UnityEngine
             return found.ToArray();
         }
         #endregion
-    }
-
-    [Flags]
-    public enum HideFlags
-    {
-        None = 0,
-        HideInHierarchy = 1,
-        DontSave = 52,
-    }
-
-    public enum SendMessageOptions
-    {
-        RequireReceiver,
-        DontRequireReceiver,
-    }
-
-    public enum PrimitiveType
-    {
-        Sphere,
-        Capsule,
-        Cylinder,
-        Cube,
-        Plane,
-        Quad,
     }
 
     public sealed class GameObject : Object
@@ -295,22 +270,6 @@ namespace UnityEngine
             }
         }
 
-        public void SendMessage(string methodName) { SendMessage(methodName, null, SendMessageOptions.RequireReceiver); }
-        public void SendMessage(string methodName, object value) { SendMessage(methodName, value, SendMessageOptions.RequireReceiver); }
-        public void SendMessage(string methodName, object value, SendMessageOptions options)
-        {
-            foreach (MonoBehaviour mb in components.OfType<MonoBehaviour>().ToList())
-            {
-                Messages.Send(mb, methodName, value);
-            }
-        }
-        public void BroadcastMessage(string methodName, object value = null, SendMessageOptions options = SendMessageOptions.RequireReceiver)
-        {
-            foreach (GameObject g in Descendants(false).ToList())
-            {
-                g.SendMessage(methodName, value, options);
-            }
-        }
         #endregion
 
         #region Find
@@ -335,14 +294,6 @@ namespace UnityEngine
         public static GameObject FindWithTag(string tag) { return Engine.FindActive(g => g.tag == tag); }
         public static GameObject[] FindGameObjectsWithTag(string tag) { return Engine.LiveObjects().Where(g => g.tag == tag && g.activeInHierarchy).ToArray(); }
 
-        public static GameObject CreatePrimitive(PrimitiveType type)
-        {
-            GameObject go = new GameObject(type.ToString());
-            go.AddComponent<MeshFilter>();
-            go.AddComponent<MeshRenderer>();
-            go.AddComponent<BoxCollider>();
-            return go;
-        }
         #endregion
     }
 
@@ -369,9 +320,6 @@ namespace UnityEngine
         public T GetComponentInParent<T>() { return owner.GetComponentInParent<T>(); }
         public T[] GetComponentsInParent<T>() { return owner.GetComponentsInParent<T>(); }
         public T[] GetComponentsInParent<T>(bool includeInactive) { return owner.GetComponentsInParent<T>(includeInactive); }
-        public void SendMessage(string methodName, object value = null) { owner.SendMessage(methodName, value); }
-        public void SendMessage(string methodName, object value, SendMessageOptions options) { owner.SendMessage(methodName, value, options); }
-        public void BroadcastMessage(string methodName, object value = null) { owner.BroadcastMessage(methodName, value); }
     }
 
     public class Behaviour : Component

@@ -43,14 +43,6 @@ namespace UnityEngine
         Acceleration,
     }
 
-    public enum RigidbodyConstraints
-    {
-        None = 0,
-        FreezePositionY = 4,
-        FreezeRotation = 112,
-        FreezeAll = 126,
-    }
-
     public enum CollisionDetectionMode
     {
         Discrete,
@@ -68,7 +60,6 @@ namespace UnityEngine
         public bool enabled { get { return m_Enabled; } set { m_Enabled = value; } }
         public bool isTrigger { get { return m_IsTrigger; } set { m_IsTrigger = value; } }
         public Rigidbody attachedRigidbody { get { return gameObject.GetComponentInParent<Rigidbody>(); } }
-        public PhysicMaterial material { get; set; }
 
         internal virtual Vector3 LocalCenter { get { return Vector3.zero; } }
         internal virtual Vector3 LocalSize { get { return Vector3.one; } }
@@ -138,10 +129,6 @@ namespace UnityEngine
         }
     }
 
-    public class PhysicMaterial : Object
-    {
-    }
-
     public class BoxCollider : Collider
     {
         [SerializeField]
@@ -153,19 +140,6 @@ namespace UnityEngine
         public Vector3 size { get { return m_Size; } set { m_Size = value; } }
         internal override Vector3 LocalCenter { get { return m_Center; } }
         internal override Vector3 LocalSize { get { return m_Size; } }
-    }
-
-    public class SphereCollider : Collider
-    {
-        [SerializeField]
-        private Vector3 m_Center = Vector3.zero;
-        [SerializeField]
-        private float m_Radius = 0.5f;
-
-        public Vector3 center { get { return m_Center; } set { m_Center = value; } }
-        public float radius { get { return m_Radius; } set { m_Radius = value; } }
-        internal override Vector3 LocalCenter { get { return m_Center; } }
-        internal override Vector3 LocalSize { get { return Vector3.one * m_Radius * 2; } }
     }
 
     public class CapsuleCollider : Collider
@@ -195,12 +169,6 @@ namespace UnityEngine
         }
     }
 
-    public class MeshCollider : Collider
-    {
-        public bool convex { get; set; }
-        public Mesh sharedMesh { get; set; }
-    }
-
     public class Rigidbody : Component
     {
         [SerializeField]
@@ -216,7 +184,6 @@ namespace UnityEngine
         public bool useGravity { get { return m_UseGravity; } set { m_UseGravity = value; } }
         public float mass { get { return m_Mass; } set { m_Mass = value; } }
         public float drag { get; set; }
-        public RigidbodyConstraints constraints { get; set; }
         public CollisionDetectionMode collisionDetectionMode { get; set; }
         public Vector3 position { get { return transform.position; } set { transform.position = value; } }
         public Quaternion rotation { get { return transform.rotation; } set { transform.rotation = value; } }
@@ -240,19 +207,11 @@ namespace UnityEngine
         public void WakeUp() { }
     }
 
-    public struct ContactPoint
-    {
-        public Vector3 point { get; internal set; }
-        public Vector3 normal { get; internal set; }
-    }
-
     public class Collision
     {
         internal Collision(Collider other, Collider self)
         {
             collider = other;
-            Vector3 p = other.bounds.center;
-            contacts = new[] { new ContactPoint { point = p, normal = (self.transform.position - p).normalized } };
             Rigidbody a = self.attachedRigidbody;
             Rigidbody b = other.attachedRigidbody;
             relativeVelocity = (a == null ? Vector3.zero : a.velocity) - (b == null ? Vector3.zero : b.velocity);
@@ -262,7 +221,6 @@ namespace UnityEngine
         public GameObject gameObject { get { return collider.gameObject; } }
         public Transform transform { get { return collider.transform; } }
         public Rigidbody rigidbody { get { return collider.attachedRigidbody; } }
-        public ContactPoint[] contacts { get; private set; }
         public Vector3 relativeVelocity { get; private set; }
     }
 

@@ -11,30 +11,12 @@ namespace UnityEngine
         public int height { get; set; }
     }
 
-    public class Texture2D : Texture
-    {
-        public Texture2D(int width, int height)
-        {
-            this.width = width;
-            this.height = height;
-        }
-    }
-
     public class Sprite : Object
     {
-        public Texture2D texture { get; set; }
         public Rect rect { get; set; }
 
         /// <summary>Host side: a blank placeholder sprite with a name (no art).</summary>
         public static Sprite Blank(string name) { return new Sprite { name = name }; }
-        public static Sprite Create(Texture2D texture, Rect rect, Vector2 pivot) { return new Sprite { texture = texture, rect = rect, name = "" }; }
-    }
-
-    public class Mesh : Object
-    {
-        public Vector3[] vertices { get; set; }
-        public int[] triangles { get; set; }
-        public Bounds bounds { get; set; }
     }
 
     public class Shader : Object
@@ -142,13 +124,6 @@ namespace UnityEngine
 
     public class SkinnedMeshRenderer : Renderer
     {
-        public Mesh sharedMesh { get; set; }
-    }
-
-    public class SpriteRenderer : Renderer
-    {
-        public Sprite sprite { get; set; }
-        public Color color { get; set; }
     }
 
     public class TrailRenderer : Renderer
@@ -178,19 +153,6 @@ namespace UnityEngine
         public void SetWidth(float start, float end) { startWidth = start; endWidth = end; }
     }
 
-    public class MeshFilter : Component
-    {
-        public Mesh mesh { get; set; }
-        public Mesh sharedMesh { get; set; }
-    }
-
-    public enum LightType
-    {
-        Spot,
-        Directional,
-        Point,
-    }
-
     public class Light : Behaviour
     {
         [SerializeField]
@@ -199,15 +161,6 @@ namespace UnityEngine
         public Color color { get { return m_Color; } set { m_Color = value; } }
         public float intensity { get; set; }
         public float range { get; set; }
-        public LightType type { get; set; }
-    }
-
-    public enum CameraClearFlags
-    {
-        Skybox = 1,
-        SolidColor = 2,
-        Depth = 3,
-        Nothing = 4,
     }
 
     public class Camera : Behaviour
@@ -226,7 +179,6 @@ namespace UnityEngine
         public bool orthographic { get; set; }
         public float orthographicSize { get; set; }
         public Color backgroundColor { get; set; }
-        public CameraClearFlags clearFlags { get; set; }
         public float aspect { get { return pixelWidth / Math.Max(1f, pixelHeight); } }
         public float pixelWidth { get { return m_Rect.width * Screen.width; } }
         public float pixelHeight { get { return m_Rect.height * Screen.height; } }
@@ -274,7 +226,6 @@ namespace UnityEngine
 
         public float speed { get; set; }
         public bool applyRootMotion { get; set; }
-        public RuntimeAnimatorController runtimeAnimatorController { get; set; }
 
         public void SetTrigger(string n) { triggers.Add(n); }
         public void ResetTrigger(string n) { triggers.Remove(n); }
@@ -289,18 +240,6 @@ namespace UnityEngine
         public int GetInteger(string n) { object v; return parameters.TryGetValue(n, out v) ? (int)v : 0; }
         public void Play(string state) { parameters["state"] = state; }
         public void Play(string state, int layer, float time) { parameters["state"] = state; }
-    }
-
-    public class RuntimeAnimatorController : Object
-    {
-    }
-
-    public class Animation : Behaviour
-    {
-        public bool isPlaying { get; private set; }
-        public bool Play() { isPlaying = true; return true; }
-        public bool Play(string clip) { isPlaying = true; return true; }
-        public void Stop() { isPlaying = false; }
     }
 
     public class ParticleSystem : Component
@@ -323,9 +262,6 @@ namespace UnityEngine
         public int particleCount { get { return isPlaying ? 1 : 0; } }
         public bool isPlaying { get { return playing && (m_Loop || Time.time < stopAt); } }
         public bool isStopped { get { return !isPlaying; } }
-        public EmissionModule emission { get { return new EmissionModule(this); } }
-        public MainModule main { get { return new MainModule(this); } }
-        internal bool emissionEnabled = true;
 
         public void Play() { Play(true); }
         public void Play(bool withChildren)
@@ -352,13 +288,6 @@ namespace UnityEngine
         public bool IsAlive() { return isPlaying; }
         public bool IsAlive(bool withChildren) { return isPlaying; }
 
-        public struct EmissionModule
-        {
-            private readonly ParticleSystem ps;
-            internal EmissionModule(ParticleSystem ps) { this.ps = ps; }
-            public bool enabled { get { return ps.emissionEnabled; } set { ps.emissionEnabled = value; } }
-        }
-
         [SerializeField]
         private float m_ShapeRadius = 1;
         [SerializeField]
@@ -380,14 +309,6 @@ namespace UnityEngine
             internal SubEmittersModule(ParticleSystem ps) { this.ps = ps; }
             public ParticleSystem birth0 { get { return ps.m_Birth0; } set { ps.m_Birth0 = value; } }
         }
-
-        public struct MainModule
-        {
-            private readonly ParticleSystem ps;
-            internal MainModule(ParticleSystem ps) { this.ps = ps; }
-            public float duration { get { return ps.duration; } }
-            public bool loop { get { return ps.loop; } set { ps.loop = value; } }
-        }
     }
 
     public class ParticleSystemRenderer : Renderer
@@ -396,20 +317,5 @@ namespace UnityEngine
         private float m_VelocityScale;
 
         public float velocityScale { get { return m_VelocityScale; } set { m_VelocityScale = value; } }
-    }
-
-    public static class Gizmos
-    {
-        public static Color color { get; set; }
-        public static void DrawLine(Vector3 a, Vector3 b) { }
-        public static void DrawSphere(Vector3 c, float r) { }
-        public static void DrawWireSphere(Vector3 c, float r) { }
-        public static void DrawWireCube(Vector3 c, Vector3 s) { }
-        public static void DrawCube(Vector3 c, Vector3 s) { }
-    }
-
-    public static class QualitySettings
-    {
-        public static int vSyncCount { get; set; }
     }
 }

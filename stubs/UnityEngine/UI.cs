@@ -17,48 +17,6 @@ namespace UnityEngine
         public Color GetColor() { return color; }
         public void SetColor(Color c) { color = c; }
     }
-
-    public enum RenderMode
-    {
-        ScreenSpaceOverlay,
-        ScreenSpaceCamera,
-        WorldSpace,
-    }
-
-    public class Canvas : Behaviour
-    {
-        public RenderMode renderMode { get; set; }
-        public Camera worldCamera { get; set; }
-        public int sortingOrder { get; set; }
-        public float scaleFactor { get; set; }
-    }
-
-    public class CanvasGroup : Behaviour
-    {
-        [SerializeField]
-        private float m_Alpha = 1;
-
-        public float alpha { get { return m_Alpha; } set { m_Alpha = Mathf.Clamp01(value); } }
-        public bool interactable { get; set; }
-        public bool blocksRaycasts { get; set; }
-    }
-
-    public class Font : Object
-    {
-    }
-
-    public enum TextAnchor
-    {
-        UpperLeft,
-        UpperCenter,
-        UpperRight,
-        MiddleLeft,
-        MiddleCenter,
-        MiddleRight,
-        LowerLeft,
-        LowerCenter,
-        LowerRight,
-    }
 }
 
 namespace UnityEngine.Events
@@ -158,55 +116,6 @@ namespace UnityEngine.EventSystems
     public class UIBehaviour : MonoBehaviour
     {
     }
-
-    public class BaseEventData
-    {
-    }
-
-    public class PointerEventData : BaseEventData
-    {
-        public Vector2 position { get; set; }
-    }
-
-    public interface IEventSystemHandler
-    {
-    }
-
-    public interface IPointerEnterHandler : IEventSystemHandler
-    {
-        void OnPointerEnter(PointerEventData eventData);
-    }
-
-    public interface IPointerExitHandler : IEventSystemHandler
-    {
-        void OnPointerExit(PointerEventData eventData);
-    }
-
-    public interface IPointerClickHandler : IEventSystemHandler
-    {
-        void OnPointerClick(PointerEventData eventData);
-    }
-
-    public interface ISelectHandler : IEventSystemHandler
-    {
-        void OnSelect(BaseEventData eventData);
-    }
-
-    public interface IDeselectHandler : IEventSystemHandler
-    {
-        void OnDeselect(BaseEventData eventData);
-    }
-
-    public class EventSystem : UIBehaviour
-    {
-        private GameObject selected;
-
-        public static EventSystem current { get { return FindObjectOfType<EventSystem>(); } }
-        public GameObject currentSelectedGameObject { get { return selected; } }
-        public GameObject firstSelectedGameObject { get; set; }
-        public void SetSelectedGameObject(GameObject go) { selected = go; }
-        public bool IsPointerOverGameObject() { return false; }
-    }
 }
 
 namespace UnityEngine.UI
@@ -292,23 +201,7 @@ namespace UnityEngine.UI
 
         public virtual string text { get { return m_Text; } set { m_Text = value ?? ""; } }
         public int fontSize { get { return m_FontSize; } set { m_FontSize = value; } }
-        public Font font { get; set; }
-        public TextAnchor alignment { get; set; }
         public bool resizeTextForBestFit { get; set; }
-    }
-
-    public class Outline : EventSystems.UIBehaviour
-    {
-        public Color effectColor { get; set; }
-    }
-
-    [Serializable]
-    public struct ColorBlock
-    {
-        public Color normalColor { get; set; }
-        public Color highlightedColor { get; set; }
-        public Color pressedColor { get; set; }
-        public Color disabledColor { get; set; }
     }
 
     public class Selectable : EventSystems.UIBehaviour
@@ -321,16 +214,6 @@ namespace UnityEngine.UI
         public bool interactable { get { return m_Interactable; } set { m_Interactable = value; } }
         public Graphic targetGraphic { get { return m_TargetGraphic; } set { m_TargetGraphic = value; } }
         public Image image { get { return m_TargetGraphic as Image; } set { m_TargetGraphic = value; } }
-        public ColorBlock colors { get; set; }
-
-        public virtual void Select()
-        {
-            EventSystems.EventSystem es = EventSystems.EventSystem.current;
-            if (es != null)
-            {
-                es.SetSelectedGameObject(gameObject);
-            }
-        }
     }
 
     public class Button : Selectable
@@ -380,22 +263,5 @@ namespace UnityEngine.UI
                 }
             }
         }
-    }
-
-    public class Toggle : Selectable
-    {
-        public bool isOn { get; set; }
-    }
-
-    public class Scrollbar : Selectable
-    {
-        public float value { get; set; }
-        public float size { get; set; }
-    }
-
-    public class LayoutElement : EventSystems.UIBehaviour
-    {
-        public float preferredWidth { get; set; }
-        public float preferredHeight { get; set; }
     }
 }
