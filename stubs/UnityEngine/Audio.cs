@@ -52,8 +52,6 @@ namespace UnityEngine
         public int priority { get; set; }
         public float minDistance { get; set; }
         public float maxDistance { get; set; }
-        public bool mute { get; set; }
-        public bool bypassEffects { get; set; }
         public AudioRolloffMode rolloffMode { get; set; }
         public float time { get { return isPlaying ? Time.unscaledTime - startedAt : 0; } set { startedAt = Time.unscaledTime - value; } }
 
@@ -90,6 +88,5 @@ namespace UnityEngine
             Destroy(go, clip == null ? 0 : clip.length);
         }
         public void Pause() { paused = true; }
-        public void UnPause() { paused = false; }
     }
 }

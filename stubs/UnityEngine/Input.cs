@@ -22,7 +22,6 @@ namespace UnityEngine
         public static string inputString { get; private set; }
         public static bool anyKey { get { return held.Count > 0; } }
         public static bool anyKeyDown { get { return down.Count > 0; } }
-        public static bool mousePresent { get { return true; } }
 
         #region Host side
         public static void SetKey(KeyCode key, bool pressed) { Set("key:" + key, pressed); }
@@ -32,13 +31,6 @@ namespace UnityEngine
         public static void SetMousePosition(Vector3 position) { mousePosition = position; }
         public static void SetInputString(string typed) { pendingString = typed ?? ""; }
         public static void SetJoystickNames(params string[] names) { joysticks = names; }
-
-        /// <summary>Host side: releases every key, button and axis.</summary>
-        public static void ReleaseAll()
-        {
-            held.Clear();
-            axes.Clear();
-        }
 
         private static void Set(string id, bool pressed)
         {
@@ -123,12 +115,9 @@ namespace UnityEngine
         public static bool GetButton(string button) { return held.Contains("button:" + button); }
         public static bool GetButtonDown(string button) { return down.Contains("button:" + button); }
         public static bool GetButtonUp(string button) { return up.Contains("button:" + button); }
-        public static bool GetMouseButton(int button) { return GetKey(KeyCode.Mouse0 + button); }
         public static bool GetMouseButtonDown(int button) { return GetKeyDown(KeyCode.Mouse0 + button); }
-        public static bool GetMouseButtonUp(int button) { return GetKeyUp(KeyCode.Mouse0 + button); }
         public static float GetAxis(string axis) { float v; return axes.TryGetValue(axis, out v) ? v : 0f; }
         public static float GetAxisRaw(string axis) { float v = GetAxis(axis); return v > 0 ? Mathf.Ceil(v) : v < 0 ? -Mathf.Ceil(-v) : 0; }
         public static string[] GetJoystickNames() { return joysticks.ToArray(); }
-        public static void ResetInputAxes() { axes.Clear(); }
     }
 }

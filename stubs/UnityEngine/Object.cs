@@ -18,8 +18,6 @@ namespace UnityEngine
 
         public string name { get; set; }
 
-        public int GetInstanceID() { return instanceId; }
-
         private static bool IsNull(Object o) { return ReferenceEquals(o, null) || o.destroyed; }
         public static bool operator ==(Object a, Object b)
         {
@@ -64,7 +62,6 @@ namespace UnityEngine
             }
             Engine.ScheduleDestroy(obj, t);
         }
-        public static void DestroyImmediate(Object obj) { if (!IsNull(obj)) Engine.DestroyNow(obj); }
 
         public static void DontDestroyOnLoad(Object target)
         {
@@ -141,7 +138,6 @@ namespace UnityEngine
         {
             get { return activeSelfValue && (transformValue.parent == null || transformValue.parent.gameObject.activeInHierarchy); }
         }
-        public bool isStatic { get; set; }
         public Scene scene { get { return SceneManager.GetActiveScene(); } }
 
         public bool CompareTag(string t) { return tag == t; }
@@ -349,8 +345,6 @@ namespace UnityEngine
         internal bool started;
         internal readonly List<Coroutine> coroutines = new List<Coroutine>();
 
-        public bool useGUILayout { get; set; }
-
         #region Coroutines
         public Coroutine StartCoroutine(IEnumerator routine)
         {
@@ -397,13 +391,10 @@ namespace UnityEngine
 
         #region Invoke
         public void Invoke(string methodName, float time) { Engine.AddInvoke(this, methodName, time, -1); }
-        public void InvokeRepeating(string methodName, float time, float repeatRate) { Engine.AddInvoke(this, methodName, time, repeatRate); }
         public void CancelInvoke() { Engine.CancelInvoke(this, null); }
         public void CancelInvoke(string methodName) { Engine.CancelInvoke(this, methodName); }
         public bool IsInvoking(string methodName) { return Engine.IsInvoking(this, methodName); }
         #endregion
-
-        public static void print(object message) { Debug.Log(message); }
     }
 
     public class ScriptableObject : Object
@@ -439,8 +430,6 @@ namespace UnityEngine
             }
             return m;
         }
-
-        public static bool Has(Object target, string name) { return Find(target.GetType(), name) != null; }
 
         public static void Send(Object target, string name, object arg)
         {

@@ -31,7 +31,6 @@ namespace UnityEngine
             return i;
         }
 
-        public static string LayerToName(int layer) { return layer >= 0 && layer < layers.Count ? layers[layer] : ""; }
         public static int GetMask(params string[] names) { return names.Select(NameToLayer).Where(i => i >= 0).Aggregate(0, (m, i) => m | (1 << i)); }
     }
 
@@ -179,11 +178,8 @@ namespace UnityEngine
         private float m_Mass = 1;
 
         public Vector3 velocity { get; set; }
-        public Vector3 angularVelocity { get; set; }
         public bool isKinematic { get { return m_IsKinematic; } set { m_IsKinematic = value; } }
         public bool useGravity { get { return m_UseGravity; } set { m_UseGravity = value; } }
-        public float mass { get { return m_Mass; } set { m_Mass = value; } }
-        public float drag { get; set; }
         public CollisionDetectionMode collisionDetectionMode { get; set; }
         public Vector3 position { get { return transform.position; } set { transform.position = value; } }
         public Quaternion rotation { get { return transform.rotation; } set { transform.rotation = value; } }
@@ -201,10 +197,6 @@ namespace UnityEngine
             }
         }
         public void AddForce(float x, float y, float z) { AddForce(new Vector3(x, y, z)); }
-        public void MovePosition(Vector3 p) { transform.position = p; }
-        public void MoveRotation(Quaternion r) { transform.rotation = r; }
-        public void Sleep() { velocity = Vector3.zero; }
-        public void WakeUp() { }
     }
 
     public class Collision
@@ -246,7 +238,6 @@ namespace UnityEngine
     public static class Physics
     {
         public const int DefaultRaycastLayers = ~4;
-        public const int AllLayers = ~0;
         public static Vector3 gravity { get; set; }
         private static HashSet<Tuple<Collider, Collider>> contacts = new HashSet<Tuple<Collider, Collider>>();
 
@@ -326,11 +317,6 @@ namespace UnityEngine
             return Raycast(ray.origin, ray.direction, out hit, maxDistance, layerMask);
         }
 
-        public static Collider[] OverlapSphere(Vector3 position, float radius, int layerMask = AllLayers)
-        {
-            Bounds b = new Bounds(position, Vector3.one * radius * 2);
-            return Colliders().Where(c => (layerMask & (1 << c.gameObject.layer)) != 0 && c.bounds.Intersects(b)).ToArray();
-        }
         #endregion
 
         #region Simulation (host side, once per fixed step)
@@ -484,16 +470,10 @@ namespace UnityEngine
 
         [SerializeField]
         private float m_Speed = 3.5f;
-        [SerializeField]
-        private float m_StoppingDistance;
 
         public float speed { get { return m_Speed; } set { m_Speed = value; } }
-        public float stoppingDistance { get { return m_StoppingDistance; } set { m_StoppingDistance = value; } }
-        public float angularSpeed { get; set; }
-        public float acceleration { get; set; }
         public bool autoBraking { get; set; }
         public bool updateRotation { get; set; } = true;
-        public int areaMask { get; set; }
         public float radius { get; set; } = 0.5f;
         public float height { get; set; }
         /// <summary>Set by a script, it is the agent's velocity for its next move (zero holds it in place, as a stun does in Unity).</summary>
@@ -506,9 +486,6 @@ namespace UnityEngine
                 velocitySet = true;
             }
         }
-        public bool hasPath { get { return hasDestination; } }
-        public bool pathPending { get { return false; } }
-        public bool isOnNavMesh { get { return true; } }
         /// <summary>
         /// Partial while an enabled carving NavMeshObstacle stands across the straight way to the destination, as the hole
         /// it carves in the navmesh does: the path then ends a radius before the obstacle's box, where the agent stops.
@@ -517,7 +494,6 @@ namespace UnityEngine
         {
             get { return hasDestination && Blocked() < 1 ? NavMeshPathStatus.PathPartial : NavMeshPathStatus.PathComplete; }
         }
-        public Vector3 nextPosition { get { return transform.position; } set { transform.position = value; } }
 
         public Vector3 destination
         {
@@ -531,17 +507,9 @@ namespace UnityEngine
 
         public float remainingDistance { get { return hasDestination ? Vector3.Distance(transform.position, PathEnd()) : 0; } }
 
-        public bool SetDestination(Vector3 target)
-        {
-            destination = target;
-            return true;
-        }
-
         public void Stop() { stopped = true; }
         public void Resume() { stopped = false; }
         public bool isStopped { get { return stopped; } set { stopped = value; } }
-        public void ResetPath() { hasDestination = false; }
-        public bool Warp(Vector3 p) { transform.position = p; return true; }
 
         /// <summary>Where the path ends: the destination, or a radius before the first carving obstacle across the way (not behind the agent).</summary>
         private Vector3 PathEnd()

@@ -64,9 +64,6 @@ namespace UnityEngine
         public float GetFloat(string n) { object v; return properties.TryGetValue(n, out v) ? (float)v : 0f; }
         public void SetInt(string n, int i) { properties[n] = i; }
         public void SetVector(string n, Vector4 v) { properties[n] = v; }
-        public bool HasProperty(string n) { return true; }
-        public void EnableKeyword(string k) { properties["keyword " + k] = true; }
-        public void DisableKeyword(string k) { properties.Remove("keyword " + k); }
     }
 
     public class Renderer : Component
@@ -78,7 +75,6 @@ namespace UnityEngine
         private bool instanced;
 
         public bool enabled { get { return m_Enabled; } set { m_Enabled = value; } }
-        public bool isVisible { get { return m_Enabled && gameObject.activeInHierarchy; } }
         public Bounds bounds { get { return new Bounds(transform.position, transform.lossyScale); } }
 
         public Material sharedMaterial
@@ -86,7 +82,6 @@ namespace UnityEngine
             get { return m_Materials.Length > 0 ? m_Materials[0] : null; }
             set { m_Materials = new[] { value }; instanced = false; }
         }
-        public Material[] sharedMaterials { get { return (Material[])m_Materials.Clone(); } set { m_Materials = (Material[])value.Clone(); instanced = false; } }
 
         /// <summary>As in Unity: reading it gives this renderer its own copies of the materials.</summary>
         public Material material
@@ -141,14 +136,10 @@ namespace UnityEngine
         public Color endColor { get; set; }
         public float startWidth { get; set; }
         public float endWidth { get; set; }
-        public bool useWorldSpace { get; set; }
         public int positionCount { get { return m_Positions.Length; } set { Array.Resize(ref m_Positions, value); } }
-        public int numPositions { get { return positionCount; } set { positionCount = value; } }
 
         public void SetVertexCount(int count) { positionCount = count; }
         public void SetPosition(int index, Vector3 p) { m_Positions[index] = p; }
-        public Vector3 GetPosition(int index) { return m_Positions[index]; }
-        public void SetPositions(Vector3[] ps) { m_Positions = (Vector3[])ps.Clone(); }
         public void SetColors(Color start, Color end) { startColor = start; endColor = end; }
         public void SetWidth(float start, float end) { startWidth = start; endWidth = end; }
     }
@@ -159,7 +150,6 @@ namespace UnityEngine
         private Color m_Color = Color.white;
 
         public Color color { get { return m_Color; } set { m_Color = value; } }
-        public float intensity { get; set; }
         public float range { get; set; }
     }
 
@@ -172,14 +162,7 @@ namespace UnityEngine
 
         public Rect rect { get { return m_Rect; } set { m_Rect = value; } }
         public float fieldOfView { get { return m_FieldOfView; } set { m_FieldOfView = value; } }
-        public float nearClipPlane { get; set; }
-        public float farClipPlane { get; set; }
         public float depth { get; set; }
-        public int cullingMask { get; set; }
-        public bool orthographic { get; set; }
-        public float orthographicSize { get; set; }
-        public Color backgroundColor { get; set; }
-        public float aspect { get { return pixelWidth / Math.Max(1f, pixelHeight); } }
         public float pixelWidth { get { return m_Rect.width * Screen.width; } }
         public float pixelHeight { get { return m_Rect.height * Screen.height; } }
         public Rect pixelRect { get { return new Rect(m_Rect.x * Screen.width, m_Rect.y * Screen.height, pixelWidth, pixelHeight); } }
@@ -202,21 +185,6 @@ namespace UnityEngine
             Rect r = pixelRect;
             return new Vector3(r.x + r.width / 2 + v.x * f / z, r.y + r.height / 2 + v.y * f / z, v.z);
         }
-
-        public Vector3 WorldToViewportPoint(Vector3 p)
-        {
-            Vector3 s = WorldToScreenPoint(p);
-            Rect r = pixelRect;
-            return new Vector3((s.x - r.x) / r.width, (s.y - r.y) / r.height, s.z);
-        }
-
-        public Ray ScreenPointToRay(Vector3 screen)
-        {
-            Rect r = pixelRect;
-            float f = 0.5f * pixelHeight / (float)Math.Tan(m_FieldOfView * 0.5f * Mathf.Deg2Rad);
-            Vector3 local = new Vector3(screen.x - r.x - r.width / 2, screen.y - r.y - r.height / 2, f);
-            return new Ray(transform.position, transform.TransformDirection(local));
-        }
     }
 
     public class Animator : Behaviour
@@ -225,19 +193,13 @@ namespace UnityEngine
         private readonly HashSet<string> triggers = new HashSet<string>();
 
         public float speed { get; set; }
-        public bool applyRootMotion { get; set; }
 
         public void SetTrigger(string n) { triggers.Add(n); }
-        public void ResetTrigger(string n) { triggers.Remove(n); }
-        /// <summary>Host side: whether a trigger was set and not reset (no animation is played).</summary>
-        public bool IsTriggerSet(string n) { return triggers.Contains(n); }
         public void SetBool(string n, bool v) { parameters[n] = v; }
         public bool GetBool(string n) { object v; return parameters.TryGetValue(n, out v) && (bool)v; }
         public void SetFloat(string n, float v) { parameters[n] = v; }
         public void SetFloat(string n, float v, float dampTime, float deltaTime) { parameters[n] = v; }
         public float GetFloat(string n) { object v; return parameters.TryGetValue(n, out v) ? (float)v : 0f; }
-        public void SetInteger(string n, int v) { parameters[n] = v; }
-        public int GetInteger(string n) { object v; return parameters.TryGetValue(n, out v) ? (int)v : 0; }
         public void Play(string state) { parameters["state"] = state; }
         public void Play(string state, int layer, float time) { parameters["state"] = state; }
     }
@@ -252,14 +214,10 @@ namespace UnityEngine
         private bool playing;
 
         public Color startColor { get; set; }
-        public float startSize { get; set; }
-        public float startLifetime { get; set; }
-        public float startSpeed { get; set; }
         public float duration { get { return m_Duration; } set { m_Duration = value; } }
         public bool loop { get { return m_Loop; } set { m_Loop = value; } }
         public bool playOnAwake { get; set; }
         public float time { get { return 0; } }
-        public int particleCount { get { return isPlaying ? 1 : 0; } }
         public bool isPlaying { get { return playing && (m_Loop || Time.time < stopAt); } }
         public bool isStopped { get { return !isPlaying; } }
 
@@ -284,7 +242,6 @@ namespace UnityEngine
         public void Pause() { playing = false; }
         public void Clear() { }
         public void Clear(bool withChildren) { }
-        public void Emit(int count) { Play(false); }
         public bool IsAlive() { return isPlaying; }
         public bool IsAlive(bool withChildren) { return isPlaying; }
 

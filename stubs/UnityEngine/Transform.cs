@@ -44,14 +44,7 @@ namespace UnityEngine
         public Transform parent { get { return parentValue; } set { SetParent(value, true); } }
         public Transform root { get { return parentValue == null ? this : parentValue.root; } }
         public int childCount { get { return children.Count; } }
-        public Transform GetChild(int index) { return children[index]; }
         public IEnumerator GetEnumerator() { return children.ToList().GetEnumerator(); }
-        public bool IsChildOf(Transform p) { for (Transform t = this; t != null; t = t.parentValue) { if (t == p) return true; } return false; }
-        public int GetSiblingIndex() { return parentValue == null ? 0 : parentValue.children.IndexOf(this); }
-        public void SetSiblingIndex(int i) { if (parentValue != null) { parentValue.children.Remove(this); parentValue.children.Insert(Mathf.Clamp(i, 0, parentValue.children.Count), this); } }
-        public void SetAsLastSibling() { SetSiblingIndex(int.MaxValue); }
-        public void SetAsFirstSibling() { SetSiblingIndex(0); }
-        public void DetachChildren() { foreach (Transform c in children.ToList()) c.SetParent(null); }
 
         public void SetParent(Transform p) { SetParent(p, true); }
         public void SetParent(Transform p, bool worldPositionStays)
@@ -130,7 +123,6 @@ namespace UnityEngine
         }
         public Vector3 TransformDirection(Vector3 d) { return rotation * d; }
         public Vector3 InverseTransformDirection(Vector3 d) { return Quaternion.Inverse(rotation) * d; }
-        public Vector3 TransformVector(Vector3 v) { return rotation * Vector3.Scale(lossyScale, v); }
 
         public void Translate(Vector3 v) { Translate(v, Space.Self); }
         public void Translate(Vector3 v, Space space) { position += space == Space.Self ? TransformDirection(v) : v; }
@@ -150,12 +142,6 @@ namespace UnityEngine
         }
         public void Rotate(float x, float y, float z) { Rotate(new Vector3(x, y, z)); }
         public void Rotate(Vector3 axis, float angle) { rotation = rotation * Quaternion.AngleAxis(angle, axis); }
-        public void RotateAround(Vector3 point, Vector3 axis, float angle)
-        {
-            Quaternion q = Quaternion.AngleAxis(angle, axis);
-            position = point + q * (position - point);
-            rotation = q * rotation;
-        }
         public void LookAt(Transform target) { LookAt(target.position); }
         public void LookAt(Vector3 target) { LookAt(target, Vector3.up); }
         public void LookAt(Vector3 target, Vector3 up)
@@ -185,7 +171,6 @@ namespace UnityEngine
         public Vector2 anchorMin { get { return m_AnchorMin; } set { m_AnchorMin = value; } }
         public Vector2 anchorMax { get { return m_AnchorMax; } set { m_AnchorMax = value; } }
         public Vector2 anchoredPosition { get { return m_AnchoredPosition; } set { m_AnchoredPosition = value; localPosition = new Vector3(value.x, value.y, localPosition.z); } }
-        public Vector3 anchoredPosition3D { get { return new Vector3(m_AnchoredPosition.x, m_AnchoredPosition.y, localPosition.z); } set { anchoredPosition = value; } }
         public Vector2 sizeDelta { get { return m_SizeDelta; } set { m_SizeDelta = value; } }
         public Vector2 pivot { get { return m_Pivot; } set { m_Pivot = value; } }
         public Vector2 offsetMin
@@ -207,10 +192,6 @@ namespace UnityEngine
             corners[1] = TransformPoint(new Vector3(r.x, r.y + r.height, 0));
             corners[2] = TransformPoint(new Vector3(r.x + r.width, r.y + r.height, 0));
             corners[3] = TransformPoint(new Vector3(r.x + r.width, r.y, 0));
-        }
-        public void SetSizeWithCurrentAnchors(RectTransform.Axis axis, float size)
-        {
-            m_SizeDelta = axis == Axis.Horizontal ? new Vector2(size, m_SizeDelta.y) : new Vector2(m_SizeDelta.x, size);
         }
 
         public enum Axis
