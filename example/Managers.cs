@@ -68,7 +68,6 @@ namespace Example
             });
             Sprites();
             Kit.Add<BonusManager>(Kit.Obj("BonusManager"), "bonusStatsList", Bonuses());
-            Kit.Add<LoadConfig>(Kit.Obj("LoadConfig"));
         }
 
         private static void Sound()

@@ -18,6 +18,8 @@ namespace Example
         public static void Build()
         {
             Managers.Build();
+            // Only the menu reads the saved settings: a level's copy would set back what the menu changed since
+            Kit.Add<LoadConfig>(Kit.Obj("LoadConfig"));
             // The first found is the live one when a later load of the menu brings copies that destroy themselves
             game = Object.FindObjectOfType<GameManager>();
             scenes = Object.FindObjectOfType<SceneController>();

@@ -43,6 +43,9 @@ namespace Game.Tests
         protected static void StartLevel(string level = "_PTS", bool solo = true)
         {
             StartGame();
+            // The menu first: it reads the saved settings (the default ones written at a first start)
+            Engine.LoadFirstScene();
+            Engine.Step();
             TRAP[] traps = { TRAP.WALLDAMAGE, TRAP.TURRET, TRAP.ELECTRICK, TRAP.ACID };
             for (int i = 0; i < 4; i++)
             {

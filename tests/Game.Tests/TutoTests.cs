@@ -94,6 +94,11 @@ namespace Game.Tests
             Assert.Equal("_Menu", SceneManager.GetActiveScene().name);
             Assert.Contains("\"Achievement13\":\"True\"", System.IO.File.ReadAllText(Application.dataPath + "/_Contents/Config/achievement.json"));
             Assert.Empty(Engine.Errors);
+
+            // The tutorial is not asked again at the next start
+            Restart();
+            Play("key Return", "wait 60");
+            Assert.NotNull(GameObject.Find("MainMenu(Clone)"));
         }
 
         [Fact]
