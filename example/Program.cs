@@ -43,15 +43,31 @@ namespace Example
             switch (w[0])
             {
                 case "key":
+                    try
+                    {
+                        Input.GetKey(w[1]);
+                    }
+                    catch (ArgumentException)
+                    {
+                        goto default;
+                    }
                     Hold(() => Input.SetKey(w[1], true), () => Input.SetKey(w[1], false), Frames(w, 2));
                     break;
                 case "button":
+                    if (!Named(w[1]))
+                    {
+                        goto default;
+                    }
                     Hold(() => Input.SetButton(w[1], true), () => Input.SetButton(w[1], false), Frames(w, 2));
                     break;
                 case "axis":
                     // The axis name may hold spaces ("Mouse X"): it runs up to the value.
                     int v = Array.FindIndex(w, 2, t => float.TryParse(t, NumberStyles.Float, CultureInfo.InvariantCulture, out _));
                     string axis = string.Join(" ", w, 1, v - 1);
+                    if (!Named(axis))
+                    {
+                        goto default;
+                    }
                     Hold(() => Input.SetAxis(axis, Number(w[v])), () => Input.SetAxis(axis, 0), Frames(w, v + 1));
                     break;
                 case "mouse":
@@ -77,6 +93,13 @@ namespace Example
                     break;
             }
             return true;
+        }
+
+        /// <summary>Whether the game's input settings hold this button or axis (the names the input manager reads).</summary>
+        private static bool Named(string name)
+        {
+            InputManager inputs = UnityEngine.Object.FindObjectOfType<InputManager>();
+            return inputs != null && inputs.inputs.Exists(i => i.inputName == name);
         }
 
         private static int Frames(string[] w, int i) { return w.Length > i ? int.Parse(w[i]) : 1; }
