@@ -147,7 +147,7 @@ public class IA : MonoBehaviour,IEntiyState
             case PHASE.GoToNexus:
                 break;
             case PHASE.AttackPlayer:
-                if (collider.tag == "Player")
+                if (collider.gameObject == PlayerTarget)
                 {
                     isAttackPlayer = true;
                 }
@@ -189,7 +189,7 @@ public class IA : MonoBehaviour,IEntiyState
             case PHASE.GoToNexus:
                 break;
             case PHASE.AttackPlayer:
-                if (collider.tag == "Player")
+                if (collider.gameObject == PlayerTarget)
                 {
                     isAttackPlayer = false;
                 }
@@ -265,6 +265,7 @@ public class IA : MonoBehaviour,IEntiyState
             if (CurrentDirection != null)
             {
                 RaycastHit[] hits = Physics.RaycastAll(origin, (CurrentDirection.transform.position - transform.position).normalized);
+                System.Array.Sort(hits, (a, b) => a.distance.CompareTo(b.distance));
                 for (int i = 0; i < hits.Length; i++)
                 {
                     if (hits[i].transform.gameObject.layer == LayerMask.NameToLayer("Trap") && hits[i].transform.gameObject.GetComponent<DestroyableTrap>() != null)

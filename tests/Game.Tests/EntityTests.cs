@@ -41,6 +41,23 @@ namespace Game.Tests
         }
 
         [Fact]
+        public void APlayerWhoDiesWhileTheOtherIsDownComesBackAfterIt()
+        {
+            StartLevel("_PTS", false);
+            Nexus nexus = Object.FindObjectOfType<Nexus>();
+            EntityBasicStats player1 = GameObject.Find("Player1").GetComponent<EntityBasicStats>();
+            EntityBasicStats player2 = GameObject.Find("Player2").GetComponent<EntityBasicStats>();
+            player1.AddLifeImpact(-player1.LifeMax);
+            Engine.Step(100);
+            player2.AddLifeImpact(-player2.LifeMax);
+            Engine.Step(400);
+            Assert.Equal(player1.LifeMax, player1.Life);
+            Assert.Equal(player2.LifeMax, player2.Life);
+            Assert.Equal(1, StatManager.Instance.MortJ2);
+            Assert.Equal(nexus.LifeNexusMax - 10, nexus.Life_Nexus);
+        }
+
+        [Fact]
         public void DamageIsIgnoredWhileImmortalAndAPlayerDiesOnce()
         {
             StartLevel();

@@ -336,9 +336,11 @@ namespace Game.Tests
         }
 
         [Fact]
-        public void AnEnemyAttacksABarricadeAcrossItsPathThenWalksOn()
+        public void AnEnemyAttacksTheNearestBarricadeAcrossItsPathThenWalksOn()
         {
             StartLevel();
+            // A barricade further on the same line, built first: the ray meets it too
+            Object.Instantiate(TrapManager.Instance.AllTraps[0]._prefabPiegeJaune, new Vector3(15, 1, -12), Quaternion.identity);
             GameObject barricade = Object.Instantiate(TrapManager.Instance.AllTraps[0]._prefabPiegeJaune, new Vector3(25, 1, -4), Quaternion.identity);
             DestroyableTrap life = barricade.GetComponentInChildren<DestroyableTrap>();
             Play("key N");

@@ -174,6 +174,25 @@ namespace Game.Tests
         }
 
         [Fact]
+        public void AnEnemyKeepsHittingThePlayerItChasesWhenTheOtherBrushesPast()
+        {
+            StartLevel("_PTS", false);
+            Transform player1 = Play.Player(1).transform;
+            EntityBasicStats player2 = Play.Player(2).GetComponent<EntityBasicStats>();
+            player1.position = new Vector3(20, 1, -40);
+            player2.transform.position = new Vector3(0, 1, -17);
+            IA enemy = Play.Enemy(new Vector3(0, 1, -14)).GetComponent<IA>();
+            Play.Run("wait 80");
+            Assert.Same(player2.gameObject, Engine.Get(enemy, "PlayerTarget"));
+            player1.position = enemy.transform.position + Vector3.right;
+            Play.Run("wait 2");
+            player1.position = new Vector3(20, 1, -40);
+            float life = player2.Life;
+            Play.Run("wait 100");
+            Assert.True(player2.Life < life);
+        }
+
+        [Fact]
         public void AnEnemyKillsThePlayerWhoRespawnsFourSecondsLaterImmortal()
         {
             StartLevel();

@@ -141,6 +141,15 @@ public class EntityBasicStats : MonoBehaviour
         return true;
     }
 
+    // Joueur mort : redemande sa mort au PlayerInstantiator, qui n'en traite qu'une à la fois, jusqu'à sa réapparition
+    private void Update()
+    {
+        if (isDead && GetComponent<PlayerConfig>() != null)
+        {
+            FindObjectOfType<PlayerInstantiator>().Death(gameObject);
+        }
+    }
+
     // Joueur : met à jour sa barre de vie et la vie retenue par le GameManager
     private void UpdatePlayerUI(bool isHeal)
     {
