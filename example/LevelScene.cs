@@ -54,6 +54,11 @@ namespace Example
             GameObject ground = Kit.Obj("Ground", null, "Ground", new Vector3(0, -0.5f, 0));
             ground.layer = LayerMask.NameToLayer("Ground");
             Kit.Box(ground, new Vector3(200, 1, 200));
+            // The room closing it (walls, ceiling: layer Ground, no trap fits on them), where a shot that hits nothing else ends.
+            foreach (Vector3 side in new[] { Vector3.left, Vector3.right, Vector3.back, Vector3.forward, Vector3.up })
+            {
+                Traps.Surface(side == Vector3.up ? "Ceiling_NoConstructible" : "Wall_NoConstructible", side * 200, Vector3.one * 200);
+            }
             Traps.Surfaces(level);
             if (tuto)
             {

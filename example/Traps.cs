@@ -46,7 +46,7 @@ namespace Example
             }
         }
 
-        private static void Surface(string tag, Vector3 position, Vector3 size)
+        internal static void Surface(string tag, Vector3 position, Vector3 size)
         {
             GameObject s = Kit.Obj(tag, null, tag, position);
             s.layer = LayerMask.NameToLayer("Ground");

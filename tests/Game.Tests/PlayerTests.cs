@@ -106,6 +106,16 @@ namespace Game.Tests
         }
 
         [Fact]
+        public void RocketsFiredAtTheSkyEndOnTheRoomSoTheNextSalvoFiresToo()
+        {
+            StartLevel();
+            ArtilleurAttackController artilleur = Play.Player().GetComponent<ArtilleurAttackController>();
+            Play.Run("mouse 0 300", "wait 2", "button kFire2", "wait 450", "button kFire2", "wait 250");
+            Assert.False((bool)Engine.Get(artilleur, "isFireRocket"));
+            Assert.Empty(Engine.Errors);
+        }
+
+        [Fact]
         public void TheAssaultsBoltChargedOrbAndSprintWithItsCooldown()
         {
             StartAs("Assault");
