@@ -75,7 +75,7 @@ namespace Example
                 }
                 else if (!name.Contains("Boss"))
                 {
-                    Path("Path" + i / 3, (Vector3)spawners[i + 2]);
+                    Path("Path" + i / 3, (Vector3)spawners[i + 2], level == "_PTS" || level == "_LVL2");
                     // In _PTS and _LVL3 the boss comes out at one of these, drawn at random.
                     Kit.Obj("SpawnBoss" + (i / 3 + 1), null, null, (Vector3)spawners[i + 2]);
                 }
@@ -123,8 +123,11 @@ namespace Example
             Kit.Add<Camera>(Kit.Obj("CameraMinimap"));
         }
 
-        /// <summary>A path from a spawner to the nexus: waypoints tagged IAPaths under an object tagged IAPathStart.</summary>
-        private static void Path(string name, Vector3 spawner)
+        /// <summary>
+        /// A path from a spawner to the nexus: waypoints tagged IAPaths under an object tagged IAPathStart. With twin, a second
+        /// IAPathStart on the same waypoints, as Spawner previews the two starts nearest to it (enemies still take the nearest waypoint).
+        /// </summary>
+        private static void Path(string name, Vector3 spawner, bool twin)
         {
             Vector3 side = new Vector3(spawner.z, 0, -spawner.x).normalized * 8;
             Vector3[] points = { spawner * 0.75f, spawner * 0.5f + side, spawner * 0.2f };
@@ -142,6 +145,10 @@ namespace Example
                 list.Add(w.transform);
             }
             Kit.Add<Paths>(path, "points", list);
+            if (twin)
+            {
+                Kit.Add<Paths>(Kit.Obj(name + "b", null, "IAPathStart", points[0]), "points", list);
+            }
         }
 
         /// <summary>The flying enemies' way: one waypoint before their spawner (no IAPathStart: ground previews skip it), then NexusFly.</summary>

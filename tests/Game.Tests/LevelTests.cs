@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.Linq;
 using UnityEngine;
 using UnityEngine.SceneManagement;
@@ -241,6 +242,31 @@ namespace Game.Tests
 
             Play("key N");
             Assert.False(ghost.gameObject.activeSelf);
+            Assert.Empty(Engine.Errors);
+        }
+
+        [Theory]
+        [InlineData("_PTS")]
+        [InlineData("_LVL2")]
+        public void Job20_AfterAWaveEveryGhostRunnerLoopsFromTheStartOfThePathItPreviews(string level)
+        {
+            StartLevel(level);
+            Play("key N");
+            Assert.True(Until(() =>
+            {
+                Object.FindObjectsOfType<EntityBasicStats>().Where(e => e.CompareTag("Enemy")).ToList().ForEach(e => e.AddLifeImpact(-9999, Player.Player1));
+                return !WaveManager.Instance.WaveInProgress;
+            }, 1000));
+            Play("wait 2");
+            IAPAthIndicator[] runners = Object.FindObjectsOfType<IAPAthIndicator>();
+            Assert.Equal(level == "_PTS" ? 20 : 25, runners.Length);
+            HashSet<IAPAthIndicator> looped = new HashSet<IAPAthIndicator>();
+            Assert.True(Until(() =>
+            {
+                looped.UnionWith(runners.Where(r => r.transform.position == r.SpawnerPos));
+                return looped.Count == runners.Length;
+            }, 1000));
+            Assert.All(runners, r => Assert.True(Vector3.Distance(r.SpawnerPos, r.Points[0]) <= 10));
             Assert.Empty(Engine.Errors);
         }
 
