@@ -129,10 +129,11 @@ namespace Example
         }
 
         /// <summary>
-        /// A path from a spawner to the nexus: waypoints tagged IAPaths under an object tagged IAPathStart. With twin, a second
-        /// IAPathStart on the same waypoints, as Spawner previews the two starts nearest to it (enemies still take the nearest waypoint).
+        /// A path from a spawner to the nexus: waypoints tagged IAPaths under an object tagged IAPathStart. With fork, a second
+        /// IAPathStart from the same start round the other side, as Spawner previews the two starts nearest to it (its waypoint
+        /// untagged: enemies still take the nearest IAPaths waypoint, on the first way).
         /// </summary>
-        private static void Path(string name, Vector3 spawner, bool twin)
+        private static void Path(string name, Vector3 spawner, bool fork)
         {
             Vector3 side = new Vector3(spawner.z, 0, -spawner.x).normalized * 8;
             Vector3[] points = { spawner * 0.75f, spawner * 0.5f + side, spawner * 0.2f };
@@ -150,9 +151,11 @@ namespace Example
                 list.Add(w.transform);
             }
             Kit.Add<Paths>(path, "points", list);
-            if (twin)
+            if (fork)
             {
-                Kit.Add<Paths>(Kit.Obj(name + "b", null, "IAPathStart", points[0]), "points", list);
+                GameObject other = Kit.Obj(name + "b", null, "IAPathStart", points[0]);
+                Transform middle = Kit.Obj("WaypointPath1", other, null, points[1] - 2 * side).transform;
+                Kit.Add<Paths>(other, "points", new List<Transform> { list[0], middle, list[2] });
             }
         }
 

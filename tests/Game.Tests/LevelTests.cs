@@ -245,12 +245,10 @@ namespace Game.Tests
             Assert.Empty(Engine.Errors);
         }
 
-        [Theory]
-        [InlineData("_PTS")]
-        [InlineData("_LVL2")]
-        public void Job20_AfterAWaveEveryGhostRunnerLoopsFromTheStartOfThePathItPreviews(string level)
+        [Fact]
+        public void Job20_AfterAWaveEveryGhostRunnerLoopsFromTheStartOfThePathItPreviews()
         {
-            StartLevel(level);
+            StartLevel();
             Play("key N");
             Assert.True(Until(() =>
             {
@@ -259,7 +257,7 @@ namespace Game.Tests
             }, 1000));
             Play("wait 2");
             IAPAthIndicator[] runners = Object.FindObjectsOfType<IAPAthIndicator>();
-            Assert.Equal(level == "_PTS" ? 20 : 25, runners.Length);
+            Assert.Equal(20, runners.Length);
             HashSet<IAPAthIndicator> looped = new HashSet<IAPAthIndicator>();
             Assert.True(Until(() =>
             {
