@@ -87,7 +87,7 @@ namespace Example
             }
             for (int i = 0; i < Doors.Length; i++)
             {
-                Kit.Add<GestionPortes>(Kit.Obj(Doors[i], null, null, new Vector3(35 - 35 * i, 1, i == 2 ? 35 : 0)));
+                Kit.Add<GestionPortes>(Kit.Obj(Doors[i], null, null, new Vector3(i == 2 ? 0 : 35 - 70 * i, 1, i == 2 ? 35 : 0)));
             }
 
             GameObject pos1 = Kit.Obj("SpawnPlayer1", null, null, new Vector3(0, 1, -20));

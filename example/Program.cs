@@ -43,6 +43,10 @@ namespace Example
             switch (w[0])
             {
                 case "key":
+                    if (!Counted(w, 2))
+                    {
+                        goto default;
+                    }
                     try
                     {
                         Input.GetKey(w[1]);
@@ -54,7 +58,7 @@ namespace Example
                     Hold(() => Input.SetKey(w[1], true), () => Input.SetKey(w[1], false), Frames(w, 2));
                     break;
                 case "button":
-                    if (!Named(w[1]))
+                    if (!Counted(w, 2) || !Named(w[1]))
                     {
                         goto default;
                     }
@@ -62,7 +66,11 @@ namespace Example
                     break;
                 case "axis":
                     // The axis name may hold spaces ("Mouse X"): it runs up to the value.
-                    int v = Array.FindIndex(w, 2, t => float.TryParse(t, NumberStyles.Float, CultureInfo.InvariantCulture, out _));
+                    int v = w.Length < 2 ? -1 : Array.FindIndex(w, 2, IsNumber);
+                    if (!Counted(w, v + 1))
+                    {
+                        goto default;
+                    }
                     string axis = string.Join(" ", w, 1, v - 1);
                     if (!Named(axis))
                     {
@@ -71,13 +79,25 @@ namespace Example
                     Hold(() => Input.SetAxis(axis, Number(w[v])), () => Input.SetAxis(axis, 0), Frames(w, v + 1));
                     break;
                 case "mouse":
+                    if (w.Length < 3 || !IsNumber(w[1]) || !IsNumber(w[2]))
+                    {
+                        goto default;
+                    }
                     Mouse(new Vector3(Number(w[1]), Number(w[2]), 0));
                     break;
                 case "pads":
+                    if (w.Length < 2 || !Counted(w, 1))
+                    {
+                        goto default;
+                    }
                     Input.SetJoystickNames(Enumerable.Range(1, int.Parse(w[1])).Select(i => "Pad " + i).ToArray());
                     Engine.Step();
                     break;
                 case "wait":
+                    if (!Counted(w, 1))
+                    {
+                        goto default;
+                    }
                     Engine.Step(Frames(w, 1));
                     break;
                 case "click":
@@ -102,7 +122,12 @@ namespace Example
             return inputs != null && inputs.inputs.Exists(i => i.inputName == name);
         }
 
+        /// <summary>Whether the words before w[i] are there and w[i], the frame count, is a whole number or absent.</summary>
+        private static bool Counted(string[] w, int i) { return i > 0 && w.Length >= i && (w.Length == i || int.TryParse(w[i], out _)); }
+
         private static int Frames(string[] w, int i) { return w.Length > i ? int.Parse(w[i]) : 1; }
+
+        private static bool IsNumber(string s) { return float.TryParse(s, NumberStyles.Float, CultureInfo.InvariantCulture, out _); }
 
         private static float Number(string s) { return float.Parse(s, CultureInfo.InvariantCulture); }
 

@@ -124,6 +124,8 @@ namespace Game.Tests
             Assert.Equal(97, Object.FindObjectOfType<Nexus>().Life_Nexus);
             Assert.Equal(3500, GameManager.Instance.GoldPlayers[0]);
             Assert.NotNull(GameObject.Find("AssetPorteEnnemisFermee"));
+            // The second door closes the way out of the second ground spawner
+            Assert.True(Vector3.Distance(GameObject.Find("AssetPorteEnnemisOuverte").transform.position, SpawnerOf("SpawnerPrefabsBase2").transform.position) < 10);
             Assert.Equal("2/7", TextOf("NbWaveIndex"));
             Play("wait 2");
             Assert.Equal("Next wave in 60", TextOf("TimeNextWaveJ1"));
