@@ -480,16 +480,16 @@ public class SelectButtons : MonoBehaviour
                         buttonsBranch[i].buttons[j].GetComponent<Image>().rectTransform.GetWorldCorners(arrayPoint);
                         if (new Rect(arrayPoint[0], arrayPoint[2] - arrayPoint[0]).Contains(Input.mousePosition))
                         {
-                            if (lastButton != null && lastButton.transform.position != buttonsBranch[brancheIndex].buttons[buttonIndex].transform.position)
+                            if (lastButton != null && lastButton.transform.position != buttonsBranch[i].buttons[j].transform.position)
                             {
                                 SoundManagerV2.PlaySound("SelectionButton");
                             }
 
-                            CheckTypeButton();
-
                             brancheIndex = i;
 
                             buttonIndex = j;
+
+                            CheckTypeButton();
 
                             isOnMouse = true;
                         }
@@ -503,13 +503,13 @@ public class SelectButtons : MonoBehaviour
     {
         var newIn = string.Empty;
 
-        if (Input.inputString[0] >= '0' && Input.inputString[0] <= '9' || Input.inputString[0] == '.')
+        if (Input.inputString.Length > 0 && (Input.inputString[0] >= '0' && Input.inputString[0] <= '9' || Input.inputString[0] == '.'))
         {
             newIn += Input.inputString[0];
         }
-        else if (Input.GetKeyDown(KeyCode.Backspace))
+        else if (Input.GetKeyDown(KeyCode.Backspace) && inTextSelection.Length > 0)
         {
-            inTextSelection.Remove(inTextSelection.Length - 1);
+            inTextSelection = inTextSelection.Remove(inTextSelection.Length - 1);
         }
 
         if (newIn != string.Empty)
@@ -603,7 +603,8 @@ public class SelectButtons : MonoBehaviour
 
     private void CheckTypeButton()
     {
-        typeButton = buttonsBranch[brancheIndex].buttons[buttonIndex].GetType();
+        typeButton = buttonsBranch[brancheIndex].buttons[buttonIndex].GetComponent<Slider>() != null ? typeof(Slider)
+            : buttonsBranch[brancheIndex].buttons[buttonIndex].GetComponent<Text>() != null ? typeof(Text) : typeof(GameObject);
 
         lastButton = buttonsBranch[brancheIndex].buttons[buttonIndex];
 
