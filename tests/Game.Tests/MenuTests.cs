@@ -273,6 +273,13 @@ namespace Game.Tests
         }
 
         [Fact]
+        public void Job11_TheLockOverALockedAchievementIsHalfSeeThrough()
+        {
+            Open("Achievements");
+            Assert.Equal(200 / 255f, Child("Achievement0", "Lock").GetComponent<Image>().color.a, 3);
+        }
+
+        [Fact]
         public void Job12_TheManualShowsOnceItsPanelIsOpen()
         {
             Open();

@@ -15,7 +15,7 @@ public class AchivementLocker : MonoBehaviour
 
     void Update()
     {
-        go.GetComponent<Image>().color = new Color(0, 0, 0, 200);
+        go.GetComponent<Image>().color = new Color(0, 0, 0, 200 / 255f);
     }
 
     void LockUnlock(bool _hf)
