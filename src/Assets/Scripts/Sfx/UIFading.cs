@@ -34,9 +34,11 @@ public class UIFading : MonoBehaviour
         switch (fadeSetting)
         {
             case FadeSettings.FadeAtStart:
+            case FadeSettings.MultipleFadeAtStart:
                 FadeAtStart();
                 break;
             case FadeSettings.ConstantFade:
+            case FadeSettings.MultipleConstantFade:
                 ConstantFade();
                 break;
         }
@@ -128,6 +130,16 @@ public class UIFading : MonoBehaviour
                 }
                 break;
             case FadeFocus.Text:
+                if (GetComponent<Text>())
+                {
+                    colorTxt = GetComponent<Text>().color;
+                }
+                break;
+            case FadeFocus.ImageAndText:
+                if (GetComponent<Image>())
+                {
+                    color = GetComponent<Image>().color;
+                }
                 if (GetComponent<Text>())
                 {
                     colorTxt = GetComponent<Text>().color;
