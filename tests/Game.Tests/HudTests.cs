@@ -158,6 +158,20 @@ namespace Game.Tests
             Assert.False(Shown("PlayerJ1/ReadyJ1"));
         }
 
+        [Fact]
+        public void Job32_InDuoTheReadyFlagSlidesInAgainInTheNextCountdown()
+        {
+            Input.SetJoystickNames("Pad 1", "Pad 2");
+            StartLevel("_PTS", false);
+            Play("key N", "wait 5");
+            float first = Ui<Transform>("PlayerJ1/ReadyJ1").localPosition.x;
+            Play("button j2Back");
+            ClearWave();
+            Play("wait 5", "key N", "wait 5");
+            Assert.Equal(first, Ui<Transform>("PlayerJ1/ReadyJ1").localPosition.x, 0);
+            Assert.Empty(Engine.Errors);
+        }
+
         private static string Tip { get { return GameObject.Find("ToolTip").transform.Find("Text").GetComponent<Text>().text; } }
 
         private static string Saved { get { return System.IO.File.ReadAllText(Application.dataPath + "/_Contents/Config/achievement.json"); } }

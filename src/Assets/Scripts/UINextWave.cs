@@ -115,6 +115,9 @@ public class UINextWave : MonoBehaviour
         if (triggerStartAnim)
         {
             triggerStartAnim = false;
+            isPlayingReadyAnim = false;
+            isPlayingReadyEndAnim = false;
+            timerReady = 0;
             for (int i = 0; i < (GameManager.Instance.IsSolo ? 1 : 2); i++)
             {
                 goNextWaveTime[i].SetActive(true);
@@ -174,6 +177,7 @@ public class UINextWave : MonoBehaviour
                     timerReady = 0;
                 }
                 isPlayingReadyEndAnim = true;
+                isPlayingReadyAnim = false;
             }
 
             for (int i = 0; i < (GameManager.Instance.IsSolo ? 1 : 2); i++)
