@@ -192,7 +192,10 @@ public class ToolTip : MonoBehaviour
 		uiSettings.bOpening = true;
 		uiSettings.imageTxtBox.gameObject.SetActive(true);
 		uiSettings.txtBox.gameObject.SetActive(true);
-		uiSettings.image.gameObject.SetActive(true);
+		if(uiSettings.enableSecondaryImage)
+		{
+			uiSettings.image.gameObject.SetActive(true);
+		}
 		uiSettings.Initialize(text);
 		isFinished = false;
 	}
