@@ -96,7 +96,7 @@ public class PageTransition : MonoBehaviour
     // Update all elements of the page
     private void UpdatePages()
     {
-        for (int i = 0; i < pagesList.Count; i++)
+        for (int i = pagesList.Count - 1; i >= 0; i--)
         {
             if(pagesList[i].transitionInitialized == true)
             {

@@ -289,6 +289,7 @@ public class SelectTrap : MonoBehaviour
                             SoundManagerV2.PlaySound("PressButton");
                             GameManager.Instance.TrapsPlayers[(int)player, indexTab] = tabTrap[indexTabTrap];
                             ChangeModeSelect(true);
+                            buttonClicked = false;
                         }
                         else buttonClicked = false;
                     }

@@ -250,7 +250,7 @@ public class UIGold : MonoBehaviour
                 }
                 else
                 {
-                    RectTransform temp = goldGainj1[4].rectTransform;
+                    RectTransform temp = goldGainj1[goldGainj1.Length - 1].rectTransform;
                     temp.position = temp.position + new Vector3(0.0f, 20.0f, 0.0f);
                 }
 
@@ -262,7 +262,7 @@ public class UIGold : MonoBehaviour
 
             nbUpdateGold++;
 
-            if (nbUpdateGold >= 4)
+            if (nbUpdateGold >= goldGainj1.Length)
             {
                 nbUpdateGold = 0;
             }
@@ -280,7 +280,7 @@ public class UIGold : MonoBehaviour
                 }
                 else
                 {
-                    RectTransform temp = goldGainj2[4].rectTransform;
+                    RectTransform temp = goldGainj2[goldGainj2.Length - 1].rectTransform;
                     temp.position = temp.position + new Vector3(0.0f, 20.0f, 0.0f);
                 }
 
@@ -292,7 +292,7 @@ public class UIGold : MonoBehaviour
 
             nbUpdateGoldj2++;
 
-            if (nbUpdateGoldj2 >= 4)
+            if (nbUpdateGoldj2 >= goldGainj2.Length)
             {
                 nbUpdateGoldj2 = 0;
             }

@@ -48,9 +48,10 @@ public class UITargeted : MonoBehaviour
 	void Update ()
     {
 
+        bool[] isTargeted = GetTargeted();
         for (int i = 0; i < (GameManager.Instance.IsSolo ? 1 : 2); ++i)
         {
-            if (GetTargeted()[i])
+            if (isTargeted[i])
             {
                 if (typeTargeted[i] == TypeTargeted.Mob)
                 {
@@ -162,11 +163,11 @@ public class UITargeted : MonoBehaviour
         {
             oldLifeTargeted[_index] = targetedMob[_index].Life;
         }
-        if (oldLifeTargeted[_index] >= targetedMob[_index].Life && !isDifferent[_index])
+        if (oldLifeTargeted[_index] > targetedMob[_index].Life && !isDifferent[_index])
         {
             isDifferent[_index] = true;
         }
-        else if (isDescending[_index] && oldLifeTargeted[_index] < targetedMob[_index].Life)
+        else if (isDescending[_index] && oldLifeTargeted[_index] <= targetedMob[_index].Life)
         {
             isDescending[_index] = false;
             isDifferent[_index] = false;
@@ -196,11 +197,11 @@ public class UITargeted : MonoBehaviour
         {
             oldLifeTargeted[_index] = targetedTrap[_index].Life;
         }
-        if (oldLifeTargeted[_index] >= targetedTrap[_index].Life && !isDifferent[_index])
+        if (oldLifeTargeted[_index] > targetedTrap[_index].Life && !isDifferent[_index])
         {
             isDifferent[_index] = true;
         }
-        else if (isDescending[_index] && oldLifeTargeted[_index] < targetedTrap[_index].Life)
+        else if (isDescending[_index] && oldLifeTargeted[_index] <= targetedTrap[_index].Life)
         {
             isDescending[_index] = false;
             isDifferent[_index] = false;

@@ -155,7 +155,7 @@ public class UITraps : MonoBehaviour {
             imageSelectedPlayer[_index, i].gameObject.SetActive(false);
         }
 
-        imageSelectedPlayer[_index, GameManager.Instance.NbSelectedTrap[_index]].gameObject.SetActive(true);
+        imageSelectedPlayer[_index, GameManager.Instance.NbSelectedTrap[_index]].gameObject.SetActive(players[_index].GetComponent<PlayerController>().GetModePlacementTrap);
     }
 
     public void ActivateFeedbackSelectedTrap(int _index)

@@ -94,9 +94,9 @@ public class UILifeBoss : MonoBehaviour {
     {
         if (oldLifeEnemy < boss.GetComponent<EntityBasicStats>().Life)
             oldLifeEnemy = boss.GetComponent<EntityBasicStats>().Life;
-        if (oldLifeEnemy >= boss.GetComponent<EntityBasicStats>().Life && !isDifferent)
+        if (oldLifeEnemy > boss.GetComponent<EntityBasicStats>().Life && !isDifferent)
             isDifferent = true;
-        else if (isDescending && oldLifeEnemy < boss.GetComponent<EntityBasicStats>().Life)
+        else if (isDescending && oldLifeEnemy <= boss.GetComponent<EntityBasicStats>().Life)
         {
             isDescending = false;
             isDifferent = false;

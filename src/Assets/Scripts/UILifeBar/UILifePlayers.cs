@@ -110,7 +110,7 @@ public class UILifePlayers : MonoBehaviour {
             oldLifePlayer[_index] = players[_index].GetComponent<EntityBasicStats>().Life;
         if (oldLifePlayer[_index] > players[_index].GetComponent<EntityBasicStats>().Life && !isDifferent[_index])
             isDifferent[_index] = true;
-        else if (isDescending[_index] && oldLifePlayer[_index] < players[_index].GetComponent<EntityBasicStats>().Life)
+        else if (isDescending[_index] && oldLifePlayer[_index] <= players[_index].GetComponent<EntityBasicStats>().Life)
         {
             isDescending[_index] = false;
             isDifferent[_index] = false;

@@ -13,7 +13,7 @@ public class ChangeVolume : MonoBehaviour {
     {
         if (GameManager.Instance.MusicVolume < volumeMax)
         {
-            GameManager.Instance.MusicVolume += valueChange;
+            GameManager.Instance.MusicVolume = Mathf.Min(GameManager.Instance.MusicVolume + valueChange, volumeMax);
             SoundManagerV2.ChangeMusicVolume();
         }
     }
@@ -22,7 +22,7 @@ public class ChangeVolume : MonoBehaviour {
     {
         if (GameManager.Instance.MusicVolume > 0)
         {
-            GameManager.Instance.MusicVolume -= valueChange;
+            GameManager.Instance.MusicVolume = Mathf.Max(GameManager.Instance.MusicVolume - valueChange, 0);
             SoundManagerV2.ChangeMusicVolume();
         }
     }
@@ -32,7 +32,7 @@ public class ChangeVolume : MonoBehaviour {
     {
         if (AudioListener.volume < volumeMax)
         {
-            AudioListener.volume += valueChange;
+            AudioListener.volume = Mathf.Min(AudioListener.volume + valueChange, volumeMax);
         }
     }
 
@@ -40,7 +40,7 @@ public class ChangeVolume : MonoBehaviour {
     {
         if (AudioListener.volume > 0)
         {
-            AudioListener.volume -= valueChange;
+            AudioListener.volume = Mathf.Max(AudioListener.volume - valueChange, 0);
         }
     }
 
@@ -49,7 +49,7 @@ public class ChangeVolume : MonoBehaviour {
     {
         if (GameManager.Instance.FxVolume < volumeMax)
         {
-            GameManager.Instance.FxVolume += valueChange;
+            GameManager.Instance.FxVolume = Mathf.Min(GameManager.Instance.FxVolume + valueChange, volumeMax);
             SoundManagerV2.ChangeFxVolume();
         }
     }
@@ -58,7 +58,7 @@ public class ChangeVolume : MonoBehaviour {
     {
         if (GameManager.Instance.FxVolume > 0)
         {
-            GameManager.Instance.FxVolume -= valueChange;
+            GameManager.Instance.FxVolume = Mathf.Max(GameManager.Instance.FxVolume - valueChange, 0);
             SoundManagerV2.ChangeFxVolume();
         }
     }
@@ -69,7 +69,7 @@ public class ChangeVolume : MonoBehaviour {
     {
         if (GameManager.Instance.VoiceVolume < volumeMax)
         {
-            GameManager.Instance.VoiceVolume += valueChange;
+            GameManager.Instance.VoiceVolume = Mathf.Min(GameManager.Instance.VoiceVolume + valueChange, volumeMax);
             SoundManagerV2.ChangeVoiceVolume();
         }
     }
@@ -78,7 +78,7 @@ public class ChangeVolume : MonoBehaviour {
     {
         if (GameManager.Instance.VoiceVolume > 0)
         {
-            GameManager.Instance.VoiceVolume -= valueChange;
+            GameManager.Instance.VoiceVolume = Mathf.Max(GameManager.Instance.VoiceVolume - valueChange, 0);
             SoundManagerV2.ChangeVoiceVolume();
         }
     }
