@@ -229,5 +229,25 @@ namespace Game.Tests
             Assert.False(player.IsImmortal);
             Assert.Empty(Engine.Errors);
         }
+
+        [Fact]
+        public void InDuoAPlayerWhoDiesWhileTheOtherIsDownRespawnsFourSecondsLaterAndBothBodiesComeBack()
+        {
+            StartLevel("_PTS", false);
+            EntityBasicStats player1 = Play.Player(1).GetComponent<EntityBasicStats>();
+            EntityBasicStats player2 = Play.Player(2).GetComponent<EntityBasicStats>();
+            player1.AddLifeImpact(-player1.LifeMax);
+            Play.Run("wait 50");
+            player2.AddLifeImpact(-player2.LifeMax);
+            Play.Run("wait 2");
+            Assert.False((bool)Engine.Get(player2.GetComponent<PlayerMovement>(), "canMove"));
+            Play.Run("wait 200");
+            Assert.Equal(player2.LifeMax, player2.Life);
+            Assert.Equal(new Vector3(3, 1, -20), player2.transform.position);
+            Play.Run("wait 150");
+            Assert.True(player1.GetComponentInChildren<SkinnedMeshRenderer>(true).gameObject.activeSelf);
+            Assert.True(player2.GetComponentInChildren<SkinnedMeshRenderer>(true).gameObject.activeSelf);
+            Assert.Empty(Engine.Errors);
+        }
     }
 }

@@ -141,7 +141,7 @@ public class EntityBasicStats : MonoBehaviour
         return true;
     }
 
-    // Joueur mort : redemande sa mort au PlayerInstantiator, qui n'en traite qu'une à la fois, jusqu'à sa réapparition
+    // Joueur mort : redemande sa mort au PlayerInstantiator jusqu'à sa réapparition
     private void Update()
     {
         if (isDead && GetComponent<PlayerConfig>() != null)

@@ -119,8 +119,8 @@ public class PlayerInstantiator : MonoBehaviour
 
     private GameObject nexus;
     private PlayerStandardAnim anim;
-    private bool activeDeath = false;
-    private GameObject deathModel;
+    private bool[] activeDeath = new bool[2];
+    private GameObject[] deathModel = new GameObject[2];
 
     private float timerImmortalPlayer = 2.5f;
     private float timerClignotePlayer = 0.1f;
@@ -334,14 +334,15 @@ public class PlayerInstantiator : MonoBehaviour
 
     public void Death(GameObject goPlayer)
     {
+        int p = (int)goPlayer.GetComponent<PlayerConfig>().Player;
         anim = goPlayer.GetComponentInChildren<PlayerStandardAnim>();
         if (anim != null)
         {
             anim.Death(true);
-            if (anim.GetComponent<Animator>() && !activeDeath)
+            if (anim.GetComponent<Animator>() && !activeDeath[p])
             {
                 anim.transform.GetComponentInParent<PlayerMovement>().Stuned(true);
-                activeDeath = true;
+                activeDeath[p] = true;
                 
                 // ici on change la camera qui ce centre du coup
                 StartCoroutine(Respawn(goPlayer, 4.0f));
@@ -366,11 +367,12 @@ public class PlayerInstantiator : MonoBehaviour
     public IEnumerator Explosion(GameObject goPlayer, float timer)
     {
         yield return new WaitForSeconds(timer);
+        int p = (int)goPlayer.GetComponent<PlayerConfig>().Player;
         goPlayer.transform.FindChild("Explosion").GetComponent<ParticleSystem>().Play();
         if (goPlayer.transform.GetComponentInChildren<SkinnedMeshRenderer>() != null)
         {
-            deathModel = goPlayer.transform.GetComponentInChildren<SkinnedMeshRenderer>().gameObject;
-            deathModel.SetActive(false);
+            deathModel[p] = goPlayer.transform.GetComponentInChildren<SkinnedMeshRenderer>().gameObject;
+            deathModel[p].SetActive(false);
         }
     }
 
@@ -378,6 +380,7 @@ public class PlayerInstantiator : MonoBehaviour
     {
         yield return new WaitForSeconds(timer);
         EntityBasicStats ebs = goPlayer.GetComponent<EntityBasicStats>();
+        int p = (int)goPlayer.GetComponent<PlayerConfig>().Player;
         
         if (goPlayer.name == "Player1")
         {
@@ -396,7 +399,7 @@ public class PlayerInstantiator : MonoBehaviour
         }
         ebs.IsImmortal = true;
         StartCoroutine(ebs.Immortal(false, timerImmortalPlayer));
-        StartCoroutine(Clignote(deathModel, ebs, timerClignotePlayer));
+        StartCoroutine(Clignote(deathModel[p], ebs, timerClignotePlayer));
         if (nexus != null)
         {
             if (nexus.GetComponent<Nexus>().Life_Nexus >= 5)
@@ -408,17 +411,17 @@ public class PlayerInstantiator : MonoBehaviour
                 nexus.GetComponent<Nexus>().Life_Nexus = 0;
             }
         }
-        if (deathModel != null)
+        if (deathModel[p] != null)
         {
-            deathModel.SetActive(true);
-            deathModel = null;
+            deathModel[p].SetActive(true);
+            deathModel[p] = null;
         }
         anim = goPlayer.GetComponentInChildren<PlayerStandardAnim>();
         if (anim != null)
         {
             anim.Death(false);
             anim.transform.GetComponentInParent<PlayerMovement>().Stuned(false);
-            activeDeath = false;
+            activeDeath[p] = false;
         }
         anim = null;
     }
