@@ -249,5 +249,18 @@ namespace Game.Tests
             Assert.True(player2.GetComponentInChildren<SkinnedMeshRenderer>(true).gameObject.activeSelf);
             Assert.Empty(Engine.Errors);
         }
+
+        [Fact]
+        public void InDuoOnOnePadThePadPluggedBackInMovesPlayerTwoAgain()
+        {
+            Input.SetJoystickNames("");
+            StartLevel("_PTS", false);
+            Play.Run("wait 60");
+            Input.SetJoystickNames("Pad 1");
+            Play.Run("wait 60", "axis j1Vertical 1 25");
+            Assert.Equal(new Vector3(0, 1, -20), Play.Player(1).transform.position);
+            Assert.True(Play.Player(2).transform.position.z > -17);
+            Assert.Empty(Engine.Errors);
+        }
     }
 }

@@ -443,10 +443,10 @@ public class InputManager : MonoBehaviour
         else if(!isCutInput && nbTmp < 2 && !GameManager.Instance.IsSolo)
         {
             isCutInput = true;
-
-            if (oneControllerConnected)
-                playerAccumulator = 0;
         }
+
+        if (isCutInput && !GameManager.Instance.IsSolo)
+            playerAccumulator = oneControllerConnected ? 0 : 1;
 
         nbController = nbTmp;
     }
