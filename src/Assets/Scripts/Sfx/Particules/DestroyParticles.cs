@@ -1,6 +1,6 @@
 using UnityEngine;
 
-public class DesactiveParticles : MonoBehaviour
+public class DestroyParticles : MonoBehaviour
 {
     private ParticleSystem particleSys;
     // Use this for initialization
