@@ -80,6 +80,7 @@ public class PlayerController : MonoBehaviour
             j1Fixed = GameObject.Find("j1Fixed").GetComponent<Text>();
             j1ImageInputSell = GameObject.Find("ImageSellInputP1").GetComponent<Image>();
             j1ImageInputFixed = GameObject.Find("ImageFixedInputP1").GetComponent<Image>();
+            j1Viseur = GameObject.Find("j1Viseur").GetComponent<Image>();
         }
         if (!GameManager.Instance.IsSolo && config.Player == Player.Player2)
         {
@@ -87,6 +88,7 @@ public class PlayerController : MonoBehaviour
             j2Fixed = GameObject.Find("j2Fixed").GetComponent<Text>();
             j2ImageInputSell = GameObject.Find("ImageSellInputP2").GetComponent<Image>();
             j2ImageInputFixed = GameObject.Find("ImageFixedInputP2").GetComponent<Image>();
+            j2Viseur = GameObject.Find("j2Viseur").GetComponent<Image>();
         }
         viseur = Resources.Load<Sprite>("Viseur");
         cancel = Resources.Load<Sprite>("Cancel");
@@ -115,7 +117,8 @@ public class PlayerController : MonoBehaviour
                     {
                         j1Sell.gameObject.SetActive(true);
                         j1ImageInputSell.gameObject.SetActive(true);
-                        j1Sell.text = LanguageSO.GetText("UI_Sell") + TrapManager.Instance.NecessaryGold(TrapManager.Instance.TypeTrap(trap)) + "B";
+                        j1Sell.text = LanguageSO.GetText("UI_Sell") + TrapManager.Instance.NecessaryGold(TrapManager.Instance.TypeTrap(trap))
+                            / (trap.GetComponentInChildren<DestroyableTrap>() != null && !TrapFullLife(trap) && (TutoManager.Instance == null || !TutoManager.Instance.InTuto) ? 2 : 1) + "B";
                     }
                     if (trap.GetComponentInChildren<DestroyableTrap>() != null && !TrapFullLife(trap))
                     {
@@ -189,7 +192,8 @@ public class PlayerController : MonoBehaviour
                 {
                     j2Sell.gameObject.SetActive(true);
                     j2ImageInputSell.gameObject.SetActive(true);
-                    j2Sell.text = LanguageSO.GetText("UI_Sell") + TrapManager.Instance.NecessaryGold(TrapManager.Instance.TypeTrap(trap)) + "G";
+                    j2Sell.text = LanguageSO.GetText("UI_Sell") + TrapManager.Instance.NecessaryGold(TrapManager.Instance.TypeTrap(trap))
+                        / (trap.GetComponentInChildren<DestroyableTrap>() != null && !TrapFullLife(trap) && (TutoManager.Instance == null || !TutoManager.Instance.InTuto) ? 2 : 1) + "G";
                     if (trap.GetComponentInChildren<DestroyableTrap>() != null && !TrapFullLife(trap))
                     {
                         j2Fixed.gameObject.SetActive(true);
@@ -261,11 +265,11 @@ public class PlayerController : MonoBehaviour
             }
             if (InputManager.Instance.GetButtonInputDown(InputManager.InputFocus.TurnRightTrap, config.Player) == true)
             {
-                rotTrap_modePlacement = Quaternion.Euler(new Vector3(rotTrap_modePlacement.eulerAngles.x, rotTrap_modePlacement.eulerAngles.y - 90, rotTrap_modePlacement.eulerAngles.z));
+                rotTrap_modePlacement = Quaternion.Euler(new Vector3(rotTrap_modePlacement.eulerAngles.x, rotTrap_modePlacement.eulerAngles.y + 90, rotTrap_modePlacement.eulerAngles.z));
             }
             else if (InputManager.Instance.GetButtonInputDown(InputManager.InputFocus.TurnLeftTrap, config.Player) == true)
             {
-                rotTrap_modePlacement = Quaternion.Euler(new Vector3(rotTrap_modePlacement.eulerAngles.x, rotTrap_modePlacement.eulerAngles.y + 90, rotTrap_modePlacement.eulerAngles.z));
+                rotTrap_modePlacement = Quaternion.Euler(new Vector3(rotTrap_modePlacement.eulerAngles.x, rotTrap_modePlacement.eulerAngles.y - 90, rotTrap_modePlacement.eulerAngles.z));
             }
         }
 
@@ -680,7 +684,7 @@ public class PlayerController : MonoBehaviour
                     break;
                 case SPOT_TRAP.WALL:
                     if (hitPoint[i].collider.tag == "WallD" || hitPoint[i].collider.tag == "WallG" ||
-                    hitPoint[i].collider.tag == "WallF" || hitPoint[i].collider.tag == "WallB")
+                    hitPoint[i].collider.tag == "WallF" || hitPoint[i].collider.tag == "WallB" || hitPoint[i].collider.tag == "Wall_NoConstructible")
                     {
                         if (hitPoint[i].distance < porteePlacementPiege)
                         {
@@ -1285,14 +1289,14 @@ public class PlayerController : MonoBehaviour
         }
         if (typeTrap != TRAP.NONE && !TrapFullLife(_trap))
         {
-            SoundManagerV2.PlaySound("Reparation");
-            if (TutoManager.Instance != null && TutoManager.Instance.InTuto)
+            if (GameManager.Instance.GoldPlayers[(int)config.Player] >= TrapManager.Instance.NecessaryGold(typeTrap) / 2)
             {
-                TutoManager.Instance.PiegeReparer = true;
-            }
+                SoundManagerV2.PlaySound("Reparation");
+                if (TutoManager.Instance != null && TutoManager.Instance.InTuto)
+                {
+                    TutoManager.Instance.PiegeReparer = true;
+                }
 
-            if (GameManager.Instance.GoldPlayers[(int)config.Player] > TrapManager.Instance.NecessaryGold(typeTrap) / 2)
-            {
                 GameManager.Instance.SetGoldPlayers((int)config.Player,
                     GameManager.Instance.GoldPlayers[(int)config.Player] - TrapManager.Instance.NecessaryGold(typeTrap) / 2);
 
