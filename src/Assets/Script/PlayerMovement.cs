@@ -351,7 +351,7 @@ public class PlayerMovement : MonoBehaviour, IEntiyState
     // Lance l'animation d'atterrissage au contact du sol
     void OnCollisionEnter(Collision collision)
     {
-        if (collision.transform.CompareTag("Jumpable") || collision.transform.CompareTag("Ground") && !landing)
+        if ((collision.transform.CompareTag("Jumpable") || collision.transform.CompareTag("Ground")) && !landing)
         {
             if (canJumping)
             {

@@ -95,6 +95,7 @@ public class ImpactFire : MonoBehaviour
 					{
 						ParticleSystem.SubEmittersModule subEmittersModule = this.GetComponentInChildren<ParticleSystem>().subEmitters;
 						subEmittersModule.birth0.transform.parent = null;
+						subEmittersModule.birth0.transform.GetComponent<ParentData>().SetParent(this.GetComponentInChildren<ParticleSystem>().transform, 1f);
 					}
 
 					GetComponent<PoolData>().GoBackToPool();
@@ -163,6 +164,7 @@ public class ImpactFire : MonoBehaviour
 					{
 						ParticleSystem.SubEmittersModule subEmittersModule = this.GetComponentInChildren<ParticleSystem>().subEmitters;
 						subEmittersModule.birth0.transform.parent = null;
+						subEmittersModule.birth0.transform.GetComponent<ParentData>().SetParent(this.GetComponentInChildren<ParticleSystem>().transform, 1f);
 					}
 
 					GetComponent<PoolData>().GoBackToPool();

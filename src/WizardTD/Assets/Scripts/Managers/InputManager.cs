@@ -247,7 +247,7 @@ public class InputManager : MonoBehaviour
     }
     public bool IsControllerUsed(int indexController)
     {
-        for (int i = 1; i < 20; ++i)
+        for (int i = 0; i < 20; ++i)
         {
             if (Input.GetKeyDown("joystick " + indexController + " button " + i))
                 return true;
@@ -749,7 +749,7 @@ public class InputManager : MonoBehaviour
     }
     private bool CompareNameWithControllerAxis(string name)
     {
-        for(int i = 1; i < nbController; ++i)
+        for(int i = 1; i <= nbController; ++i)
         {
             if ("j" + i + "Horizontal" == name) return true;
             if ("j" + i + "Vertical" == name) return true;

@@ -469,14 +469,14 @@ public class PlayerInstantiator : MonoBehaviour
 		}
 
         // Instanciation de toutes les particules d'étincelles du Taser
-        for (int j = 0; j < this.nbInstanceImpactParticle; ++j)
+        for (int j = 0; j < this.nbInstanceElectrikParticle; ++j)
         {
             GameObject g = Instantiate(prefabElectrikParticle);
             g.name = "ElectrikParticle";
             PoolManager.Instance.AddObjectInPool("ElectrikParticles", g);
         }
 
-		for (int j = 0; j < this.nbInstanceElectrikParticle; ++j)
+		for (int j = 0; j < this.nbInstanceImpactParticle; ++j)
 		{
 			GameObject g = Instantiate(prefabImpactParticle);
 			g.name = "EtincelleParticle";

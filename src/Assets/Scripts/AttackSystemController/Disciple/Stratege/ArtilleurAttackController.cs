@@ -346,6 +346,7 @@ public class ArtilleurAttackController : MonoBehaviour, IFireSystem
 
     private void Shuffle()
     {
+        randomRocket.Clear();
         for (int i = 0; i < 4; i++)
         {
             randomRocket.Add(i);

@@ -242,10 +242,10 @@ public class AttackStats : MonoBehaviour
 
 		uiAttacks = FindObjectOfType<UIAttacks>();
 
-		if (player == Player.Player1)
+		if (uiAttacks != null && player == Player.Player1)
 			uiAttacks.CdAttack2MaxP1 = fire2Stats.fireDelay;
 
-		if (player == Player.Player2)
+		if (uiAttacks != null && player == Player.Player2)
 			uiAttacks.CdAttack2MaxP2 = fire2Stats.fireDelay;
 	}
 
