@@ -80,6 +80,19 @@ namespace Game.Tests
         }
 
         [Fact]
+        public void Job3_TheGameManagerReadBeforeItsStartIsTheSceneOneTheTitleButtonsSet()
+        {
+            StartGame();
+            Engine.LoadFirstScene();
+            // As a script's Awake or earlier Start does, before the scene's managers have started
+            Assert.NotNull(GameManager.Instance);
+            Play("wait 2", "key Space", "wait 60", "click No", "wait 80");
+            Assert.NotNull(GameObject.Find("MainMenu(Clone)"));
+            Assert.False(GameManager.Instance.FirstTime);
+            Assert.Single(Object.FindObjectsOfType<GameManager>());
+        }
+
+        [Fact]
         public void Job4_KeysPadAndMouseMoveTheSelectionAndPressIt()
         {
             Open();

@@ -98,5 +98,36 @@ namespace Game.Tests
             Assert.Equal("600", Text("PlayerJ1/TrapsJ1/TrapJ1_0/TextPrice"));
             Assert.Equal("MobIcon1", Ui<Image>("MobToFight/MobIcon0").sprite.name);
         }
+
+        [Fact]
+        public void Job37_TheCataloguesReadBeforeTheirManagersStartAreTheScenesConfiguredOnes()
+        {
+            StartGame();
+            Engine.LoadFirstScene();
+            // As a script's Awake or earlier Start does, before the scene's managers have started
+            Assert.NotNull(CharacterManager.Instance);
+            Assert.NotNull(BonusManager.Instance);
+            Assert.NotNull(SpriteManager.Instance);
+            Engine.Step(3);
+            Assert.Equal("Player", CharacterManager.Instance.GetCharacter("Artilleur").name);
+            Assert.Equal(25, BonusManager.Instance.GetBonusStatsData("Heal").impact);
+            Assert.Equal("TrapUI3", SpriteManager.Instance.SpriteTrapsUI[3].name);
+            Assert.Equal("Player2Attack1", SpriteManager.Instance.SpritePlayerAttack[1, 1].name);
+        }
+
+        [Fact]
+        public void Job2_SavedAchievementsAreReadBackWhenTheirManagerIsReadBeforeItsStart()
+        {
+            StartGame();
+            File.WriteAllText(Application.dataPath + "/_Contents/Config/achievement.json",
+                "{\"locale\":\"achievement\",\"keys\":{\"Achievement0\":\"True\",\"enemysKilled\":\"12\"}}");
+            Engine.LoadFirstScene();
+            // As a script's Awake or earlier Start does, before the scene's managers have started
+            Assert.NotNull(AchievementsManager.Instance);
+            Engine.Step(3);
+            Assert.True(AchievementsManager.Instance.TabBoolAchievement[0]);
+            Assert.Equal(12, AchievementsManager.Instance.EnemysKilled);
+            Assert.Equal("Achiev10Kills", AchievementsManager.Instance.GetAchievmentsImage("Achiev10Kills").sprite.name);
+        }
     }
 }

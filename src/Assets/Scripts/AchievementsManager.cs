@@ -9,7 +9,7 @@ public class AchievementsManager : MonoBehaviour
 {
     private const int nbAchievement = 15;
     [SerializeField]
-    private AchievmentsData[] achievments;
+    private AchievmentsData[] achievments = new AchievmentsData[0];
     [Serializable]
     private struct AchievmentsData
     {
@@ -36,7 +36,10 @@ public class AchievementsManager : MonoBehaviour
         {
             if (instance == null)
             {
-                instance = new GameObject("AchievementsManager").AddComponent<AchievementsManager>();
+                // The scene's own manager when its Start has not run yet (it loads the saved achievements there), else a new one
+                instance = FindObjectOfType<AchievementsManager>();
+                if (instance == null)
+                    instance = new GameObject("AchievementsManager").AddComponent<AchievementsManager>();
                 DontDestroyOnLoad(instance);
             }
             return instance;
@@ -70,7 +73,7 @@ public class AchievementsManager : MonoBehaviour
 
     void Start()
     {
-        if (instance == null)
+        if (instance == null || instance == this)
         {
             string path = Application.dataPath + "/_Contents/Config/achievement.json";
             if (File.Exists(path))

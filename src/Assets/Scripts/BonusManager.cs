@@ -5,7 +5,7 @@ public class BonusManager : MonoBehaviour
 {
 #pragma warning disable 0649//used for disable warning inspecteur
     [SerializeField]
-    private List<BonusStats> bonusStatsList;
+    private List<BonusStats> bonusStatsList = new List<BonusStats>();
 #pragma warning restore 0649
 
     private Dictionary<string, BonusStats> bonusStatsData;
@@ -20,7 +20,10 @@ public class BonusManager : MonoBehaviour
         {
             if (instance == null)
             {
-                instance = new GameObject("BonusManager").AddComponent<BonusManager>();
+                // The scene's own manager when its Start has not run yet, else a new one
+                instance = FindObjectOfType<BonusManager>();
+                if (instance == null)
+                    instance = new GameObject("BonusManager").AddComponent<BonusManager>();
                 instance.Initialisation();
                 DontDestroyOnLoad(instance);
             }

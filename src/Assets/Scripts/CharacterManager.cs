@@ -23,7 +23,10 @@ public class CharacterManager : MonoBehaviour
 		{
 			if (instance == null)
 			{
-				instance = new GameObject("CharacterManager").AddComponent<CharacterManager>();
+				// The scene's own manager when its Start has not run yet, else a new one
+				instance = FindObjectOfType<CharacterManager>();
+				if (instance == null)
+					instance = new GameObject("CharacterManager").AddComponent<CharacterManager>();
 				instance.Initialisation();
 				DontDestroyOnLoad (instance);
 			}

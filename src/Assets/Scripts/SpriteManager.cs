@@ -22,7 +22,10 @@ public class SpriteManager : MonoBehaviour
     {
       if (instance == null)
       {
-        instance = new GameObject("SpriteManager").AddComponent<SpriteManager>();
+        // The scene's own manager when its Start has not run yet (it fills the attack table there), else a new one
+        instance = FindObjectOfType<SpriteManager>();
+        if (instance == null)
+          instance = new GameObject("SpriteManager").AddComponent<SpriteManager>();
         DontDestroyOnLoad(instance);
       }
       return instance; 
@@ -33,7 +36,7 @@ public class SpriteManager : MonoBehaviour
 
   void Start()
   {
-    if (instance == null)
+    if (instance == null || instance == this)
     {
       instance = this;
       spritePlayerAttack[0,0] = spritePlayer1Attack[0];

@@ -15,7 +15,10 @@ public class GameManager : MonoBehaviour
         {
             if (instance == null)
             {
-                instance = new GameObject("GameManager").AddComponent<GameManager>();
+                // The scene's own manager when its Start has not run yet, else a new one
+                instance = FindObjectOfType<GameManager>();
+                if (instance == null)
+                    instance = new GameObject("GameManager").AddComponent<GameManager>();
                 instance.Initialisation();
                 DontDestroyOnLoad(instance);
             }
