@@ -88,5 +88,7 @@ namespace UnityEngine
             Destroy(go, clip == null ? 0 : clip.length);
         }
         public void Pause() { paused = true; }
+        /// <summary>As in Unity: resumes a paused source; one that was not paused stays as it is.</summary>
+        public void UnPause() { paused = false; }
     }
 }

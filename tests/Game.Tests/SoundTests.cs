@@ -40,6 +40,19 @@ namespace Game.Tests
         }
 
         [Fact]
+        public void Job35_TheSoundManagerReadBeforeItsStartIsTheScenesOneAndPlaysTheTitleList()
+        {
+            StartGame();
+            Engine.LoadFirstScene();
+            // As a script's Awake or earlier Start does, before the scene's managers have started
+            Assert.NotNull(SoundManagerV2.Instance);
+            Engine.Step(3);
+            Assert.True(List(1).isPlaying);
+            Assert.Equal(0.25f, Sound("Alarme").volume, 3);
+            Assert.Empty(Engine.Errors);
+        }
+
+        [Fact]
         public void Job35_APlayListCyclesItsTracksAndEachCategorysVolumeAppliesToItsSources()
         {
             StartGame();

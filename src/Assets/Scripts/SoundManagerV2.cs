@@ -233,6 +233,9 @@ public class SoundManagerV2 : MonoBehaviour
   {
     get
     {
+      // The scene's own manager when its Start has not run yet: its Start sets it up
+      if (instance == null)
+        instance = FindObjectOfType<SoundManagerV2>();
       if (instance == null)
       {
         GameObject soundObject = Instantiate(instance.soundManagerPrefab);
@@ -248,7 +251,7 @@ public class SoundManagerV2 : MonoBehaviour
    
   void Start()
   {
-    if (instance == null)
+    if (instance == null || instance == this)
     {
       instance = this;
 
@@ -380,17 +383,20 @@ public class SoundManagerV2 : MonoBehaviour
 
   public static void StopCurrentPlayList()
   {
-    playsListRef[currentPlayList.Value].GetComponent<PlayListData>().StopSoundList();
+    if(currentPlayList != null)
+      playsListRef[currentPlayList.Value].GetComponent<PlayListData>().StopSoundList();
   }
 
   public static void PauseCurrentPlayList()
   {
-    playsListRef[currentPlayList.Value].GetComponent<PlayListData>().PauseSoundList();
+    if(currentPlayList != null)
+      playsListRef[currentPlayList.Value].GetComponent<PlayListData>().PauseSoundList();
   }
   
   public static void CancelPauseCurrentPlayList()
   {
-    playsListRef[currentPlayList.Value].GetComponent<PlayListData>().CancelPause();
+    if(currentPlayList != null)
+      playsListRef[currentPlayList.Value].GetComponent<PlayListData>().CancelPause();
   }
   
   /// <summary>
@@ -435,7 +441,7 @@ public class SoundManagerV2 : MonoBehaviour
           entry.Value[i].GetComponent<DynamicWorldSound>().ApplyVolume();
 
     //Play list
-    if(playsListRef != null)
+    if(playsListRef != null && currentPlayList != null)
       playsListRef[currentPlayList.Value].GetComponent<PlayListData>().ApplyVolume();
 
     //Manual AudioSource
@@ -460,7 +466,7 @@ public class SoundManagerV2 : MonoBehaviour
           entry.Value[i].GetComponent<DynamicWorldSound>().ApplyVolume();
 
     //Play list
-    if(playsListRef != null)
+    if(playsListRef != null && currentPlayList != null)
       playsListRef[currentPlayList.Value].GetComponent<PlayListData>().ApplyVolume();
 
     //Manual AudioSource
@@ -485,7 +491,7 @@ public class SoundManagerV2 : MonoBehaviour
           entry.Value[i].GetComponent<DynamicWorldSound>().ApplyVolume();
 
     //Play list
-    if(playsListRef != null)
+    if(playsListRef != null && currentPlayList != null)
       playsListRef[currentPlayList.Value].GetComponent<PlayListData>().ApplyVolume();
 
     //Manual AudioSource
@@ -553,7 +559,8 @@ public class SoundManagerV2 : MonoBehaviour
     }
 
     //Pause playlist
-    playsListRef[currentPlayList.Value].GetComponent<PlayListData>().PauseSoundList();
+    if(currentPlayList != null)
+      playsListRef[currentPlayList.Value].GetComponent<PlayListData>().PauseSoundList();
 
     //Pause all other sound
     for(int i=0; i<otherAudioSources.Count; i++)
@@ -574,12 +581,13 @@ public class SoundManagerV2 : MonoBehaviour
     }
 
     //Resume playlist
-    playsListRef[currentPlayList.Value].GetComponent<PlayListData>().CancelPause();
+    if(currentPlayList != null)
+      playsListRef[currentPlayList.Value].GetComponent<PlayListData>().CancelPause();
 
     //Resume all other sound
     for(int i=0; i<otherAudioSources.Count; i++)
     {
-      otherAudioSources[i].audioSource.Play();
+      otherAudioSources[i].audioSource.UnPause();
     }
   }
 
