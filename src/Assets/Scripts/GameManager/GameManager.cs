@@ -362,7 +362,7 @@ public class GameManager : MonoBehaviour
     // Update is called once per frame
     void Update()
     {
-        
+        UpdateScoreMultiplicator();
     }
 
     #region getter/ setter
