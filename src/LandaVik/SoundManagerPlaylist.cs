@@ -12,7 +12,7 @@ public class PlayListData : MonoBehaviour
 
 	void Awake()
 	{
-		audioSource = gameObject.AddComponent<AudioSource>();
+		audioSource = GetComponent<AudioSource>();
 		
 		enabled = false;
 	}

@@ -962,7 +962,8 @@ public class AchievementsManager : MonoBehaviour
                 && getVictoryWithNexusTo1Life_achievemnts_unlocked
                 && getVictoryWithNexusToFullLife_achievements_unlocked
                 && getVictoryWithoutBarricade_achievements_unlocked
-                && getTurorial_unlocked)
+                && getTurorial_unlocked
+                && getLevels_achievement_unlocked)
             {
                 return true;
             }

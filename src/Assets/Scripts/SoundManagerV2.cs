@@ -67,6 +67,7 @@ public class SoundManagerV2 : MonoBehaviour
       spread = newSoundSettings.spread;
       minDistance = newSoundSettings.minDistance;
       maxDistance = newSoundSettings.maxDistance;
+      volumeRollof = newSoundSettings.volumeRollof;
     }
   }
   #endregion
@@ -128,6 +129,7 @@ public class SoundManagerV2 : MonoBehaviour
       worldName = worldSound.worldName;
       soundName = worldSound.soundName;
       nbInstance = worldSound.nbInstance;
+      worldSoundType = worldSound.worldSoundType;
       if(worldSound.soundData!=null)
       {
         soundData = worldSound.soundData;

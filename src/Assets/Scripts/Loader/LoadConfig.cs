@@ -128,13 +128,16 @@ public class LoadConfig : MonoBehaviour
             entries.Add(new KeyValueStore() { key = kvp.Key, value = kvp.Value.Str });
         }
 
-        foreach (KeyValuePair<string, JSONValue> kvp in source["float"].Obj)
+        if (source.ContainsKey("float"))
         {
-            if (kvp.Value.Type != JSONValueType.Number)
+            foreach (KeyValuePair<string, JSONValue> kvp in source["float"].Obj)
             {
-                continue;
+                if (kvp.Value.Type != JSONValueType.Number)
+                {
+                    continue;
+                }
+                entries.Add(new KeyValueStore() { key = kvp.Key, valueF = (float)kvp.Value.Number });
             }
-            entries.Add(new KeyValueStore() { key = kvp.Key, valueF = (float)kvp.Value.Number });
         }
 
         return true;
