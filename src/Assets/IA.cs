@@ -43,10 +43,13 @@ public class IA : MonoBehaviour,IEntiyState
 
     void IEntiyState.SetSlow(float value, float duration)
     {
+        if (malusSlowDuration == 0)
+        {
+            tmpSpeed = agent.speed;
+        }
         malusSlowDuration = duration;
         malusTimerSlow = 0;
-        tmpSpeed = agent.speed;
-        agent.speed *= value;
+        agent.speed = tmpSpeed * value;
         GetComponent<EntityBasicStats>().IsSlowdown = true;
     }
 
@@ -96,7 +99,7 @@ public class IA : MonoBehaviour,IEntiyState
         GoToNearPath();
 
         Player = GameObject.FindGameObjectsWithTag("Player");
-        ParticleAttack = GameObject.Find("HitOnPlayer");
+        ParticleAttack = transform.Find("HitOnPlayer").gameObject;
         ParticleAttack.SetActive(false);
         PlayerTarget = null;
 
@@ -176,6 +179,7 @@ public class IA : MonoBehaviour,IEntiyState
     void ResumePath()
     {
         PlayerTarget = null;
+        isAttackPlayer = false;
         obstacleTarget = null;
         agent.destination = Nexus.transform.position;
         phase = PHASE.GoToNexus;

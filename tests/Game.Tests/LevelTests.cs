@@ -389,12 +389,12 @@ namespace Game.Tests
             Assert.True(Until(() => barricade == null, 200));
 
             Stats(boss).AddLifeImpact(-1200);
-            Play("wait 250");
-            Assert.Equal(4, Object.FindObjectsOfType<IA>().Length);
+            Play("wait 300");
+            Assert.Equal(5, Object.FindObjectsOfType<IA>().Length);
             Vector3 stop = boss.position;
             Stats(boss).AddLifeImpact(-100);
             Play("wait 100");
-            Assert.Equal(4, Object.FindObjectsOfType<IA>().Length);
+            Assert.Equal(5, Object.FindObjectsOfType<IA>().Length);
             Play("wait 450");
             Assert.True(boss.position.magnitude < stop.magnitude - 1);
         }
@@ -411,6 +411,66 @@ namespace Game.Tests
             Assert.Equal(GameObject.Find("NexusFly"), Field(flying, "Nexus"));
             Assert.True(Until(() => flying == null, 450));
             Assert.Equal(99, Object.FindObjectOfType<Nexus>().Life_Nexus);
+        }
+
+        // An enemy's own hit particle, a dead target's contact forgotten, slows and stuns that end
+
+        [Fact]
+        public void AnEnemyShowsItsOwnHitParticleNotTheOneAnotherEnemyHits()
+        {
+            StartLevel();
+            EntityBasicStats player = Stats(GameObject.Find("Player1").transform);
+            IA first = Game.Tests.Play.Enemy(new Vector3(0, 1, -17)).GetComponent<IA>();
+            Assert.True(Until(() => player.Life < player.LifeMax, 100));
+            IA second = Game.Tests.Play.Enemy(new Vector3(20, 1, -40)).GetComponent<IA>();
+            Play("wait 2");
+            Assert.True(first.transform.Find("HitOnPlayer").gameObject.activeSelf);
+            Assert.False(second.transform.Find("HitOnPlayer").gameObject.activeSelf);
+            Assert.Empty(Engine.Errors);
+        }
+
+        [Fact]
+        public void AnEnemyWhoseTargetDiedAgainstItHitsTheNextOnlyOnContact()
+        {
+            StartLevel();
+            EntityBasicStats player = Stats(GameObject.Find("Player1").transform);
+            player.SetLife(10);
+            IA enemy = Game.Tests.Play.Enemy(new Vector3(0, 1, -17)).GetComponent<IA>();
+            Assert.True(Until(() => player.IsDead, 100));
+            enemy.GetComponent<NavMeshAgent>().speed = 0;
+            Assert.True(Until(() => !player.IsDead, 300));
+            player.transform.position = enemy.transform.position + new Vector3(0, 0, -6);
+            Play("wait 250");
+            Assert.Same(player.gameObject, Field(enemy, "PlayerTarget"));
+            Assert.Equal(player.LifeMax, player.Life);
+        }
+
+        [Fact]
+        public void ASecondSlowOnAnEnemyOrTheBossEndsWithItsOwnSpeedAndTheBosssStunEnds()
+        {
+            StartLevel();
+            NavMeshAgent enemy = Game.Tests.Play.Enemy(new Vector3(20, 1, -40)).GetComponent<NavMeshAgent>();
+            EntityBasicStats boss = Stats(Object.Instantiate((GameObject)Field(SpawnerOf("SpawnerPrefabsBoss1"), "EnnemyPrefabs"), new Vector3(30, 1, -30), Quaternion.identity).transform);
+            NavMeshAgent agent = boss.GetComponent<NavMeshAgent>();
+            Play("wait 5");
+            foreach (EntityBasicStats e in new[] { Stats(enemy), boss, Stats(enemy), boss })
+            {
+                e.SetSlow(0.5f, 1);
+            }
+            Play("wait 5");
+            Assert.Equal(new[] { 1.75f, 1 }, new[] { enemy.speed, agent.speed });
+            Assert.True(boss.IsSlowdown);
+            Play("wait 50");
+            Assert.Equal(new[] { 3.5f, 2 }, new[] { enemy.speed, agent.speed });
+            Assert.False(boss.IsSlowdown);
+
+            boss.SetStun(1);
+            Vector3 at = boss.transform.position;
+            Play("wait 40");
+            Assert.Equal(at, boss.transform.position);
+            Play("wait 20");
+            Assert.NotEqual(at, boss.transform.position);
+            Assert.False(boss.IsFreeze);
         }
     }
 }

@@ -31,10 +31,13 @@ public class Boss : MonoBehaviour, IEntiyState
 
     void IEntiyState.SetSlow(float value, float duration)
     {
+        if (malusSlowDuration == 0)
+        {
+            tmpSpeed = agent.speed;
+        }
         malusSlowDuration = duration;
         malusTimerSlow = 0;
-        tmpSpeed = agent.speed;
-        agent.speed *= value;
+        agent.speed = tmpSpeed * value;
         GetComponent<EntityBasicStats>().IsSlowdown = true;
     }
 
@@ -111,6 +114,7 @@ public class Boss : MonoBehaviour, IEntiyState
 
     void Update ()
     {
+        UpdateStatus();
         if (!hasAlreadyStopped && GetComponent<EntityBasicStats>().Life < GetComponent<EntityBasicStats>().LifeMax / 2 && isCanSpawn)
         {
             agent.destination = this.transform.position;
@@ -124,7 +128,7 @@ public class Boss : MonoBehaviour, IEntiyState
         yield return new WaitForSeconds(1);
         numberToSpawn--;
         Instantiate(mobToSpawn, transform.position + 14 * Vector3.down - transform.forward * 4, transform.rotation, Spawner.IAParent.transform);
-        if (numberToSpawn - 1 > 0)
+        if (numberToSpawn > 0)
         {
             StartCoroutine(WaitStart(numberToSpawn));
         }
@@ -137,6 +141,9 @@ public class Boss : MonoBehaviour, IEntiyState
     public IEnumerator RelauchAdvance()
     {
         yield return new WaitForSeconds(10);
-        agent.destination = GameObject.FindGameObjectWithTag("Nexus").transform.position;
+        if (GameObject.FindGameObjectWithTag("Nexus") != null)
+        {
+            agent.destination = GameObject.FindGameObjectWithTag("Nexus").transform.position;
+        }
     }
 }
