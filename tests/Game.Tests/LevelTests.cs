@@ -413,7 +413,7 @@ namespace Game.Tests
             Assert.Equal(99, Object.FindObjectOfType<Nexus>().Life_Nexus);
         }
 
-        // An enemy's own hit particle, a dead target's contact forgotten, slows and stuns that end
+        // An enemy's own hit particle, a dead target's contact forgotten, slows and stuns that end, the boss's gun and the walls
 
         [Fact]
         public void AnEnemyShowsItsOwnHitParticleNotTheOneAnotherEnemyHits()
@@ -471,6 +471,22 @@ namespace Game.Tests
             Play("wait 20");
             Assert.NotEqual(at, boss.transform.position);
             Assert.False(boss.IsFreeze);
+        }
+
+        [Fact]
+        public void TheBossDoesNotShootAPlayerBehindAWallOffItsWay()
+        {
+            StartLevel();
+            EntityBasicStats player = Stats(GameObject.Find("Player1").transform);
+            // WallG stands from x 3 to 12 at z 5; the boss on one side, the player on the other
+            GameObject boss = Object.Instantiate((GameObject)Field(SpawnerOf("SpawnerPrefabsBoss1"), "EnnemyPrefabs"), new Vector3(7.5f, 1, 12), Quaternion.identity);
+            boss.GetComponent<NavMeshAgent>().speed = 0;
+            player.transform.position = new Vector3(7.5f, 1, -1);
+            Play("wait 150");
+            Assert.Equal(player.LifeMax, player.Life);
+            player.transform.position = new Vector3(16, 1, 6);
+            Assert.True(Until(() => player.Life < player.LifeMax, 150));
+            Assert.Empty(Engine.Errors);
         }
     }
 }

@@ -229,21 +229,20 @@ public class BossTir : MonoBehaviour
         if (other.gameObject.CompareTag("Player"))
         {
             listEnemys.Remove(other.transform.GetComponentInParent<EntityBasicStats>());
-        }
 
+            StopShoot();
 
-        StopShoot();
-
-        if (lr != null)
-        {
-            lr.gameObject.SetActive(false);
+            if (lr != null)
+            {
+                lr.gameObject.SetActive(false);
+            }
         }
  
     }
 
     private bool OnVision()
     {
-        targetEnnemy = Physics.RaycastAll(transform.position, transform.forward, 150, targetMask);
+        targetEnnemy = Physics.RaycastAll(canon1.transform.position, canon1.transform.forward, 150, targetMask);
 
         distStruct = 100;
         distEnemy = 100;
@@ -285,15 +284,15 @@ public class BossTir : MonoBehaviour
         for (int i = 0; i < fireParticle.Length; i++)
         {
             fireParticle[i].GetComponentInChildren<ParticleSystem>().Play();
-            if (GameManager.Instance.IsSolo)
-            {
-                SoundManagerV2.Play3DSoundAtPoint("AttackBoss", this.transform.position);
-            }
-            else
-            {
-                SoundManagerV2.Play2DSoundAtPoint("AttackBoss", this.transform.position);
-            }
             fireParticle[i].transform.rotation = canon1.transform.rotation;
+        }
+        if (GameManager.Instance.IsSolo)
+        {
+            SoundManagerV2.Play3DSoundAtPoint("AttackBoss", this.transform.position);
+        }
+        else
+        {
+            SoundManagerV2.Play2DSoundAtPoint("AttackBoss", this.transform.position);
         }
         for (int i = 0; i < muzzleFlash.Length; i++)
         {
