@@ -410,6 +410,12 @@ namespace UnityEngine
         }
     }
 
+    /// <summary>A text file of the game's Resources (the project's are .json), as Resources.Load hands it.</summary>
+    public class TextAsset : Object
+    {
+        public string text { get; internal set; }
+    }
+
     /// <summary>Finds and calls the engine messages (Awake, Update, OnTriggerEnter...) by name, private or public.</summary>
     internal static class Messages
     {

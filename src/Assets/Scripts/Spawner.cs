@@ -40,8 +40,7 @@ public class Spawner : MonoBehaviour
         }
         if (NameOfSpawner != string.Empty)
         {
-            string path = Application.dataPath + "/Resources/" + NameOfSpawner + ".json";
-            string jsonString = File.ReadAllText(path);
+            string jsonString = Resources.Load<TextAsset>(NameOfSpawner).text;
             JSONObject jsonObj = (JSONObject)JSONObject.Parse(jsonString);
             Import(jsonObj);
             int i = 0;
