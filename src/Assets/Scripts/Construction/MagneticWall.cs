@@ -91,8 +91,8 @@ public class MagneticWall : MonoBehaviour
                 magneticWallMaterial.SetInt("isShot", 1);
             }
 
-            // No shot effect.
-            else
+            // No shot effect (nor one of player one's still showing).
+            else if (i == 0 || timerShaderShot[0] < 0f)
             {
                 magneticWallMaterial.SetInt("isShot", 0);
             }

@@ -85,7 +85,7 @@ public class WallDamage : MonoBehaviour
 	
 	public void GestionListEnemys()
 	{
-		for (int i = 0; i < listEnemys.Count; i++)
+		for (int i = listEnemys.Count - 1; i >= 0; i--)
 		{
 			if (listEnemys[i] == null)
 			{

@@ -138,9 +138,9 @@ public class WallTurret : MonoBehaviour {
                 {
                     turretObject.transform.rotation = Quaternion.Lerp(turretObject.transform.rotation, canon1.transform.rotation, Time.deltaTime * 10f);
 
-                    if (turretObject.transform.localEulerAngles.y > 180f)
+                    if (turretObject.transform.localEulerAngles.y > 180f && turretObject.transform.localEulerAngles.y <= 270f)
                         turretObject.transform.localEulerAngles = new Vector3(turretObject.transform.localEulerAngles.x, 180f, 0);
-                    else if (turretObject.transform.localEulerAngles.y < 0f)
+                    else if (turretObject.transform.localEulerAngles.y > 270f)
                         turretObject.transform.localEulerAngles = new Vector3(turretObject.transform.localEulerAngles.x, 0f, 0);
                     else
                         turretObject.transform.localEulerAngles = new Vector3(turretObject.transform.localEulerAngles.x, turretObject.transform.localEulerAngles.y, 0);
@@ -205,7 +205,7 @@ public class WallTurret : MonoBehaviour {
 
     public void GestionListEnemys()
     {
-        for (int i = 0; i < listEnemys.Count; i++)
+        for (int i = listEnemys.Count - 1; i >= 0; i--)
         {
             if (listEnemys[i] == null)
             {
@@ -287,10 +287,13 @@ public class WallTurret : MonoBehaviour {
                 listEnemys.Remove(other.transform.GetComponentInParent<EntityBasicStats>());
             }
         }
-        StopShoot();
-        if (lr != null)
+        if (other.gameObject.CompareTag(isTurretEnnemy ? "Player" : "Enemys"))
         {
-            lr.gameObject.SetActive(false);
+            StopShoot();
+            if (lr != null)
+            {
+                lr.gameObject.SetActive(false);
+            }
         }
     }
 
@@ -352,15 +355,15 @@ public class WallTurret : MonoBehaviour {
         for (int i = 0; i < fireParticle.Length; i++)
         {
             fireParticle[i].GetComponentInChildren<ParticleSystem>().Play();
-            if (GameManager.Instance.IsSolo)
-            {
-                SoundManagerV2.Play3DSoundAtPoint("FirstAttack", transform.position);
-            }
-            else
-            {
-                SoundManagerV2.Play2DSoundAtPoint("FirstAttack", transform.position);
-            }
             fireParticle[i].transform.rotation = turretObject.transform.rotation;
+        }
+        if (GameManager.Instance.IsSolo)
+        {
+            SoundManagerV2.Play3DSoundAtPoint("FirstAttack", transform.position);
+        }
+        else
+        {
+            SoundManagerV2.Play2DSoundAtPoint("FirstAttack", transform.position);
         }
         for (int i = 0; i < muzzleFlash.Length; i++)
         {
