@@ -77,7 +77,7 @@ public class WaveManager : MonoBehaviour {
 			DontDestroyOnLoad(this);
 			
 			ListofSpawner = FindObjectsOfType<Spawner>();
-            if (SceneManager.GetActiveScene().buildIndex != 0 || SceneManager.GetActiveScene().buildIndex != 1)
+            if (SceneManager.GetActiveScene().buildIndex != 0 && SceneManager.GetActiveScene().buildIndex != 1)
 			{
                 if (SceneManager.GetActiveScene().buildIndex == 2) {
                     waveMax = 2;
@@ -319,12 +319,14 @@ public class WaveManager : MonoBehaviour {
                     // at each wave gold recompence
                     GameManager.Instance.GoldPlayers[0] += 1000;
                     StatManager.Instance.IncrementGoldJ1(1000);
+                    if (!GameManager.Instance.IsSolo) {
+                        GameManager.Instance.GoldPlayers[1] += 1000;
+                        StatManager.Instance.IncrementGoldJ2(1000);
+                    }
                     if(GameObject.FindGameObjectWithTag("UI") != null && GameObject.FindGameObjectWithTag("UI").GetComponentInChildren<UIGold>() != null) {
                         GameObject.FindGameObjectWithTag("UI").GetComponentInChildren<UIGold>().ReceivedGold[0] = true;
 
                         if (!GameManager.Instance.IsSolo) {
-                            GameManager.Instance.GoldPlayers[1] += 1000;
-                            StatManager.Instance.IncrementGoldJ2(1000);
                             GameObject.FindGameObjectWithTag("UI").GetComponentInChildren<UIGold>().ReceivedGold[1] = true;
                         }    
                     }
@@ -359,13 +361,11 @@ public class WaveManager : MonoBehaviour {
                     SoundManagerV2.PlaySound("Alarme");
                     LaunchWave();
                 }
-
-              if (InputManager.Instance.GetButtonInputDown(InputManager.InputFocus.SkipWave, Player.Player1)) {
+              else if (InputManager.Instance.GetButtonInputDown(InputManager.InputFocus.SkipWave, Player.Player1)) {
                     SoundManagerV2.PlaySound("Alarme");
                     LaunchWave();
               }
-
-              if (timerBetweenWave <= 0) {
+              else if (timerBetweenWave <= 0) {
                     SoundManagerV2.PlaySound("BruitMob");
                     LaunchWave();
                 }
@@ -376,13 +376,11 @@ public class WaveManager : MonoBehaviour {
                     SoundManagerV2.PlaySound("Alarme");
                     LaunchWave();
                 }
-
-                if (InputManager.Instance.GetButtonInputDown(InputManager.InputFocus.SkipWave, Player.Player1)) {
+                else if (InputManager.Instance.GetButtonInputDown(InputManager.InputFocus.SkipWave, Player.Player1)) {
                     SoundManagerV2.PlaySound("Alarme");
                     LaunchWave();
                 }
-
-                if (timerBetweenWave <= 0) {
+                else if (timerBetweenWave <= 0) {
                     SoundManagerV2.PlaySound("BruitMob");
                     LaunchWave();
                 }
