@@ -176,6 +176,15 @@ public class IA : MonoBehaviour,IEntiyState
         }
     }
 
+    void OnTriggerStay(Collider collider)
+    {
+        // A player already in contact when it becomes the target is hit too
+        if (phase == PHASE.AttackPlayer && collider.gameObject == PlayerTarget)
+        {
+            isAttackPlayer = true;
+        }
+    }
+
     void ResumePath()
     {
         PlayerTarget = null;

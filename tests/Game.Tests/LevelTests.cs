@@ -441,10 +441,15 @@ namespace Game.Tests
             Assert.True(Until(() => player.IsDead, 100));
             enemy.GetComponent<NavMeshAgent>().speed = 0;
             Assert.True(Until(() => !player.IsDead, 300));
+            // Back while immortal against the enemy: it is targeted, already in contact, once its immortality ends, and hit
+            player.transform.position = enemy.transform.position + new Vector3(0, 0, -1);
+            Play("wait 250");
+            Assert.True(player.Life < player.LifeMax);
+            float life = player.Life;
             player.transform.position = enemy.transform.position + new Vector3(0, 0, -6);
             Play("wait 250");
             Assert.Same(player.gameObject, Field(enemy, "PlayerTarget"));
-            Assert.Equal(player.LifeMax, player.Life);
+            Assert.Equal(life, player.Life);
         }
 
         [Fact]
