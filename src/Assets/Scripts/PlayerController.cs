@@ -117,8 +117,7 @@ public class PlayerController : MonoBehaviour
                     {
                         j1Sell.gameObject.SetActive(true);
                         j1ImageInputSell.gameObject.SetActive(true);
-                        j1Sell.text = LanguageSO.GetText("UI_Sell") + TrapManager.Instance.NecessaryGold(TrapManager.Instance.TypeTrap(trap))
-                            / (trap.GetComponentInChildren<DestroyableTrap>() != null && !TrapFullLife(trap) && (TutoManager.Instance == null || !TutoManager.Instance.InTuto) ? 2 : 1) + "B";
+                        j1Sell.text = LanguageSO.GetText("UI_Sell") + SellRefund(trap) + "B";
                     }
                     if (trap.GetComponentInChildren<DestroyableTrap>() != null && !TrapFullLife(trap))
                     {
@@ -192,8 +191,7 @@ public class PlayerController : MonoBehaviour
                 {
                     j2Sell.gameObject.SetActive(true);
                     j2ImageInputSell.gameObject.SetActive(true);
-                    j2Sell.text = LanguageSO.GetText("UI_Sell") + TrapManager.Instance.NecessaryGold(TrapManager.Instance.TypeTrap(trap))
-                        / (trap.GetComponentInChildren<DestroyableTrap>() != null && !TrapFullLife(trap) && (TutoManager.Instance == null || !TutoManager.Instance.InTuto) ? 2 : 1) + "G";
+                    j2Sell.text = LanguageSO.GetText("UI_Sell") + SellRefund(trap) + "G";
                     if (trap.GetComponentInChildren<DestroyableTrap>() != null && !TrapFullLife(trap))
                     {
                         j2Fixed.gameObject.SetActive(true);
@@ -1307,6 +1305,13 @@ public class PlayerController : MonoBehaviour
                 _trap.GetComponentInChildren<DestroyableTrap>().Life = _trap.GetComponentInChildren<DestroyableTrap>().LifeMax;
             }
         }
+    }
+
+    // Ce que rend la vente (SellTrap) : moitié prix pour un piège abîmé, hors tuto
+    private int SellRefund(GameObject _trap)
+    {
+        return TrapManager.Instance.NecessaryGold(TrapManager.Instance.TypeTrap(_trap))
+            / (_trap.GetComponentInChildren<DestroyableTrap>() != null && !TrapFullLife(_trap) && (TutoManager.Instance == null || !TutoManager.Instance.InTuto) ? 2 : 1);
     }
 
     private bool TrapFullLife(GameObject _trap)
