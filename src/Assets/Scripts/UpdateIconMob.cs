@@ -9,7 +9,7 @@ public class UpdateIconMob : MonoBehaviour
 	void Update ()
     {
 
-        if ((int)GetComponentInParent<MobTofight>().tabEnum[index] == 0)
+        if (GetComponentInParent<MobTofight>().tabEnum[index] == MobTofight.typeofmob.volant)
         {
             
 
