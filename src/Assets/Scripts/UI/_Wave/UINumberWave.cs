@@ -48,7 +48,7 @@ public class UINumberWave : MonoBehaviour {
         {
             if(value)
             {
-                SoundManagerV2.PlaySoundList(2);
+                SoundManagerV2.PlaySoundList(SoundManagerV2.SoundList.Gameplay);
             }
             isBetweenWaves = value;
         }
