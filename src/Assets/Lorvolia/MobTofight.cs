@@ -37,15 +37,15 @@ public class MobTofight : MonoBehaviour
         GameObject[] ennemieSpawner = GameObject.FindGameObjectsWithTag("Spawner");
         tabMob = new bool[6];
         
-        foreach (GameObject de_moy in ennemieSpawner)
+        foreach (GameObject goSpawner in ennemieSpawner)
         {
-            if(de_moy.GetComponent<Spawner>() != null)
+            if(goSpawner.GetComponent<Spawner>() != null)
             {
-                Spawner temp = de_moy.GetComponent<Spawner>();
+                Spawner temp = goSpawner.GetComponent<Spawner>();
                 if (temp.NumberOfIAToSpawn[currentWave] == 0) continue;
                 
 
-                if (de_moy.name.Contains("Volant"))
+                if (goSpawner.name.Contains("Volant"))
                 {
                     if (temp.NumberOfIAToSpawn[currentWave] > 0)
                     {
@@ -57,7 +57,7 @@ public class MobTofight : MonoBehaviour
                     }
                 }
 
-                if (de_moy.name.Contains("Base1"))
+                if (goSpawner.name.Contains("Base1"))
                 {
                     if (temp.NumberOfIAToSpawn[currentWave] > 0)
                     {
@@ -69,7 +69,7 @@ public class MobTofight : MonoBehaviour
                     }
                 }
 
-                if (de_moy.name.Contains("BaseUp1"))
+                if (goSpawner.name.Contains("BaseUp1"))
                 {
                     if (temp.NumberOfIAToSpawn[currentWave] > 0)
                     {
@@ -81,7 +81,7 @@ public class MobTofight : MonoBehaviour
                     }
                 }
 
-                if (de_moy.name.Contains("Rapide1"))
+                if (goSpawner.name.Contains("Rapide1"))
                 {
                     if (temp.NumberOfIAToSpawn[currentWave] > 0)
                     {
@@ -93,7 +93,7 @@ public class MobTofight : MonoBehaviour
                     }
                 }
 
-                if (de_moy.name.Contains("Tank1"))
+                if (goSpawner.name.Contains("Tank1"))
                 {
                     if (temp.NumberOfIAToSpawn[currentWave] > 0)
                     {
@@ -105,7 +105,7 @@ public class MobTofight : MonoBehaviour
                     }
                 }
 
-                if (de_moy.name.Contains("Boss1"))
+                if (goSpawner.name.Contains("Boss1"))
                 {
                     if (temp.NumberOfIAToSpawn[currentWave] > 0)
                     {
@@ -117,7 +117,7 @@ public class MobTofight : MonoBehaviour
                     }
                 }
                 //Sets up ennemis de l'autre côté de la map
-                if (de_moy.name.Contains("Base2"))
+                if (goSpawner.name.Contains("Base2"))
                 {
                     if (temp.NumberOfIAToSpawn[currentWave] > 0)
                     {
@@ -129,7 +129,7 @@ public class MobTofight : MonoBehaviour
                     }
                 }
 
-                if (de_moy.name.Contains("BaseUp2"))
+                if (goSpawner.name.Contains("BaseUp2"))
                 {
                     if (temp.NumberOfIAToSpawn[currentWave] > 0)
                     {
@@ -141,7 +141,7 @@ public class MobTofight : MonoBehaviour
                     }
                 }
 
-                if (de_moy.name.Contains("Rapide2"))
+                if (goSpawner.name.Contains("Rapide2"))
                 {
                     if (temp.NumberOfIAToSpawn[currentWave] > 0)
                     {
@@ -153,7 +153,7 @@ public class MobTofight : MonoBehaviour
                     }
                 }
 
-                if (de_moy.name.Contains("Tank2"))
+                if (goSpawner.name.Contains("Tank2"))
                 {
                     if (temp.NumberOfIAToSpawn[currentWave] > 0)
                     {
@@ -165,7 +165,7 @@ public class MobTofight : MonoBehaviour
                     }
                 }
 
-                if (de_moy.name.Contains("Boss2"))
+                if (goSpawner.name.Contains("Boss2"))
                 {
                     if (temp.NumberOfIAToSpawn[currentWave] > 0)
                     {
@@ -183,7 +183,7 @@ public class MobTofight : MonoBehaviour
     void UpdateTabEnum()            //Prend mobs d'avant et mets en enumerations
     {
         int tempIndex = 0;
-        for (int i = 0; i<6; i++)
+        for (int i = 0; i<tabMob.Length; i++)
         {
             if (tabMob[i] == true)
             {
@@ -213,7 +213,7 @@ public class MobTofight : MonoBehaviour
             }
 
         }
-        for(int j = tempIndex; j<6; j++)
+        for(int j = tempIndex; j<tabEnum.Length; j++)
         {
             tabEnum[j] = typeofmob.none;
         }
