@@ -46,7 +46,7 @@ public class OverHeat : MonoBehaviour
             }
         }
 
-        for (int i = 0 ; i < 15; i++)
+        for (int i = 0 ; i < surchauffeImages.Length; i++)
         {
             surchauffeImages[i].gameObject.SetActive(false);
         }
@@ -63,11 +63,11 @@ public class OverHeat : MonoBehaviour
 
         if (aac.Heat != 0)
         {
-            for (int i = 0; i < (int)((aac.Heat / aac.HeatMax) * 15); i++)
+            for (int i = 0; i < (int)((aac.Heat / aac.HeatMax) * surchauffeImages.Length); i++)
             {
                 surchauffeImages[i].gameObject.SetActive(true);
             }
-            for (int i = (int)((aac.Heat / aac.HeatMax) * 15); i < 15; i++)
+            for (int i = (int)((aac.Heat / aac.HeatMax) * surchauffeImages.Length); i < surchauffeImages.Length; i++)
             {
                 surchauffeImages[i].gameObject.SetActive(false);
             }
@@ -86,7 +86,7 @@ public class OverHeat : MonoBehaviour
             }
 
             UpdateBlinking(tempAlpha);
-            for (int i = 0; i < 15; i++)
+            for (int i = 0; i < surchauffeImages.Length; i++)
             {
                 tempAlpha = surchauffeImages[i].canvasRenderer.GetAlpha();
                 if (isAlphaGoingUp)
@@ -111,7 +111,7 @@ public class OverHeat : MonoBehaviour
         }
         else
         {
-            for (int i = 0; i < 15; i++)
+            for (int i = 0; i < surchauffeImages.Length; i++)
             {
                 surchauffeImages[i].canvasRenderer.SetAlpha(1.0f);
             }
@@ -127,7 +127,7 @@ public class OverHeat : MonoBehaviour
     //----------------------------------------------------
     private void UpdateBlinking(float _newAlpha)
     {
-        for (int i = 0; i < 15; i++)
+        for (int i = 0; i < surchauffeImages.Length; i++)
         {
             surchauffeImages[i].canvasRenderer.SetAlpha(tempAlpha);
             if (isAlphaGoingUp)
