@@ -553,18 +553,18 @@ public class InputManager : MonoBehaviour
 
     private void Initialized()
     {
-        InputManagerKey         = new bool[2, (int)InputFocus.MaxInput];
-        InputManagerKeyDown     = new bool[2, (int)InputFocus.MaxInput];
-        InputManagerKeyUp       = new bool[2, (int)InputFocus.MaxInput];
-        InputManagerButton      = new bool[2, (int)InputFocus.MaxInput];
-        InputManagerButtonDown  = new bool[2, (int)InputFocus.MaxInput];
-        InputManagerButtonUp    = new bool[2, (int)InputFocus.MaxInput];
-        InputManagerAxisRaw     = new float[2, (int)InputFocus.MaxInput];
-        InputManagerAxis        = new float[2, (int)InputFocus.MaxInput];
+        InputManagerKey         = new bool[(int)Player.MaxPlayer, (int)InputFocus.MaxInput];
+        InputManagerKeyDown     = new bool[(int)Player.MaxPlayer, (int)InputFocus.MaxInput];
+        InputManagerKeyUp       = new bool[(int)Player.MaxPlayer, (int)InputFocus.MaxInput];
+        InputManagerButton      = new bool[(int)Player.MaxPlayer, (int)InputFocus.MaxInput];
+        InputManagerButtonDown  = new bool[(int)Player.MaxPlayer, (int)InputFocus.MaxInput];
+        InputManagerButtonUp    = new bool[(int)Player.MaxPlayer, (int)InputFocus.MaxInput];
+        InputManagerAxisRaw     = new float[(int)Player.MaxPlayer, (int)InputFocus.MaxInput];
+        InputManagerAxis        = new float[(int)Player.MaxPlayer, (int)InputFocus.MaxInput];
 
         nbController = Input.GetJoystickNames().Length;
 
-        for (int i = 0; i < 2; ++i)
+        for (int i = 0; i < (int)Player.MaxPlayer; ++i)
             for (int j = 0; j < (int)InputFocus.MaxInput; ++j)
             {
                 InitManagerKey(i, j);
@@ -789,7 +789,7 @@ public class InputManager : MonoBehaviour
         //Detect new controller add
         DetectController();
 
-        for (int i = 0; i < 2; ++i)
+        for (int i = 0; i < (int)Player.MaxPlayer; ++i)
             for (int j = 0; j < (int)InputFocus.MaxInput; ++j)
             {
                 InitManagerKey(i, j);
