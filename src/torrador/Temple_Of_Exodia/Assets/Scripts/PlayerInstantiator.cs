@@ -119,8 +119,8 @@ public class PlayerInstantiator : MonoBehaviour
 
     private GameObject nexus;
     private PlayerStandardAnim anim;
-    private bool[] activeDeath = new bool[2];
-    private GameObject[] deathModel = new GameObject[2];
+    private bool[] activeDeath = new bool[(int)Player.MaxPlayer];
+    private GameObject[] deathModel = new GameObject[(int)Player.MaxPlayer];
 
     private float timerImmortalPlayer = 2.5f;
     private float timerClignotePlayer = 0.1f;
@@ -302,7 +302,7 @@ public class PlayerInstantiator : MonoBehaviour
             goPlayer_B.GetComponent<PlayerConfig>().TurnSpeedEntity = GameManager.Instance.SensivityPlayers[1];
             goCamera_B.GetComponent<ThirdPersonCameraController>().Init(goPlayer_B.transform, Player.Player2);
         	goCamera_B.name = "CamPlayer2";
-        	for (int i = 0; i < 2; i++) {
+        	for (int i = 0; i < (int)Player.MaxPlayer; i++) {
                 GameManager.Instance.GoldPlayers[i] = 2500;
             }
 
