@@ -635,8 +635,7 @@ public class PlayerController : MonoBehaviour
                     break;
             }
         }
-        Quaternion q = Quaternion.identity;
-        return q;
+        return Quaternion.identity;
     }
 
     /// <summary>
