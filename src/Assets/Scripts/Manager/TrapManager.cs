@@ -36,7 +36,6 @@ public class TrapManager : MonoBehaviour {
     int barricadeCost = 800, turretCost = 750, acidCost = 300, walldamageCost = 600, electrickCost = 900, wallTurretCost = 450, flameCost = 300;
 
 
-    public static class TrapType { public const TRAP DUMMY_TRAP = TRAP.BARRICADE; }
     static int nbTrap = 7;
     public static int NbTrap {
         get { return nbTrap; }

@@ -146,7 +146,7 @@ public class DestroyableTrap : MonoBehaviour
     {
         feedbackRepairOn = true;
 
-        if (TrapManager.Instance.TypeTrap(transform.parent.gameObject) == TrapManager.TrapType.DUMMY_TRAP)
+        if (TrapManager.Instance.TypeTrap(transform.parent.gameObject) == TRAP.BARRICADE)
         {
             MeshRenderer[] meshSocle = transform.FindChild("Socle").GetComponentsInChildren<MeshRenderer>();
             MeshRenderer[] meshHolo = transform.FindChild("Holo").GetComponentsInChildren<MeshRenderer>();
@@ -168,7 +168,7 @@ public class DestroyableTrap : MonoBehaviour
     {
         feedbackRepairOn = false;
 
-        if (TrapManager.Instance.TypeTrap(transform.parent.gameObject) == TrapManager.TrapType.DUMMY_TRAP)
+        if (TrapManager.Instance.TypeTrap(transform.parent.gameObject) == TRAP.BARRICADE)
         {
             MeshRenderer[] meshSocle = transform.FindChild("Socle").GetComponentsInChildren<MeshRenderer>();
             MeshRenderer[] meshHolo = transform.FindChild("Holo").GetComponentsInChildren<MeshRenderer>();
