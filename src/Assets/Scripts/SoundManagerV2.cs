@@ -259,7 +259,7 @@ public class SoundManagerV2 : MonoBehaviour
 
       instance.Initialization();
 
-      PlaySoundList(1);
+      PlaySoundList(SoundList.Title);
 
       ChangeFxVolume();
       ChangeVoiceVolume();

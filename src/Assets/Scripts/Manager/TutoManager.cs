@@ -407,7 +407,7 @@ public class TutoManager : MonoBehaviour {
                         inTuto = false;
                         tutoLaunched = false;
                         GameManager.Instance.InPause = false;
-                        SoundManagerV2.PlaySoundList(1);
+                        SoundManagerV2.PlaySoundList(SoundManagerV2.SoundList.Title);
                         AchievementsManager.Instance.CompteurBarricade = 0;
                         AchievementsManager.Instance.GoldSpent = 0;
                         AchievementsManager.Instance.GoldForReparation = 0;
