@@ -179,7 +179,7 @@ public class LangagePiegeMenu : MonoBehaviour
                 TextEmplacement2.text = " ";
                 break;
         }
-        if ((int)typeTrap < 7)
+        if (typeTrap < TRAP.MAXTRAPS)
             TextPrice.text = LanguageSO.GetText("TrapPrice") + TrapManager.Instance.NecessaryGold(typeTrap);
         else
             TextPrice.text = " ";
@@ -288,7 +288,7 @@ public class LangagePiegeMenu : MonoBehaviour
                     TextJ2Emplacement2.text = " ";
                     break;
             }
-            if ((int)typeTrap2 < 7)
+            if (typeTrap2 < TRAP.MAXTRAPS)
                 TextJ2Price.text = LanguageSO.GetText("TrapPrice") + TrapManager.Instance.NecessaryGold(typeTrap2);
             else
                 TextJ2Price.text = " ";
