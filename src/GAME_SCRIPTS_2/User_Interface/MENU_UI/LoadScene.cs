@@ -49,17 +49,17 @@ public class LoadScene : MonoBehaviour {
             if (GameManager.Instance.LevelToload == 1)
             {
 				SceneManager.LoadScene("_PTS");
-				SoundManagerV2.PlaySoundList(2);
+				SoundManagerV2.PlaySoundList(SoundManagerV2.SoundList.Gameplay);
             }
             else if(GameManager.Instance.LevelToload == 2)
             {
 				SceneManager.LoadScene("_LVL2");
-				SoundManagerV2.PlaySoundList(2);
+				SoundManagerV2.PlaySoundList(SoundManagerV2.SoundList.Gameplay);
             } 
             else if (GameManager.Instance.LevelToload == 3)
             {
 				SceneManager.LoadScene("_LVL3");
-				SoundManagerV2.PlaySoundList(2);
+				SoundManagerV2.PlaySoundList(SoundManagerV2.SoundList.Gameplay);
 			}
 		}
         else
