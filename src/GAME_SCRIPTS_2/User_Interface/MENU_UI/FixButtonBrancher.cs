@@ -154,7 +154,7 @@ public class FixButtonBrancher : MonoBehaviour {
 
 			//Make a conditionnal script where the buttons are fading one by one (better graphic)
             
-            if ((bool)previousButtonFade)
+            if (previousButtonFade)
             {
                 if (previousButtonFade.IsFaded())
                 {
