@@ -9,14 +9,14 @@ public class LoadScene : MonoBehaviour {
 	
 	SelectButtons selectButton;
 
-	int i,y;
+	int x,y;
 	float timer;
 
 	bool messageActived;
 
 	void Start () {
 		selectButton = GetComponentInParent<SelectButtons>();
-		i=selectButton.BrancheIndex;
+		x=selectButton.BrancheIndex;
 		y=selectButton.ButtonIndex;
 	}
 	
@@ -29,7 +29,7 @@ public class LoadScene : MonoBehaviour {
 			message.gameObject.SetActive(false);
 			messageActived=false;
 		}
-		if (selectButton.BrancheIndex !=i || selectButton.ButtonIndex != y)
+		if (selectButton.BrancheIndex !=x || selectButton.ButtonIndex != y)
         {
             if (messageActived == true)
             {
@@ -64,7 +64,7 @@ public class LoadScene : MonoBehaviour {
 		}
         else
         {
-			i=selectButton.BrancheIndex;
+			x=selectButton.BrancheIndex;
 			y=selectButton.ButtonIndex;
 			SoundManagerV2.PlaySound("ErrorMenu");
 			timer=0;
