@@ -1,5 +1,4 @@
 using UnityEngine;
-using Monster;
 using System.Collections.Generic;
 
 [RequireComponent(typeof(UnityEngine.NavMeshAgent), typeof(EntityBasicStats))]
@@ -399,4 +398,3 @@ public class IA : MonoBehaviour,IEntiyState
         }
     }
 }
-namespace Monster { }
