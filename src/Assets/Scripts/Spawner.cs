@@ -41,7 +41,7 @@ public class Spawner : MonoBehaviour
         if (NameOfSpawner != string.Empty)
         {
             string jsonString = Resources.Load<TextAsset>(NameOfSpawner).text;
-            JSONObject jsonObj = (JSONObject)JSONObject.Parse(jsonString);
+            JSONObject jsonObj = JSONObject.Parse(jsonString);
             Import(jsonObj);
             int i = 0;
             for(int j = 0;j < entries.Count;j++)
@@ -85,7 +85,7 @@ public class Spawner : MonoBehaviour
             {
                 for (int i = 0; i < numberOfIAToSpawn.Length; i++)
                 {
-                    numberOfIAToSpawn[i] = (int)(numberOfIAToSpawn[i] * 2);
+                    numberOfIAToSpawn[i] = numberOfIAToSpawn[i] * 2;
                 }
             }
         }
