@@ -104,7 +104,7 @@ public class Gold : MonoBehaviour {
             GameManager.Instance.SetGoldPlayers((int)col.GetComponent<PlayerConfig>().Player, GameManager.Instance.GoldPlayers[(int)col.GetComponent<PlayerConfig>().Player] + GoldValue * (int)GameManager.Instance.ScoreMultiplicator);
             AchievementsManager.Instance.AchievGolds();
 
-            if ((int)col.GetComponent<PlayerConfig>().Player == (int)Player.Player1)
+            if (col.GetComponent<PlayerConfig>().Player == Player.Player1)
             {
                 StatManager.Instance.IncrementGoldJ1(goldValue);
                 uiGold.ActiveMsgGold(Player.Player1, goldValue); 
