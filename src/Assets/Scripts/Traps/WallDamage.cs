@@ -50,7 +50,7 @@ public class WallDamage : MonoBehaviour
                 SoundManagerV2.Play2DSoundAtPoint("TrapLaser", transform.position);
             }
 
-            for (int i = 0; i < 9; i++)
+            for (int i = 0; i < particles.Length; i++)
             {
                 particles[i].Play();
             }

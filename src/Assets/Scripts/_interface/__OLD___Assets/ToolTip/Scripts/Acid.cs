@@ -55,7 +55,7 @@ public class Acid : MonoBehaviour
         {
             state = ACID_TRAP_STATE.ACTIVE;
 
-            for (int i = 0; i < 4; i++)
+            for (int i = 0; i < acidParticles.Length; i++)
             {
                 //Play particles
                 acidParticles[i].Play();

@@ -50,7 +50,7 @@ public class ElectrickTrap : MonoBehaviour
         {
             state = ELECTRICK_TRAP_STATE.ACTIVE;
 
-            for (int i = 0; i < 2; i++)
+            for (int i = 0; i < lightningParticles.Length; i++)
             {
                 //Play particles
                 lightningParticles[i].Play();

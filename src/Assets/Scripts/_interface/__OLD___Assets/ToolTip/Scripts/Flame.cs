@@ -73,7 +73,7 @@ public class Flame : MonoBehaviour
             //On lance une bool pour s'assurer que l'effet ne se lance qu'une fois
             attackEffectuate = true;
             //On joue les particules de feu
-            for (int i = 0; i < 9; i++)
+            for (int i = 0; i < fireParticles.Length; i++)
             {
                 fireParticles[i].Play();
             }
