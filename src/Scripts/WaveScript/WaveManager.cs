@@ -181,7 +181,7 @@ public class WaveManager : MonoBehaviour {
         }
     }
     
-    public IEnumerator Trololol() {
+    public IEnumerator GiveGoldToPlayers() {
         yield return new WaitForSeconds(0.5f);
 
         GameManager.Instance.SetGoldPlayers (0, GameManager.Instance.GoldPlayers [0]+5000*(int)GameManager.Instance.ScoreMultiplicator);
