@@ -74,7 +74,7 @@ public class SelectButtons : MonoBehaviour
 
     void Start()
     {
-        selection = Instantiate(selectionRef, this.gameObject.transform);
+        selection = Instantiate(selectionRef, this.gameObject.transform) as GameObject;
         basicSprite = selection.GetComponent<Image>().sprite;
         ResizeSelectionImage();
         if (playerControl == Player.Player2)
